@@ -1,0 +1,12 @@
+namespace BriteZa.SmartUi
+{
+    /// <summary>
+    /// Common base type for sequence entries.
+    /// </summary>
+    internal abstract class SequenceItem
+    {
+        protected SequenceItem()
+        {
+        }
+    }
+}
