@@ -63,7 +63,7 @@ namespace ZenviZo
 			// Checked before Log.Init so a second instance does not touch the log file.
 			if (IsOtherInstanceRunning)
 			{
-				Shutdown((int)ExitCode.AlreadyRunning);
+				Shutdown((int)ExitCode.ErrorAlreadyRunning);
 				return;
 			}
 
