@@ -24,7 +24,13 @@ namespace NotificationServer_Local
         /// </summary>
         public string AddTNSNamespace(ref XmlDocument doc, ref XmlNamespaceManager namespaceManager)
         {
-            return "";
+            string uri = doc.DocumentElement?.NamespaceURI;
+            if (string.IsNullOrEmpty(uri))
+            {
+                return "";
+            }
+            namespaceManager.AddNamespace("tns", uri);
+            return "tns:";
         }
 
 

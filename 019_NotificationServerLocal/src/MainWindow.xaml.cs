@@ -664,8 +664,8 @@ namespace NotificationServer_Local
 
                 // NOTE: expandPlaceholder must be made available to the actions (help, download, upgrade, etc.)
                 // Because the filename could contain variables.
-                ph.Add("guid", GUID);
-                ph.Add("filename", filename);
+                ph.Add("{guid}", GUID);
+                ph.Add("{filename}", filename);
 
                 ToastActionsCustom actions = this.CreateButtons(productNewsNode, namespaceManager, ph, uniqueGUID, toastGroup, nsPrefix);
 
@@ -769,6 +769,7 @@ namespace NotificationServer_Local
             ToastNotification toast = new ToastNotification(toastXML);
             toast.Tag = toastTag;
             toast.Group = toastGroup;
+            toast.Dismissed += Toast_Dismissed;
             DesktopNotifications.DesktopNotificationManagerCompat.CreateToastNotifier().Show(toast);
         }
 
