@@ -12,6 +12,8 @@ using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using BriteZa.Installer.Views;
 using BriteZa.Installer.ViewModels;
 
+[assembly: BootstrapperApplication(typeof(BriteZa.Installer.IxveDex))]
+
 namespace BriteZa.Installer
 {
 	///<summary>

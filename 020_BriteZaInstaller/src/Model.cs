@@ -9,7 +9,6 @@ using System.Xml.Linq;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using BriteZa.Installer.Views;
 using BriteZa.Misc;
-using Res = BriteZa.Installer.Resources.ComponentsResources;
 
 namespace BriteZa.Installer
 {

@@ -67,7 +67,7 @@ namespace BriteZa.Installer.ViewModels
             {
                 // The license is shown only for a fresh install or an upgrade, not when changing
                 // an existing installation.
-                return this.InterviewVM.DetectState == DetectionState.Absent ||
+                return this.InterviewVM.DetectState == DetectionState.FirstInstall ||
                     this.InterviewVM.DetectState == DetectionState.Upgrade;
             }
         }

@@ -1,0 +1,13 @@
+namespace BriteZa.Installer.Views
+{
+    /// <summary>
+    /// Interaction logic for LicenseAgreementWindow.xaml
+    /// </summary>
+    public partial class LicenseAgreementWindow : MovableWindow
+    {
+        public LicenseAgreementWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}
