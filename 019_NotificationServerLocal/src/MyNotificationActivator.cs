@@ -43,7 +43,10 @@ namespace NotificationServer_Local
                     break;
                 case "filterToasts":
                     // The tag is the news GUID that App.LocalOnStartup looks up in FilterToasts.
-                    Properties.Settings.Default.FilterToasts.Add(qs["tag"]);
+                    // Setting the collection back marks it changed for Save.
+                    var filters = Properties.Settings.Default.FilterToasts;
+                    filters.Add(qs["tag"]);
+                    Properties.Settings.Default.FilterToasts = filters;
                     Properties.Settings.Default.Save();
                     break;
                 case "OpenURL":

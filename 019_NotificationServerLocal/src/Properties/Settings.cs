@@ -3,7 +3,7 @@ namespace NotificationServer_Local.Properties
     /// <summary>
     /// User settings: FilterToasts holds the actions and toast GUIDs the user turned off.
     /// </summary>
-    internal sealed class Settings : System.Configuration.ApplicationSettingsBase
+    public sealed class Settings : System.Configuration.ApplicationSettingsBase
     {
         public static Settings Default { get; } = (Settings)Synchronized(new Settings());
 
