@@ -2,7 +2,6 @@
 // tabs, panels and items and the application menu, with only the members the add-in uses.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Windows.Media;
 
 namespace Autodesk.Windows
 {
@@ -13,7 +12,7 @@ namespace Autodesk.Windows
         public string Text { get; set; }
         public string Description { get; set; }
         public string GroupName { get; set; }
-        public ImageSource Image { get; set; }
+        public object Image { get; set; }
     }
 
     public class RibbonItemCollection : Collection<RibbonItem>
