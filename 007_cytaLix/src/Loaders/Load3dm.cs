@@ -27,6 +27,52 @@ namespace cytaLix.Loaders
         static Rhino.FileIO.File3dm.ObjectTypeFilter objectTypeFilter = Rhino.FileIO.File3dm.ObjectTypeFilter.Surface | Rhino.FileIO.File3dm.ObjectTypeFilter.Brep | Rhino.FileIO.File3dm.ObjectTypeFilter.Mesh | Rhino.FileIO.File3dm.ObjectTypeFilter.Extrusion;
         static Rhino.FileIO.File3dm.TableTypeFilter tableTypeFilter = Rhino.FileIO.File3dm.TableTypeFilter.Material | Rhino.FileIO.File3dm.TableTypeFilter.Layer | Rhino.FileIO.File3dm.TableTypeFilter.ObjectTable;
 
+        protected override void Worker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
+        {
+            var file = Rhino.FileIO.File3dm.Read(Path, tableTypeFilter, objectTypeFilter);
+            if (file == null)
+                throw new Exception("File read error: " + Path);
+
+            // Reading the file fills the lower half of the progress range.
+            Progress = lowProgressBound;
+            materials = new List<Rhino.DocObjects.Material>(file.AllMaterials);
+            layers = new List<Rhino.DocObjects.Layer>(file.AllLayers);
+            model = new ModelData(Path);
+
+            var objects = new List<KeyValuePair<Rhino.DocObjects.ObjectAttributes, Rhino.Geometry.GeometryBase>>();
+            foreach (var obj in file.Objects)
+            {
+                var geometry = obj.Geometry;
+                if (geometry is Rhino.Geometry.Extrusion)
+                    geometry = ((Rhino.Geometry.Extrusion)geometry).ToBrep();
+                var brep = geometry as Rhino.Geometry.Brep;
+                meshesCount += brep != null ? brep.Faces.Count : 1;
+                objects.Add(new KeyValuePair<Rhino.DocObjects.ObjectAttributes, Rhino.Geometry.GeometryBase>(obj.Attributes, geometry));
+            }
+
+            foreach (var obj in objects)
+            {
+                materialName = AddMaterial(obj.Key.MaterialIndex, obj.Key.LayerIndex);
+                if (obj.Value is Rhino.Geometry.Brep)
+                    AddMeshToList((Rhino.Geometry.Brep)obj.Value);
+                else if (obj.Value is Rhino.Geometry.Mesh)
+                    AddMeshToList((Rhino.Geometry.Mesh)obj.Value);
+                else
+                    AddMeshToList(((Rhino.Geometry.Surface)obj.Value).ToNurbsSurface());
+
+                if (worker.CancellationPending)
+                {
+                    model = null;
+                    e.Cancel = true;
+                    return;
+                }
+            }
+
+            // The file's z axis points up, the engine's y axis does.
+            model.rotation = new Vector3(-90, 0, 0);
+            e.Result = model;
+        }
+
         private void ReportProgress()
         {
             Progress = ((float)++meshIndex / (float)meshesCount) * (1 - lowProgressBound) + lowProgressBound;
@@ -51,10 +97,10 @@ namespace cytaLix.Loaders
                 if (!model.materials.ContainsKey(name))
                 {
                     MaterialData material = new MaterialData();
-                    material.ambient = ColorData.FromABGR(materials[mi].AmbientColorInt);
-                    material.diffuse = ColorData.FromABGR(materials[mi].DiffuseColorInt);
-                    material.specular = ColorData.FromABGR(materials[mi].SpecularColorInt);
-                    material.emission = ColorData.FromABGR(materials[mi].EmissionColorInt);
+                    material.ambient = ColorData.FromABGR(System.Drawing.ColorTranslator.ToWin32(materials[mi].AmbientColor));
+                    material.diffuse = ColorData.FromABGR(System.Drawing.ColorTranslator.ToWin32(materials[mi].DiffuseColor));
+                    material.specular = ColorData.FromABGR(System.Drawing.ColorTranslator.ToWin32(materials[mi].SpecularColor));
+                    material.emission = ColorData.FromABGR(System.Drawing.ColorTranslator.ToWin32(materials[mi].EmissionColor));
                     material.alpha = (float)materials[mi].Transparency;
                     material.shininess = (float)materials[mi].Shine;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-namespace _cytaLix
+namespace cytaLix
 {
 	public class ResultItem : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 	{

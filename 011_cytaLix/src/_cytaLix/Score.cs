@@ -4,7 +4,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace _cytaLix
+namespace cytaLix
 {
 	[System.Serializable]
 	public class ScoreValue

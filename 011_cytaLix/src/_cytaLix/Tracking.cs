@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace _cytaLix
+namespace cytaLix
 {
 	class Tracking : Singleton<Tracking>
 	{

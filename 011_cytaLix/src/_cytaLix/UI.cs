@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-namespace _cytaLix
+namespace cytaLix
 {
 	[System.Flags]
 	public enum CPU_Flags

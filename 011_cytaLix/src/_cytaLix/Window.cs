@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace _cytaLix
+namespace cytaLix
 {
 	/// <summary>
 	/// Static state lets the native window handle and rect be shared by static callers; the

@@ -3,7 +3,7 @@ using System.Collections.Concurrent;
 using System.Threading;
 using UnityEngine;
 
-namespace _cytaLix.NL
+namespace cytaLix.NL
 {
 	//errors that NLMouseInteraction need to serve our messages
 	public enum NavlibErrorCode

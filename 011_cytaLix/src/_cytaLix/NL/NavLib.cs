@@ -6,8 +6,9 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
+using Debug = UnityEngine.Debug;
 
-namespace _cytaLix.NL
+namespace cytaLix.NL
 {
     public class NavLib : MonoBehaviour
     {
