@@ -1,14 +1,16 @@
 using System.Xml;
 
 
-namespace _telraNo
+namespace BriteZa
 {
     /// <summary>
     /// Лайт-версия см. obviRoProfile, созданная специально для внутренней работы с профилями без внешних ссылок см. _obviRo.Com dll.
     /// </summary>
-    internal class XmlProfile : XmlDocument
+    public class XmlProfile : XmlDocument
     {
         protected XPathCustomFormatter xpathCustomFormatter = new XPathCustomFormatter();
+
+        private string path;
 
 
         #region Constructors
@@ -21,7 +23,7 @@ namespace _telraNo
         /// children. Only when cfgInfo has children are they deep-imported under the root, followed
         /// by an empty Settings element.
         /// </summary>
-        public XmlProfile(XmlDeclaration xmlDeclaration, XmlElement documentElement, XmlNode cfgInfo = null)
+        public XmlProfile(XmlNode xmlDeclaration, XmlElement documentElement, XmlNode cfgInfo = null)
         {
             if ((xmlDeclaration != null) && (xmlDeclaration.NodeType == XmlNodeType.XmlDeclaration))
             {
@@ -62,9 +64,74 @@ namespace _telraNo
                 }
             }
         }
+
+        /// <summary>
+        /// Builds a new profile of the same kind whose CfgProperties name it and the profile it
+        /// inherits from, followed by an empty Settings element.
+        /// </summary>
+        public XmlProfile(XmlNode xmlDeclaration, XmlElement documentElement, string id, string @base, string name)
+            : this(xmlDeclaration, documentElement)
+        {
+            XmlNode cfgProperties = this.CreateNode(XmlNodeType.Element, "CfgProperties", null);
+            cfgProperties.AppendChild(this.CreateElement("ID")).InnerText = id;
+            cfgProperties.AppendChild(this.CreateElement("Name")).InnerText = name;
+            if (!string.IsNullOrEmpty(@base))
+                cfgProperties.AppendChild(this.CreateElement("InheritsFromID")).InnerText = @base;
+            this.DocumentElement.AppendChild(cfgProperties);
+            this.DocumentElement.AppendChild(this.CreateNode(XmlNodeType.Element, "Settings", null));
+        }
+        #endregion
+
+        #region Properties
+        public XPathCustomFormatter XPathCustomFormatter => xpathCustomFormatter;
+
+        /// <summary>
+        /// The file of the profile: the one it was loaded from unless set.
+        /// </summary>
+        public string Path
+        {
+            get => path ?? (string.IsNullOrEmpty(BaseURI) ? null : new System.Uri(BaseURI).LocalPath);
+            set => path = value;
+        }
+
+        /// <summary>
+        /// The Default attribute of the root element: true for profiles shipped with the driver.
+        /// </summary>
+        public bool Default
+        {
+            get => DocumentElement?.GetAttribute("Default") == "true";
+            set => DocumentElement?.SetAttribute("Default", value ? "true" : "false");
+        }
         #endregion
 
         #region Methods
+        /// <summary>
+        /// A new user profile with the same ID and name, inheriting from baseProfile.
+        /// </summary>
+        public static XmlProfile DeriveFromProfile(XmlProfile baseProfile)
+        {
+            XmlNode info = baseProfile.DocumentElement.SelectSingleNode("CfgProperties");
+            string baseID = info.SelectSingleNode("ID")?.InnerText;
+            string name = info.SelectSingleNode("Name")?.InnerText;
+
+            return new XmlProfile(baseProfile.FirstChild, baseProfile.DocumentElement, baseID, baseID, name) { Default = false };
+        }
+
+        /// <summary>
+        /// Empties the Settings element, as when the profile's file has gone.
+        /// </summary>
+        public void RemoveAllSettings()
+        {
+            XmlNode settings = DocumentElement?.SelectSingleNode("Settings");
+            while (settings?.FirstChild != null)
+                settings.RemoveChild(settings.FirstChild);
+        }
+
+        public void Save()
+        {
+            Save(Path);
+        }
+
         /// <summary>
         /// The copy keeps the declaration, root attributes, AppInfo and CfgProperties, and adds an
         /// empty Settings element. Other content of the source root is not copied.
