@@ -907,7 +907,7 @@ namespace _3DDemo
 		private void buttonNext_Click(object sender, System.EventArgs e)
 		{
 			// Move to the next tab
-			if (this.tabControl1.SelectedIndex < this.tabControl1.TabCount)
+			if (this.tabControl1.SelectedIndex < this.tabControl1.TabCount-1)
 			{
 				this.tabControl1.SelectedIndex += 1;
 			}
@@ -1121,7 +1121,7 @@ namespace _3DDemo
 
 		private void showMotionErrorDlg()
 		{
-			if( isErrorDlgVisible )
+			if( isErrorDlgVisible || Magellan.GetDeviceType() == Magellan.DeviceType.UnknownDevice )
 				return;
 
 			String[] softwareName =
@@ -1621,7 +1621,7 @@ namespace _3DDemo
 			{
 				// The low 16 bits of oglDrawFlag select the model: 1 is the cube and 0 is the
 				// teapot. The high bits hold draw flags and are kept.
-				this.oglDrawFlag = ( this.oglDrawFlag & 0xffff0000 ) | (uint)1;
+				this.oglDrawFlag = ( this.oglDrawFlag & 0xffff0000 & ~(uint)OpenGL.WGL.DrawFlags.recordGame ) | (uint)1;
 
 				this.menuItemCube.Checked = true;
 				this.menuItemTeapot.Checked = false;
@@ -1646,7 +1646,7 @@ namespace _3DDemo
 			}
 			else
 			{
-				this.oglDrawFlag &= 0xffff0000;
+				this.oglDrawFlag &= 0xffff0000 & ~(uint)OpenGL.WGL.DrawFlags.recordGame;
 				this.menuItemCube.Checked = false;
 				this.menuItemTeapot.Checked = true;
 				this.menuItemRecord.Checked = false;
