@@ -54,7 +54,7 @@ namespace _solneLioNS
                 }
 
                 _solneLioControl control = Read<_solneLioControl>(Path.Combine(homeDir, "solneLio", "_solneLioControl.xml"));
-                string blobName = Upload(usage.SendTo3Dx.Storage, userInfo, Pack(control, userInfo));
+                string blobName = Upload(usage.SendTo3Dx.Storage, Pack(control, userInfo));
 
                 usage.LastUploadDate = DateTime.Today;
                 usage.LastUploadDateSpecified = true;
@@ -117,7 +117,7 @@ namespace _solneLioNS
                     {
                         RecordType r = collection.Record;
                         var record = new Dictionary<string, object> { ["Version"] = collection.Version };
-                        if (r.UserID) record["UserID"] = userInfo.User.ID;
+                        if (r.UserID) record["UserID"] = userInfo.User?.ID;
                         if (r.UserName) record["UserName"] = Environment.UserName;
                         if (r.Date) record["Date"] = DateTime.Today.ToString("yyyy-MM-dd");
                         if (r._obviRoWareVersion) record["obviRoWareVersion"] = Registry.GetValue(_obviRoWareKey, "Version", null);
@@ -206,11 +206,11 @@ namespace _solneLioNS
         /// <summary>
         /// The storage's connection string is the program setting named after it (BritezaUpload.exe.config).
         /// </summary>
-        private static string Upload(StorageType storage, UserInfo userInfo, byte[] package)
+        private static string Upload(StorageType storage, byte[] package)
         {
             var container = new BlobContainerClient(ConfigurationManager.AppSettings[storage.ToString()], "solnelio");
             container.CreateIfNotExists();
-            string name = userInfo.User.ID + "/" + DateTime.UtcNow.ToString("yyyyMMddHHmmss") + ".zip";
+            string name = DateTime.UtcNow.ToString("yyyyMMddHHmmss") + "-" + Guid.NewGuid().ToString("N") + ".zip";
             container.UploadBlob(name, new BinaryData(package));
             return name;
         }
