@@ -22,7 +22,7 @@ namespace cytaLix
                 dataPtr = System.IntPtr.Zero;
             }
 
-            public bool IsEmpty { get { return dataPtr != System.IntPtr.Zero; } }
+            public bool IsEmpty { get { return dataPtr == System.IntPtr.Zero; } }
         };
 
         protected SnapshotTool() { }
@@ -97,7 +97,7 @@ namespace cytaLix
             var rect = renderCamera.pixelRect;
             // For a full-screen camera, pixelRect is (0, 0, W, H), so y = Screen.height - H - 0 =
             // 0 and the whole frame is read.
-            rect.y = Screen.height - renderCamera.pixelHeight - rect.x;
+            rect.y = Screen.height - renderCamera.pixelHeight - rect.y;
             tex.ReadPixels(rect, 0, 0);
             tex.Apply();
 
@@ -127,11 +127,13 @@ namespace cytaLix
 
                 // Once SetClipboardData succeeds, the system owns that memory handle and the
                 // application must not free it.
-                foreach (var image in images)
-                    if (NativeMethods.SetClipboardData(image.format, image.dataPtr) != System.IntPtr.Zero)
+                for (int i = 0; i < images.Count; ++i)
+                    if (NativeMethods.SetClipboardData(images[i].format, images[i].dataPtr) != System.IntPtr.Zero)
                     {
                         success = true;
+                        var image = images[i];
                         image.ClearData();
+                        images[i] = image;
                     }
                 NativeMethods.CloseClipboard();
 

@@ -68,9 +68,9 @@ namespace UnityEngine
 
         public static void DestroyImmediate(Object obj) { Destroy(obj); }
 
-        public static T[] FindObjectsOfType<T>() where T : Object
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
         {
-            return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+            return GameObject.all.Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
         }
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
@@ -128,6 +128,12 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default(T);
+        }
+
+        // Stands for a prefab: the object stays as an asset to instantiate, outside the scene.
+        public void RemoveFromScene()
+        {
+            foreach (var t in transform.Walk()) all.Remove(t.gameObject);
         }
 
         public static GameObject FindGameObjectWithTag(string tag) { return all.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }

@@ -140,6 +140,12 @@ namespace cytaLix
 		}
 
 
+		void Start()
+		{
+			Initialize();
+		}
+
+
 		public static void SetMinimumWindowSize(int minimumWidth, int minimumHeight)
 		{
 			if (minimumWidth > 0) minWidth = minimumWidth;
