@@ -26,7 +26,11 @@ namespace BriteZa.Win32
         ToolWindow = 0x00000080,
         Layered = 0x00080000,
         Composited = 0x02000000,
-        NoActivate = 0x08000000
+        NoActivate = 0x08000000,
+        WS_EX_TOPMOST = TopMost,
+        WS_EX_TRANSPARENT = Transparent,
+        WS_EX_LAYERED = Layered,
+        WS_EX_NOACTIVATE = NoActivate
     }
 
     /// <summary>
@@ -72,6 +76,8 @@ namespace BriteZa.Win32
         LeftButtonUp = 0x0202,
         RightButtonDown = 0x0204,
         RightButtonUp = 0x0205,
+        RButtonDown = RightButtonDown,
+        RButtonUp = RightButtonUp,
 
         XButtonDown = 0x020B,
         XButtonUp = 0x020C,

@@ -38,6 +38,8 @@ namespace BriteZa.Win32
             Bottom = bottom;
         }
 
+        public static Rect FromXYWH(int x, int y, int width, int height) => new Rect(x, y, x + width, y + height);
+
         public static explicit operator System.Drawing.Rectangle(Rect r) => System.Drawing.Rectangle.FromLTRB(r.Left, r.Top, r.Right, r.Bottom);
     }
 
@@ -148,6 +150,46 @@ namespace BriteZa.Win32
     public enum GWL
     {
         ExStyle = -20
+    }
+
+    /// <summary>Edit control messages.</summary>
+    public enum EM
+    {
+        GETRECT = 0x00B2,
+        SETRECT = 0x00B3
+    }
+
+    /// <summary>SystemParametersInfo actions.</summary>
+    public enum SPI : uint
+    {
+        SetKeyboardSpeed = 0x000B,
+        SetKeyboardDelay = 0x0017,
+        GetWheelScrollLines = 0x0068
+    }
+
+    /// <summary>SystemParametersInfo update flags.</summary>
+    [Flags]
+    public enum SPIF : uint
+    {
+        NoUpdate = 0,
+        UpdateINIFile = 0x01,
+        SendChange = 0x02
+    }
+
+    /// <summary>ScrollWindowEx flags.</summary>
+    [Flags]
+    public enum SWX : uint
+    {
+        ScrollChildren = 0x0001,
+        Invalidate = 0x0002,
+        Erase = 0x0004
+    }
+
+    /// <summary>LoadImage / PrivateExtractIcons flags.</summary>
+    [Flags]
+    public enum LR : uint
+    {
+        DefaultColor = 0
     }
 
     /// <summary>ShowWindow commands.</summary>
