@@ -71,8 +71,8 @@ namespace _dorbeTo
 		private void ThreadProc()
 		{
 			Log.WriteLine($"Started thread for {_device.DevicePath}, path: {_device.DevicePath.Path}");
-			IntPtr client = LibDFU.EuclidControl.HidClientOpen(_device.DevicePath.Path);
-			if (client == LibDFU.EuclidControl.InvalidHandleValue)
+			IntPtr client = EuclidControl.HidClientOpen(_device.DevicePath.Path);
+			if (client == EuclidControl.InvalidHandleValue)
 			{
 				Log.WriteLine("Failed to open HID client");
 				return;
@@ -181,7 +181,7 @@ namespace _dorbeTo
 
 			// Cleanup runs after every exit path of the loop except a failed HID open, which
 			// returns before any resources are allocated.
-			LibDFU.EuclidControl.HidClientClose(client);
+			EuclidControl.HidClientClose(client);
 
 			Marshal.FreeHGlobal(data);
 			Marshal.FreeHGlobal(hArr);

@@ -9,6 +9,7 @@ namespace _dorbeTo
 	/// </summary>
 	public enum DeviceType
 	{
+		None = -1,
 		CM = 0,
 		NP = 1,
 		Undetermined = 2,
@@ -22,7 +23,10 @@ namespace _dorbeTo
 		KBP_C668 = 10,
 		NPP = 11,
 		SMWBE = 12,
-		SMPWBE = 13
+		SMPWBE = 13,
+		// What the dedicated receivers of these two kinds pair.
+		SpaceExplorer = SMW,
+		SpaceNavigator = SMPW
 	}
 
 	public class DeviceInfo
@@ -46,6 +50,16 @@ namespace _dorbeTo
 			{ DeviceType.NPP, "Numpad Pro" },
 			{ DeviceType.SMWBE, "SpaceMouse Wireless" },
 			{ DeviceType.SMPWBE, "SpaceMouse Pro Wireless" }
+		};
+
+		/// <summary>
+		/// Product ids of the devices that can be connected by cable.
+		/// </summary>
+		private static IDictionary<int, DeviceType> _cableProductIds = new Dictionary<int, DeviceType>()
+		{
+			{ 0xC62E, DeviceType.SMW },
+			{ 0xC631, DeviceType.SMPW },
+			{ 0xC650, DeviceType.CM }
 		};
 
 		private DevicePathEx _devPath;
@@ -163,6 +177,14 @@ namespace _dorbeTo
 			Type = type;
 			SlotIndex = slotIndex;
 			SerialNumber = serialNumber;
+		}
+
+		/// <summary>
+		/// The type of a device connected by cable, None for any other product id.
+		/// </summary>
+		public static DeviceType GetCableDeviceType(int productId)
+		{
+			return _cableProductIds.TryGetValue(productId, out var type) ? type : DeviceType.None;
 		}
 
 		public static string GetDeviceName(DeviceType type)

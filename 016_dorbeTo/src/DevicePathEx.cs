@@ -99,7 +99,7 @@ namespace _dorbeTo
             this.Col = this._devPath.IndexOf("&COL") is var indexCol && indexCol >= 0 && int.TryParse(this._devPath.Substring(indexCol + 4, 2), out var col) ? col : -1;
 
             // Cable connected device
-            this.IsCableConnected = Enum.IsDefined(typeof(DeviceType), this.Pid);
+            this.IsCableConnected = DeviceInfo.GetCableDeviceType(this.Pid) != DeviceType.None;
 
             // Receiver DFU mode
             this.IsReceiverInDfuMode = this._devPath.Contains(@"\USB#VID_256F&PID_C653#");

@@ -528,10 +528,10 @@ namespace _dorbeTo
             // DeviceType.NP any keyboard Pid; other types need an exact match.
             return _connectedDevices.Exists(d => d.IsCableConnected && (
                 type == DeviceType.CM
-                    ? DeviceInfo.IsMouseType((DeviceType)d.Pid)
+                    ? DeviceInfo.IsMouseType(DeviceInfo.GetCableDeviceType(d.Pid))
                     : type == DeviceType.NP
-                    ? DeviceInfo.IsKeyboardType((DeviceType)d.Pid)
-                    : d.Pid == (int)type
+                    ? DeviceInfo.IsKeyboardType(DeviceInfo.GetCableDeviceType(d.Pid))
+                    : DeviceInfo.GetCableDeviceType(d.Pid) == type
             ));
         }
 

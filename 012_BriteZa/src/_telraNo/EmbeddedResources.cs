@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Xml;
 
-namespace _telraNo
+namespace _dorbeTo
 {
     internal static class EmbeddedResources
     {
@@ -241,7 +241,7 @@ namespace _telraNo
             if (string.IsNullOrEmpty(s_str))
             {
                 s_str = GetResourceString(resourceStrEng, key);
-                Log.Message(String.Format("Not found resource string for key '{0}'. English value is used", key), showMessage: false);
+                Log.WriteLine(String.Format("Not found resource string for key '{0}'. English value is used", key));
             }
             return s_str;
         }

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace _telraNo
+namespace _dorbeTo
 {
 	public class NoSelectButton : System.Windows.Forms.Button
 	{
@@ -16,6 +16,26 @@ namespace _telraNo
             set { m_commandImage = value; }
         }
         public Image RegularImage { get; set; }
+
+        /// <summary>
+        /// Whether the button can take the focus, e.g. by the Tab key; it can't by default.
+        /// </summary>
+        public bool Selectable
+        {
+            get { return GetStyle(ControlStyles.Selectable); }
+            set { SetStyle(ControlStyles.Selectable, value); }
+        }
+
+        /// <summary>
+        /// Adds the area to the button's clickable and drawn region.
+        /// </summary>
+        public void AddRegion(Region region)
+        {
+            if (Region == null)
+                Region = region;
+            else
+                Region.Union(region);
+        }
         public Image HoverImage { get; set; }
         public string OwnerDrawText
         {

@@ -1,8 +1,10 @@
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using System;
+using _telraNo;
 
-namespace _telraNo
+namespace _dorbeTo
 {
     public class SingleBorderPanel : Form_ExStyle
     {
@@ -118,6 +120,76 @@ namespace _telraNo
                 if (s_frm.Owner.WindowState == FormWindowState.Minimized)
                     s_frm.Owner.WindowState = FormWindowState.Normal;
             }
+        }
+
+        /// <summary>
+        /// Set once the Tab key is used, so panels keep a visible keyboard selection from then on.
+        /// </summary>
+        public static bool TabMode { get; private set; }
+
+        public void ActivateTabMode()
+        {
+            TabMode = true;
+            SelectNextControl(ActiveControl, true, true, true, true);
+        }
+
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            if (keyData == Keys.Tab && !TabMode)
+            {
+                ActivateTabMode();
+                return true;
+            }
+            return base.ProcessDialogKey(keyData);
+        }
+
+        protected virtual void CloseBtn_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        /// <summary>
+        /// Closes every open panel, the last opened first, which ends the program.
+        /// </summary>
+        public void CloseAllPanels()
+        {
+            foreach (var form in Application.OpenForms.Cast<Form>().Reverse().ToList())
+                form.Close();
+        }
+
+        /// <summary>
+        /// The location that centres the given panel on this one.
+        /// </summary>
+        public Point MeasureLocation(Form panel)
+        {
+            return new Point(Left + (Width - panel.Width) / 2, Top + (Height - panel.Height) / 2);
+        }
+
+        /// <summary>
+        /// Shows the next panel of the pairing steps in place of this one, which is hidden and
+        /// stays its owner. A panel that closes without showing its owner again ends the owner too.
+        /// </summary>
+        public void ShowDialog<T>() where T : Form, new()
+        {
+            ShowPanel(new T());
+        }
+
+        public void ShowDialog<T, TArg>(TArg arg) where T : Form
+        {
+            ShowPanel((T)Activator.CreateInstance(typeof(T), arg));
+        }
+
+        private void ShowPanel(Form panel)
+        {
+            panel.StartPosition = FormStartPosition.Manual;
+            panel.Location = new Point(Left + (Width - panel.Width) / 2, Top + (Height - panel.Height) / 2);
+            panel.FormClosed += (s, e) => BeginInvoke((MethodInvoker)delegate
+            {
+                if (!Visible && !IsDisposed)
+                    Close();
+            });
+            Hide();
+            panel.Show(this);
         }
 
         protected virtual void MinimizeBtn_Click(object sender, EventArgs e)

@@ -277,6 +277,7 @@ namespace LibDFU
 		/// <summary>
 		/// msg is marshalled as UTF-8, unlike the ANSI CharSet used by the imports.
 		/// </summary>
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
 		private delegate UInt32 FPUpdate(IntPtr context, UInt32 percent, UInt32 msg_type, UInt32 msg_size, [MarshalAs(UnmanagedType.LPUTF8Str)] String msg);
 
 		private static class NativeMethods
