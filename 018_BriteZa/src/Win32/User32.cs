@@ -15,7 +15,7 @@ namespace BriteZa.Win32.User32
         public static IntPtr MakeWParam(int low, int high) => new IntPtr((high << 16) | (low & 0xFFFF));
         public static IntPtr MakeLParam(int low, int high) => new IntPtr((high << 16) | (low & 0xFFFF));
 
-        [DllImport("user32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+        [DllImport("user32.dll", SetLastError = true)]
         public static extern int RegisterWindowMessage(string message);
 
         [DllImport("user32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
