@@ -4,7 +4,7 @@ using UnityEngine.UI;
 namespace cytaLix
 {
     /// <summary>
-    /// Shows a short message for a few seconds.
+    /// Shows a short message in its text for a few seconds.
     /// </summary>
     public class NotificationManager : Singleton<NotificationManager>
     {
@@ -21,16 +21,15 @@ namespace cytaLix
         public static void ShowMessage(string message)
         {
             var manager = Instance;
-            if (manager.messageText)
-                manager.messageText.text = message;
+            manager.messageText.text = message;
+            manager.messageText.gameObject.SetActive(true);
             manager.hideTime = Time.time + manager.showTime;
-            manager.gameObject.SetActive(true);
         }
 
         void Update()
         {
             if (Time.time > hideTime)
-                gameObject.SetActive(false);
+                messageText.gameObject.SetActive(false);
         }
     }
 }

@@ -811,6 +811,7 @@ namespace cytaLix.NL
                 // length while w keeps its value.
                 Vector4 vector = m_cam.worldToCameraMatrix.GetColumn(3);
                 float w = vector.w;
+                vector.w = 0;
                 vector.Normalize();
                 vector *= length;
                 vector.w = w;
@@ -1273,6 +1274,7 @@ namespace cytaLix.NL
                 {
                     Vector4 vector = m_cam.worldToCameraMatrix.GetColumn(3);
                     float w = vector.w;
+                    vector.w = 0;
                     vector.Normalize();
                     // The scroll value shrinks or grows the distance proportionally: scroll 0.1 at
                     // distance 20 moves the camera to 18. It is never nearer than a third of the
