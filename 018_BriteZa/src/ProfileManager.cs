@@ -11,8 +11,7 @@ namespace BriteZa
 		/// The COM server is created as soon as the instance is constructed; construction throws if
 		/// the class is not registered.
 		/// </summary>
-		private readonly ProfileServer.Manager manager =
-			(ProfileServer.Manager)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("A4231B76-79DD-4E1E-84EB-5684D74768E6")));
+		private readonly ProfileServer.Manager manager = new ProfileServer.Manager();
 
 		private EventHandler stateChanged;
 
