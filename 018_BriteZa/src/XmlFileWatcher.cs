@@ -11,14 +11,12 @@ namespace BriteZa
 	/// </summary>
 	public class XmlFileChangedEventArgs<T> : EventArgs where T : XmlDocument
 	{
-		public XmlFileChangedEventArgs(T document, string fullPath)
+		public XmlFileChangedEventArgs(T document)
 		{
 			Document = document;
-			FullPath = fullPath;
 		}
 
 		public T Document { get; private set; }
-		public string FullPath { get; private set; }
 	}
 
 	/// <summary>
@@ -71,7 +69,7 @@ namespace BriteZa
 
 		private void Watcher_Changed(object sender, FileSystemEventArgs e)
 		{
-			OnChanged(new XmlFileChangedEventArgs<T>(Read(e.FullPath), e.FullPath));
+			OnChanged(new XmlFileChangedEventArgs<T>(Read(e.FullPath)));
 		}
 
 		/// <summary>

@@ -75,7 +75,6 @@ namespace Core.Tests
 				Assert.True(changed.Wait(TimeSpan.FromSeconds(20)), "ProfileChanged was not raised");
 				Assert.Equal("Top", profile.Data.GetText("V3DK_1"));
 				Assert.Equal(43, profile.Data.HashCode);
-				WriteState("App_Modeler", 42);
 			}
 		}
 
