@@ -20,7 +20,7 @@ namespace BriteZa.RadialMenus {
         private Mutex mutex;
 
         public static RadialMenus.MenuCfgObserver MenuCfgObserver { get; private set; } = null;
-        public static RadialMenus.ProfileManager ProfileManager { get; private set; } = null;
+        public static BriteZa.ProfileManager ProfileManager { get; private set; } = null;
 
         /// <summary>
         /// Registered by name, so every process that registers the same string gets the same
@@ -232,7 +232,7 @@ namespace BriteZa.RadialMenus {
                     Shutdown();
                     return;
                 } else {
-                    ProfileManager = new RadialMenus.ProfileManager();
+                    ProfileManager = new BriteZa.ProfileManager();
                     // The title must equal WindowName, because other instances find this window
                     // with FindWindow by that title.
                     MainWindow.Title = WindowName;

@@ -19,7 +19,7 @@ namespace BriteZa.RadialMenus {
         /// </summary>
         readonly RadialMenuBase[] radialMenus = new RadialMenuBase[2];
         RadialMenuBase menu;
-        readonly MenuCfg menuCfg = new MenuCfg();
+        readonly MenuCfg menuCfg = App.MenuCfgObserver;
         int srcButtonID;
         int srcDeviceID;
         int srcPressRelease;

@@ -43,7 +43,7 @@ namespace BriteZa.RadialMenus
 		{
 			menuCfgPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
 			// Go into dravano
-			menuCfgPath = menuCfgPath + @"\3Dconnexion";
+			menuCfgPath = menuCfgPath + @"\dravaNo";
 			// With create false, nothing is created, and the method returns false if any folder in
 			// the chain is missing.
 			if (!Directory.Exists(menuCfgPath) & create)

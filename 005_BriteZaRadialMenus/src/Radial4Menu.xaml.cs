@@ -7,6 +7,7 @@ namespace BriteZa.RadialMenus
 	using System.Diagnostics;
 
 	using SVG;
+	using Image = System.Windows.Controls.Image;
 	using TextBlockExtensions;
 
 	/// <summary>

@@ -6,6 +6,7 @@ namespace BriteZa.RadialMenus
 	using System.Windows;
 	using System.Windows.Media.Effects;
 	using SVG;
+	using Image = System.Windows.Controls.Image;
 	using System.Security.Policy;
 	using System.Windows.Automation.Peers;
 	using TextBlockExtensions;

@@ -90,6 +90,11 @@ namespace BriteZa.RadialMenus
             Height = size.Y;
           
             AddHandler(LoadedEvent, new RoutedEventHandler(RadialMenuBase_Loaded), handledEventsToo: true);
+            PreviewMouseLeftButtonDown += RadialMenuBase_PreviewMouseLeftButtonDown;
+            PreviewMouseMove += RadialMenuBase_PreviewMouseMove;
+            MouseMove += RadialMenuBase_MouseMove;
+            MouseLeftButtonUp += RadialMenuBase_MouseLeftButtonUp;
+            MouseRightButtonUp += RadialMenuBase_MouseRightButtonUp;
 
             NameScope.SetNameScope(this, new NameScope());
 
@@ -656,6 +661,7 @@ namespace BriteZa.RadialMenus
             // must then stay shown.
             if (Hiding)
             {
+                active = false;
                 base.Hide();
 
                 foreach (var bt in this.FindVisualChildren<Button>())
