@@ -568,6 +568,19 @@ namespace BriteZa
                 User32.NativeMethods.SetWindowPlacement(helper.Handle, windowPlacement);
             }
 
+            /// <summary>
+            /// After a drag, moves the bar back inside the bounds of the screen it was dropped on,
+            /// so no part of it is left off-screen.
+            /// </summary>
+            private void MoveIntoView()
+            {
+                var bounds = System.Windows.Forms.Screen.FromHandle(new WindowInteropHelper(this).Handle).Bounds;
+                Point topLeft = this.TransformFromDevice(bounds.Location);
+                Point bottomRight = this.TransformFromDevice(new System.Drawing.Point(bounds.Right, bounds.Bottom));
+                this.Left = Math.Max(topLeft.X, Math.Min(this.Left, bottomRight.X - this.Width));
+                this.Top = Math.Max(topLeft.Y, Math.Min(this.Top, bottomRight.Y - this.Height));
+            }
+
             private System.Drawing.Point TransformToDevice(Point units)
             {
                 using (var graphics = System.Drawing.Graphics.FromHwnd(IntPtr.Zero))

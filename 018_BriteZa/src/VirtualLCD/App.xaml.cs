@@ -235,9 +235,9 @@ namespace BriteZa.VirtualLCD
                 else if (CommandlineArgs[i].StartsWith(actionTxt, System.StringComparison.OrdinalIgnoreCase))
                 {
                     string arg = CommandlineArgs[i]
-                      .Substring(procIdTxt.Length)
+                      .Substring(actionTxt.Length)
                       .ToLowerInvariant();
-                    _ = arg.Trim();
+                    arg = arg.Trim();
 
                     // Checks run in order and a later match overrides an earlier one. A value
                     // holding both show and exit gives Exit.

@@ -8,10 +8,11 @@ using System.Windows;
 using Microsoft.Win32;
 using BriteZa.Lcd;
 using BriteZa.Win32;
+using User32 = BriteZa.Win32.User32;
 
 namespace BriteZa.VirtualLCD
 {
-    public partial class MainWindow : Window, IDisposable
+    public partial class MainWindow : System.Windows.Window, IDisposable
     {
         private readonly Dictionary<int, OnScreenDisplay> huds = [];
         private readonly Dictionary<int, OnScreenDisplay> vlcds = [];

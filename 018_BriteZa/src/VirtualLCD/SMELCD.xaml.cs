@@ -52,8 +52,8 @@ namespace BriteZa.VirtualLCD
 			Infoline_Text.Text = String.Empty;
 			foreach (var b in ButtonControls.Select(x => x.Value))
 			{
-				var text = b.text;
-				var image = b.image;
+				var text = b.Content;
+				var image = b.Icon;
 				text.Text = String.Empty;
 				image.Source = null;
 			}
@@ -179,8 +179,8 @@ namespace BriteZa.VirtualLCD
 			if (Infoline_Text.Text.Length > 0) return false;
 			foreach (var b in ButtonControls.Select(x => x.Value))
 			{
-				var text = b.text;
-				var image = b.image;
+				var text = b.Content;
+				var image = b.Icon;
 				if (text.Text.Length > 0 ||
 					image.Source != null)
 				{
@@ -226,18 +226,18 @@ namespace BriteZa.VirtualLCD
 
 			foreach (var button in ButtonControls)
 			{
-				var image = sp3.GetImageSource(button.Key, new Size(button.Value.image.Width, button.Value.image.Height));
+				var image = sp3.GetImageSource(button.Key, new Size(button.Value.Icon.Width, button.Value.Icon.Height));
 				if (
-					(Layout.ButtonStyle != BriteZa.Lcd.ButtonStyle.IconsOnly && button.Value.text.Text != sp3.GetText(button.Key)) ||
-					(Layout.ButtonStyle != BriteZa.Lcd.ButtonStyle.TextOnly && !Equals(button.Value.image.Source, image))
+					(Layout.ButtonStyle != BriteZa.Lcd.ButtonStyle.IconsOnly && button.Value.Content.Text != sp3.GetText(button.Key)) ||
+					(Layout.ButtonStyle != BriteZa.Lcd.ButtonStyle.TextOnly && !Equals(button.Value.Icon.Source, image))
 					)
 				{
 					hasChanged = true;
-					button.Value.border.Tag = true;
+					button.Value.Border.Tag = true;
 				}
 				else
 				{
-					button.Value.border.Tag = false;
+					button.Value.Border.Tag = false;
 				}
 			}
 			return hasChanged;
@@ -301,8 +301,8 @@ namespace BriteZa.VirtualLCD
 			var imageVisibility = Layout.ButtonStyle != BriteZa.Lcd.ButtonStyle.TextOnly ? Visibility.Visible : Visibility.Collapsed;
 			foreach (var button in ButtonControls.Select(x => x.Value))
 			{
-				var text = button.text;
-				var image = button.image;
+				var text = button.Content;
+				var image = button.Icon;
 				if (image.Source == null)
 				{
 					image.Visibility = Visibility.Collapsed;
@@ -339,8 +339,8 @@ namespace BriteZa.VirtualLCD
 		{
 			foreach (var button in ButtonControls)
 			{
-				button.Value.image.Source = sp3.GetImageSource(button.Key, new Size(button.Value.image.Width, button.Value.image.Height));
-				button.Value.text.Text = sp3.GetText(button.Key);
+				button.Value.Icon.Source = sp3.GetImageSource(button.Key, new Size(button.Value.Icon.Width, button.Value.Icon.Height));
+				button.Value.Content.Text = sp3.GetText(button.Key);
 			}
 		}
 
@@ -463,7 +463,7 @@ namespace BriteZa.VirtualLCD
 						scale = (float)(frames - i - 1) / frames;
 					}
 
-					foreach (var border in ButtonControls.Select(x => x.Value.border))
+					foreach (var border in ButtonControls.Select(x => x.Value.Border))
 					{
 						var stackPanel = border.Child as StackPanel;
 						// Tag holds the bool set by IsContentChanged. It is cast directly, so
@@ -493,7 +493,7 @@ namespace BriteZa.VirtualLCD
 
 				// The transforms are cleared so that later single-frame renders show every button
 				// at full size.
-				foreach (var border in ButtonControls.Select(x => x.Value.border))
+				foreach (var border in ButtonControls.Select(x => x.Value.Border))
 				{
 					(border.Child as StackPanel).RenderTransform = null;
 				}
@@ -547,6 +547,8 @@ namespace BriteZa.VirtualLCD
 				WriteFile();
 			});
 		}
+
+		private static void DebugPrintStackTrace(Exception e) => System.Diagnostics.Debug.Print(e.ToString());
 
 		private readonly string bitmapFilename;
 		private bool disposed = false;

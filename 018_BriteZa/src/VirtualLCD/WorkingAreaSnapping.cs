@@ -8,6 +8,7 @@ using BriteZa.Win32;
 using BriteZa.Win32.User32;
 
 using Point = System.Windows.Point;
+using Rect = System.Windows.Rect;
 
 
 namespace BriteZa.VirtualLCD

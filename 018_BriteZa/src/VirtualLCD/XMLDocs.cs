@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Xml;
 using Microsoft.Win32;
-using BriteZa.Xml;
 
 namespace BriteZa.VirtualLCD
 {
@@ -114,11 +113,11 @@ namespace BriteZa.VirtualLCD
         {
             get 
             {
-                return Globals[1];
+                return Globals[Globals.Count - 1];
             }
             private set
             {
-                Globals[1] = value;
+                Globals[Globals.Count - 1] = value;
             }
         }
 
