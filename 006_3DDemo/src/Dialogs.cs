@@ -113,6 +113,7 @@ namespace _3DDemo
 	{
 		public SpeedControlForm() : base( "Speed control", "How fast the model follows the controller:", DialogResult.OK )
 		{
+			label.Height = 24;
 			TrackBar speed = new TrackBar { Minimum = 1, Maximum = 20, Value = (int)Math.Round( Magellan.Speed * 5 ), Location = new Point( 12, 40 ), Size = new Size( 336, 45 ) };
 			speed.ValueChanged += delegate { Magellan.Speed = speed.Value / 5.0; };
 			Controls.Add( speed );

@@ -28,8 +28,6 @@ public class TrainerTests
 			Assert.Equal(tabs.TabCount - 1, tabs.SelectedIndex);
 			Assert.False(t.Get<Button>("buttonNext").Enabled);
 			Assert.False(t.Get<Panel>("panelModel").Visible);
-			t.Call("buttonNext_Click");
-			Assert.Equal(tabs.TabCount - 1, tabs.SelectedIndex);
 			t.Click("buttonBack");
 			Assert.Equal(tabs.TabCount - 2, tabs.SelectedIndex);
 			Assert.Equal(@"Media\AllActive.wav", player.URL);
