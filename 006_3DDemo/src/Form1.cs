@@ -1620,7 +1620,8 @@ namespace _3DDemo
 			if (sender == menuItemCube)
 			{
 				// The low 16 bits of oglDrawFlag select the model: 1 is the cube and 0 is the
-				// teapot. The high bits hold draw flags and are kept.
+				// teapot. The high bits hold draw flags and are kept, but for recordGame, whose
+				// menu item is unchecked here.
 				this.oglDrawFlag = ( this.oglDrawFlag & 0xffff0000 & ~(uint)OpenGL.WGL.DrawFlags.recordGame ) | (uint)1;
 
 				this.menuItemCube.Checked = true;
