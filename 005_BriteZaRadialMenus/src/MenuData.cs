@@ -47,10 +47,23 @@ namespace BriteZa.RadialMenus
 	/// </summary>
 	public class LayoutData
 	{
+		// The colours sit in their own object, made when first used, so that a menu is read
+		// without loading the WPF assemblies (the tests run where these are missing).
+		private ButtonColors colors;
+
 		public MenuStyle Style { get; set; }
-		public Color ButtonBackColor { get; set; } = Color.FromArgb(245, 240, 240, 240);
-		public Color ButtonForeColor { get; set; } = Color.FromRgb(0x22, 0x22, 0x22);
-		public Color ButtonPressBackColor { get; set; } = Color.FromArgb(0xFD, 0xC9, 0xC9, 0xC9);
+		public Color ButtonBackColor { get => Colors.Back; set => Colors.Back = value; }
+		public Color ButtonForeColor { get => Colors.Fore; set => Colors.Fore = value; }
+		public Color ButtonPressBackColor { get => Colors.PressBack; set => Colors.PressBack = value; }
+
+		private ButtonColors Colors => colors ?? (colors = new ButtonColors());
+
+		private class ButtonColors
+		{
+			internal Color Back = Color.FromArgb(245, 240, 240, 240);
+			internal Color Fore = Color.FromRgb(0x22, 0x22, 0x22);
+			internal Color PressBack = Color.FromArgb(0xFD, 0xC9, 0xC9, 0xC9);
+		}
 	}
 
 	/// <summary>

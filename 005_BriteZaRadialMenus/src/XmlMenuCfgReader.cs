@@ -31,7 +31,11 @@ namespace BriteZa.RadialMenus
 		public override void Read(out MenuCfgData data)
 		{
 			data = null;
-			XPathNavigator root = new XPathDocument(Filename).CreateNavigator().SelectSingleNode("/*");
+			XPathNavigator root;
+			using (StreamReader streamReader = File.OpenText(Filename))
+			{
+				root = new XPathDocument(streamReader).CreateNavigator().SelectSingleNode("/*");
+			}
 			if (root == null)
 			{
 				return;
