@@ -65,7 +65,7 @@ namespace BriteZa.VirtualLCD
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="System.Windows.RoutedEventArgs"/> instance containing the event data.</param>
-        private new void BtnClose_Click(object sender, System.Windows.RoutedEventArgs e)
+        private void BtnClose_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             base.BtnClose_Click(sender, e);
         }
