@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using BriteZa.Win32;
+using Point = System.Drawing.Point;
 
 namespace BriteZa.SmartUi
 {

@@ -52,6 +52,15 @@ namespace BriteZa.SmartUi {
       base.Dispose(disposing);
     }
 
+    /// <summary>
+    /// Key event that also tells whether the Windows key was held (the extra key bit 0x00080000).
+    /// </summary>
+    public class KeyEventArgs : System.Windows.Forms.KeyEventArgs {
+      public KeyEventArgs(Keys keyData) : base(keyData) {}
+
+      public bool WinKey => (KeyData & (Keys)0x00080000) != 0;
+    }
+
     private bool winKeyDown;
 
     protected sealed override void OnKeyDown(System.Windows.Forms.KeyEventArgs e) {

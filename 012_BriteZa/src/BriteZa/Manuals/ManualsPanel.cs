@@ -8,6 +8,8 @@ using BriteZa;
 using BriteZa.SmartUi;
 using BriteZa.Win32;
 using BriteZa.Win32.User32;
+using NativeMethods = BriteZa.Win32.User32.NativeMethods;
+using Point = System.Drawing.Point;
 
 
 namespace BriteZa.Manuals

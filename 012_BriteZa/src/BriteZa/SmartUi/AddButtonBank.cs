@@ -48,7 +48,7 @@ namespace BriteZa.SmartUi
             BaseMouseDown(sender, e);
         }
 
-        private void IdText_KeyUp(object sender, KeyEventArgs e)
+        private void IdText_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
         }
 
@@ -67,7 +67,7 @@ namespace BriteZa.SmartUi
             }
         }
 
-        private void NameText_KeyUp(object sender, KeyEventArgs e)
+        private void NameText_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
         }
 

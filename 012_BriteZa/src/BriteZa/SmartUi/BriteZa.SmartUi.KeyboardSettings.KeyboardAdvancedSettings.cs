@@ -8,11 +8,9 @@ namespace BriteZa.SmartUi
 
 	using Microsoft.Win32;
 	using Res = Resource;
-	using static BriteZa.ExtensionMethods;
+	using static BriteZa.SmartUi.ExtensionMethods;
 	using BriteZa.Win32;
-	using NativeMethods = BriteZa.Win32.User32.NativeMethods;
 
-	using XMLDocs = Manager.XMLDocs;
 
 	/// <summary>
 	/// Advanced keyboard settings dialog. Media key assignments go through ButtonData, the
@@ -168,7 +166,7 @@ namespace BriteZa.SmartUi
 				ChangeKeyboardInputMode(false);
 		}
 
-		private void ScoutAdvancedSettings_KeyDown(object sender, KeyEventArgs e)
+		private void ScoutAdvancedSettings_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			if ((e.KeyCode < Keys.D0 || e.KeyCode > Keys.D9)
 				&& (e.KeyCode < Keys.NumPad0 || e.KeyCode > Keys.NumPad9)

@@ -385,7 +385,7 @@ namespace BriteZa.SmartUi
 				{
 					// If this is a Menu use the image from its MenuDefinition element.
 					string xpath = string.Format(XMLDocs.XPathCustomFormatter, "/*/Menus/Menu[ID={0:V}]/Image", menuNode.InnerText);
-					imageElement = XMLDocs.SelectSingleNode( xpath);
+					imageElement = (XmlElement)XMLDocs.SelectSingleNode( xpath);
 					if (imageElement != null)
 					{
 						image = SiImage.FromXPath(imageElement, ".");

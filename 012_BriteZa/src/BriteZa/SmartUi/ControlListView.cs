@@ -5,7 +5,6 @@ namespace BriteZa.SmartUi
     using System.Drawing;
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
-    using NativeMethods = Win32.User32.NativeMethods;
 
     /// <summary>
     /// Hosts item controls in a list, keeps one selected index (-1 when none) and scrolls by moving

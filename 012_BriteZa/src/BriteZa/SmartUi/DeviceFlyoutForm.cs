@@ -9,6 +9,7 @@ using System.Windows.Forms;
 
 using BriteZa.Win32;
 using BriteZa.Win32.User32;
+using Point = System.Drawing.Point;
 
 namespace BriteZa.SmartUi
 {

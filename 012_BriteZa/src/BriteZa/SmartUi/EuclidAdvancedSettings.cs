@@ -205,7 +205,7 @@ namespace BriteZa.SmartUi
         /// example "10" followed by "5" gives 105, which becomes "100". At most three characters
         /// are accepted.
         /// </summary>
-        private void EuclidAdvancedSettings_KeyDown(object sender, KeyEventArgs e)
+        private void EuclidAdvancedSettings_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             if (e.KeyCode >= Keys.D0 && e.KeyCode <= Keys.D9
                 || e.KeyCode >= Keys.NumPad0 && e.KeyCode <= Keys.NumPad9)

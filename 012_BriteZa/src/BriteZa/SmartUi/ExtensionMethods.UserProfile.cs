@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace BriteZa.SmartUi
 {
-	public static class ExtensionMethods
+	public static partial class ExtensionMethods
 	{
 		internal static void AddSequenceButtonAction(this XmlUserProfile profile, string actionID, string actionName, SiImage image, System.Collections.Generic.List<SequenceItem> sequenceItems, int sequencePause)
 		{
@@ -150,7 +150,7 @@ namespace BriteZa.SmartUi
 				// set.
 				if (nameNode == null)
 				{
-					nameNode = profile.ReadNode(System.Xml.XmlReader.Create(new System.IO.StringReader(@"<Name></Name>")));
+					nameNode = (System.Xml.XmlElement)profile.ReadNode(System.Xml.XmlReader.Create(new System.IO.StringReader(@"<Name></Name>")));
 					menuActionNode.AppendChild(nameNode);
 				}
 
@@ -189,7 +189,7 @@ namespace BriteZa.SmartUi
 			if (aNode == null)
 			{
 				save = true;
-				aNode = profile.ReadNode(System.Xml.XmlReader.Create(new System.IO.StringReader("<GesturesEnabled>true</GesturesEnabled>")));
+				aNode = (System.Xml.XmlElement)profile.ReadNode(System.Xml.XmlReader.Create(new System.IO.StringReader("<GesturesEnabled>true</GesturesEnabled>")));
 				// GesturesEnabled goes after the last of Image, Name or ID that exists. If none
 				// exist, InsertAfter with a null reference puts it first.
 				var afternode = menuNode["Image"] ?? menuNode["Name"] ?? menuNode["ID"];
@@ -201,7 +201,7 @@ namespace BriteZa.SmartUi
 			{
 				save = true;
 				// Menus that predate styles were four-button menus, so FourButton is the default.
-				aNode = profile.ReadNode(System.Xml.XmlReader.Create(new System.IO.StringReader("<Style>FourButton</Style>")));
+				aNode = (System.Xml.XmlElement)profile.ReadNode(System.Xml.XmlReader.Create(new System.IO.StringReader("<Style>FourButton</Style>")));
 				// GesturesEnabled is certain to exist here because the step above adds it when it
 				// is missing.
 				menuNode.InsertAfter(aNode, menuNode["GesturesEnabled"]);

@@ -646,7 +646,6 @@ namespace BriteZa.SmartUi
             this.SelectAllLabel.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(126)))), ((int)(((byte)(126)))), ((int)(((byte)(126)))));
             this.SelectAllLabel.Location = new System.Drawing.Point(54, 140);
             this.SelectAllLabel.Name = "SelectAllLabel";
-            this.SelectAllLabel.RightAlignment = false;
             this.SelectAllLabel.Size = new System.Drawing.Size(57, 14);
             this.SelectAllLabel.TabIndex = 71;
             this.SelectAllLabel.Text = "Select All";
@@ -667,7 +666,6 @@ namespace BriteZa.SmartUi
             this.ButtonConfigOnlyLabel.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(126)))), ((int)(((byte)(126)))), ((int)(((byte)(126)))));
             this.ButtonConfigOnlyLabel.Location = new System.Drawing.Point(231, 315);
             this.ButtonConfigOnlyLabel.Name = "ButtonConfigOnlyLabel";
-            this.ButtonConfigOnlyLabel.RightAlignment = false;
             this.ButtonConfigOnlyLabel.Size = new System.Drawing.Size(190, 14);
             this.ButtonConfigOnlyLabel.TabIndex = 73;
             this.ButtonConfigOnlyLabel.Text = "Import Button Configuration Only";

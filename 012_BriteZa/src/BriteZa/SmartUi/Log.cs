@@ -22,6 +22,11 @@ namespace BriteZa.SmartUi {
 			File.Create(logFileName).Close();
         }
 
+		/// <summary>
+		/// Message written from a pool thread, so the caller does not wait for the file.
+		/// </summary>
+		public static System.Threading.Tasks.Task MessageAsync(string msg) => System.Threading.Tasks.Task.Run(() => Message(msg));
+
 		public static void Message(string msg, bool callerInfo = false)
 		{
 			string finalMessage;

@@ -29,7 +29,7 @@ namespace BriteZa.SmartUi
         private void InitializeComponent()
         {
             this.flatPanel = new BriteZa.SmartUi.FlatPanel();
-            this.verticalScrollBar = new System.Windows.Forms.VScrollBar();
+            this.verticalScrollBar = new BriteZa.SmartUi.VScrollBar();
             this.textBox = new BriteZa.SmartUi.ScrollableTextBox();
             this.flatPanel.SuspendLayout();
             this.SuspendLayout();
@@ -92,7 +92,7 @@ namespace BriteZa.SmartUi
         #endregion
 
         private FlatPanel flatPanel;
-        private System.Windows.Forms.VScrollBar verticalScrollBar;
+        private BriteZa.SmartUi.VScrollBar verticalScrollBar;
         private ScrollableTextBox textBox;
     }
 }

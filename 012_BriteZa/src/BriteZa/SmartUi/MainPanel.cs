@@ -1114,7 +1114,7 @@ namespace BriteZa.SmartUi
 
             switch (App.ViewModel.Battery.Status)
             {
-                case ViewModel.BatteryStatus.State.NotPresent:
+                case ViewModel.BatteryStatus.State.None:
                     iconVisibility[BatteryStatus] = false;
                     break;
 

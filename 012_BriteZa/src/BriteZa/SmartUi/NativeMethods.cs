@@ -7,7 +7,7 @@ namespace BriteZa.SmartUi
     /// <summary>
     ///     Provides some methods from user32.dll.
     /// </summary>
-    internal class NativeMethods
+    internal partial class NativeMethods
     {
         /// <summary>
         /// Window message, style and flag values passed to the user32 functions below. Each value

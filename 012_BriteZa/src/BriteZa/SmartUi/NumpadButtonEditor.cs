@@ -257,7 +257,7 @@ namespace BriteZa.SmartUi
 
         private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(AppViewModel.DecimalSeparator))
+            if (e.PropertyName == nameof(App.ViewModel.DecimalSeparator))
             {
                 SetDecimalSeparatorControls();
             }

@@ -352,7 +352,7 @@ namespace BriteZa.SmartUi
             {
                 Manager manager = App.Profile.ProfileManager.Manager;
                 Appcfg appCfg = manager[App.ViewModel.ProfileID];
-                DeviceProfile profile = appCfg[App.ViewModel.Device, App.ViewModel.ButtonBank];
+                ProfileServer.DeviceProfile profile = appCfg[App.ViewModel.Device, App.ViewModel.ButtonBank];
 
                 try
                 {
@@ -732,7 +732,7 @@ namespace BriteZa.SmartUi
             }
         }
 
-        private void MenuName_KeyUp(object sender, KeyEventArgs e)
+        private void MenuName_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Tab)
             {

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using BriteZa.Win32;
 using Label = System.Windows.Forms.Label;
+using Point = System.Drawing.Point;
 using BriteZa.SVG;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;

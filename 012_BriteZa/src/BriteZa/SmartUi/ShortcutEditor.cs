@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using BriteZa.Win32;
+using Point = System.Drawing.Point;
 
 namespace BriteZa.SmartUi
 {

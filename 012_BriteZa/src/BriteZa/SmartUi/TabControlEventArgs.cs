@@ -2,6 +2,8 @@ using System.Windows.Forms;
 
 namespace BriteZa.SmartUi
 {
+    public delegate void TabControlEventHandler(object sender, TabControlEventArgs e);
+
     /// <summary>
     /// Carries this library's TabPage type, which the base class cannot hold, so the base receives
     /// null for the page.

@@ -330,7 +330,7 @@ namespace BriteZa.SmartUi
             this.UpdateRestoreButtonVisibility();
         }
 
-        private static async Task LoadImageIntoArrayAsync(Image[] images, int slot, Stream stream, SizeF size)
+        private static async Task LoadImageIntoArrayAsync(Image[] images, int slot, System.IO.Stream stream, SizeF size)
         {
             images[slot] = await BriteZa.SVG.Image.FromStreamAsync(stream, size);
         }

@@ -5,6 +5,7 @@ namespace BriteZa.SmartUi
     using System.Drawing;
     using System.Windows.Forms;
     using Win32;
+    using Point = System.Drawing.Point;
 
 
     /// <summary>
@@ -493,7 +494,7 @@ namespace BriteZa.SmartUi
             IntPtr intPtr = scrollableControl is null ? this.Parent.Handle : scrollableControl.Handle;
             // wParam packs the position in the high word and the ScrollEventType in the low word,
             // as SB converts it.
-            User32.NativeMethods.SendMessage(intPtr, NativeMethods.WM_VSCROLL, (IntPtr)info, IntPtr.Zero);
+            Win32.User32.NativeMethods.SendMessage(intPtr, NativeMethods.WM_VSCROLL, (IntPtr)info, IntPtr.Zero);
         }
 
         private void ScrollableControl_MouseWheel(object sender, MouseEventArgs e)

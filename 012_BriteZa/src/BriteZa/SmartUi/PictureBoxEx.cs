@@ -2,7 +2,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-namespace _telraNo
+namespace BriteZa.SmartUi
 {
 	public class PictureBoxEx : PictureBox
 	{

@@ -1,4 +1,4 @@
-namespace _telraNo
+namespace BriteZa.SmartUi
 {
     partial class FlyoutForm
     {
@@ -39,8 +39,8 @@ namespace _telraNo
             this.NoMatchLabel = new System.Windows.Forms.Label();
             this.MagnifyingGlass = new System.Windows.Forms.PictureBox();
             this.searchFilter = new System.Windows.Forms.TextBox();
-            this.customTree = new _telraNo.CustomTreeView();
-            this.customScrollBar1 = new _telraNo.CustomScrollBar();
+            this.customTree = new CustomTreeView();
+            this.customScrollBar1 = new CustomScrollBar();
             this.panel1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.MagnifyingGlass)).BeginInit();
             this.SuspendLayout();
@@ -75,7 +75,7 @@ namespace _telraNo
             // MagnifyingGlass
             // 
             this.MagnifyingGlass.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.MagnifyingGlass.Image = global::_telraNo.Resource.SmartUI_Icon_Magnifier;
+            this.MagnifyingGlass.Image = global::BriteZa.SmartUi.Resource.SmartUI_Icon_Magnifier;
             this.MagnifyingGlass.Location = new System.Drawing.Point(200, 21);
             this.MagnifyingGlass.Name = "MagnifyingGlass";
             this.MagnifyingGlass.Size = new System.Drawing.Size(12, 12);
@@ -106,7 +106,7 @@ namespace _telraNo
             this.customTree.Size = new System.Drawing.Size(192, 148);
             this.customTree.TabIndex = 1;
             this.customTree.PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.customTree_PreviewKeyDown);
-            this.customTree.NodeExpanded += new _telraNo.ExpandEventHandler(this.customTree_NodeExpanded);
+            this.customTree.NodeExpanded += new System.EventHandler<NodeExpandedEventArgs>(this.customTree_NodeExpanded);
             this.customTree.SizeChanged += new System.EventHandler(this.customTree_SizeChanged);
             this.customTree.Enter += new System.EventHandler(this.customTree_Enter);
             this.customTree.Leave += new System.EventHandler(this.customTree_Leave);

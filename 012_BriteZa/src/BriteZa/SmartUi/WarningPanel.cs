@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace _telraNo
+namespace BriteZa.SmartUi
 {
     public class WarningPanel:SingleBorderPanel
     {
@@ -19,6 +19,8 @@ namespace _telraNo
         private NoSelectButton OKBtn;
 
         internal Label WarningText;
+
+        private Label TitleLabel;
 
         private NoSelectButton CancelBtn;
 
@@ -45,6 +47,28 @@ namespace _telraNo
             if (buttons == WarningPanel.WarningPanelButtons.OK)
             {
                 this.OKBtn.Location = new Point(this.Width - this.OKBtn.Width - 32, this.OKBtn.Location.Y);
+            }
+        }
+
+        /// <summary>
+        /// The message; WarningText shows it.
+        /// </summary>
+        public override string Text
+        {
+            get => WarningText?.Text;
+            set => WarningText.Text = value;
+        }
+
+        /// <summary>
+        /// The heading above the message; hidden while empty.
+        /// </summary>
+        public string Title
+        {
+            get => TitleLabel.Text;
+            set
+            {
+                TitleLabel.Text = value;
+                TitleLabel.Visible = !string.IsNullOrEmpty(value);
             }
         }
 
@@ -79,6 +103,7 @@ namespace _telraNo
         {
             CancelBtn = new NoSelectButton();
             WarningText = new Label();
+            TitleLabel = new Label();
             CloseButton = new NoSelectButton();
             OKBtn = new NoSelectButton();
             SuspendLayout();
@@ -109,6 +134,15 @@ namespace _telraNo
             WarningText.TabIndex = 27;
             WarningText.TextAlign = ContentAlignment.MiddleLeft;
             WarningText.MouseDown += new MouseEventHandler(WarningPanel_MouseDown);
+            TitleLabel.BackColor = Color.Transparent;
+            TitleLabel.Font = new Font("Tahoma", 18f, FontStyle.Regular, GraphicsUnit.Pixel, 0);
+            TitleLabel.ForeColor = Color.Black;
+            TitleLabel.Location = new Point(31, 36);
+            TitleLabel.Name = "TitleLabel";
+            TitleLabel.Size = new Size(240, 25);
+            TitleLabel.TextAlign = ContentAlignment.MiddleLeft;
+            TitleLabel.Visible = false;
+            TitleLabel.MouseDown += new MouseEventHandler(WarningPanel_MouseDown);
             CloseButton.BackColor = Color.Transparent;
             CloseButton.CommandImage = null;
             CloseButton.DialogResult = DialogResult.Cancel;
@@ -149,6 +183,7 @@ namespace _telraNo
             ClientSize = new Size(302, 232);
             Controls.Add(CancelBtn);
             Controls.Add(WarningText);
+            Controls.Add(TitleLabel);
             Controls.Add(CloseButton);
             Controls.Add(OKBtn);
             DoubleBuffered = true;

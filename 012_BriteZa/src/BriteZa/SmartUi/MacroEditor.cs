@@ -6,9 +6,9 @@ using System.Security;
 using System.Windows.Forms;
 using System.Xml;
 
-using _telraNo.Properties;
+using BriteZa.SmartUi.Properties;
 
-namespace _telraNo
+namespace BriteZa.SmartUi
 {
     /// <summary>
     /// Dialog that records a macro into currentMacro and, on save, writes it under MacroTable in
@@ -96,6 +96,47 @@ namespace _telraNo
         }
 
         /// <summary>
+        /// Opens the macro with this ID from the user buttons document of the current button
+        /// configuration.
+        /// </summary>
+        public MacroEditor(string macroID) : this(App.ViewModel.UserButtonsDoc, macroID)
+        {
+        }
+
+        private CommandFlyoutForm commandsFlyout;
+
+        /// <summary>
+        /// The command flyout of the editor that opened this one. Without a document given, a new
+        /// macro is written to the flyout's user buttons document.
+        /// </summary>
+        internal CommandFlyoutForm CommandsFlyout
+        {
+            get => commandsFlyout;
+            set
+            {
+                commandsFlyout = value;
+                if (currentCfgDoc == null && value != null)
+                {
+                    currentCfgDoc = value.TreeView.XmlProfiles.UserButtons;
+                    macroName.Tag = false;
+                    macroBody.Tag = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// ID of the saved MacroEntry; the name the user typed.
+        /// </summary>
+        public string MacroId => macroName.Text;
+
+        public string MacroName => macroName.Text;
+
+        /// <summary>
+        /// A recorded macro has no image of its own.
+        /// </summary>
+        public SiImage MacroImage => null;
+
+        /// <summary>
         /// New macro: both Tags start false, so the placeholder texts are cleared on first entry.
         /// </summary>
         public MacroEditor(XmlDocument currentCfgDoc) : this()
@@ -123,8 +164,8 @@ namespace _telraNo
             // lookups use the escaped form.
             macroID = SecurityElement.Escape(macroID);
 
-            XmlNode sequence = currentCfgDoc.DocumentElement.SelectSingleNode(String.Format(XMLDocs.xpathCustomFormatter, "//MacroTable/MacroEntry[ID={0:V}]/Sequence", macroID));
-            XmlNode keyStroke = currentCfgDoc.DocumentElement.SelectSingleNode(String.Format(XMLDocs.xpathCustomFormatter, "//MacroTable/MacroEntry[ID={0:V}]/KeyStroke", macroID));
+            XmlNode sequence = currentCfgDoc.DocumentElement.SelectSingleNode(String.Format(XMLDocs.XPathCustomFormatter, "//MacroTable/MacroEntry[ID={0:V}]/Sequence", macroID));
+            XmlNode keyStroke = currentCfgDoc.DocumentElement.SelectSingleNode(String.Format(XMLDocs.XPathCustomFormatter, "//MacroTable/MacroEntry[ID={0:V}]/KeyStroke", macroID));
 
             if (sequence != null)
             {
@@ -170,7 +211,7 @@ namespace _telraNo
                 macroBody.Text = "";
 
                 // Modifier names are matched case-insensitively, and unknown names are ignored.
-                XmlNodeList modifiers = currentCfgDoc.DocumentElement.SelectNodes(String.Format(XMLDocs.xpathCustomFormatter, "//MacroTable/MacroEntry[ID={0:V}]/KeyStroke/Modifiers/Modifier", macroID));
+                XmlNodeList modifiers = currentCfgDoc.DocumentElement.SelectNodes(String.Format(XMLDocs.XPathCustomFormatter, "//MacroTable/MacroEntry[ID={0:V}]/KeyStroke/Modifiers/Modifier", macroID));
                 List<Keys> keyModifiers = new List<Keys>();
                 foreach (XmlNode modifier in modifiers)
                 {
@@ -196,7 +237,7 @@ namespace _telraNo
 
                 // The union returns Key and MouseButton nodes in document order, so mixed keys and
                 // buttons keep their stored order.
-                XmlNodeList keyEvents = currentCfgDoc.DocumentElement.SelectNodes(String.Format(XMLDocs.xpathCustomFormatter, "//MacroTable/MacroEntry[ID={0:V}]/KeyStroke/Key | //MacroTable/MacroEntry[ID={0:V}]/KeyStroke/MouseButton", macroID));
+                XmlNodeList keyEvents = currentCfgDoc.DocumentElement.SelectNodes(String.Format(XMLDocs.XPathCustomFormatter, "//MacroTable/MacroEntry[ID={0:V}]/KeyStroke/Key | //MacroTable/MacroEntry[ID={0:V}]/KeyStroke/MouseButton", macroID));
                 foreach(XmlNode keyEvent in keyEvents)
                 {
                     if(keyEvent.Name == "Key")
@@ -246,7 +287,7 @@ namespace _telraNo
         private void MinimizeBtn_Click(object sender, EventArgs e)
         {
             CheckMacroBodyFocus();
-            base.MinimizeBtn_Click(sender, e);
+            Minimize();
         }
 
         private void macroBody_Paint(object sender, PaintEventArgs e)
@@ -390,7 +431,7 @@ namespace _telraNo
             }
         }
 
-        private void textBox1_KeyDown(object sender, KeyEventArgs e)
+        private void textBox1_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             // Holding a key repeats KeyDown. pressedKeys lets only the first one through until
             // KeyUp removes the key, so auto-repeat is not recorded.
@@ -410,7 +451,7 @@ namespace _telraNo
             e.Handled = true;
         }
 
-        private void textBox1_KeyUp(object sender, KeyEventArgs e)
+        private void textBox1_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             // KeyUp has no such filter: a release is recorded even when its press was not, for
             // instance for a key already down when recording began.
@@ -565,7 +606,7 @@ namespace _telraNo
                 // holds the name as typed.
                 XmlNode macroEntry = currentCfgDoc.ReadNode(XmlReader.Create(new System.IO.StringReader(String.Format(macroXml, SecurityElement.Escape(macroName.Text)))));
 
-                XmlNode currentMacroNode = currentCfgDoc.DocumentElement.SelectSingleNode(String.Format(XMLDocs.xpathCustomFormatter, "//MacroTable/MacroEntry[ID={0:V}]", macroName.Text));
+                XmlNode currentMacroNode = currentCfgDoc.DocumentElement.SelectSingleNode(String.Format(XMLDocs.XPathCustomFormatter, "//MacroTable/MacroEntry[ID={0:V}]", macroName.Text));
                 if (currentMacroNode != null)
                 {
                     // An existing entry with the same ID is replaced at its position, dropping its
@@ -783,7 +824,7 @@ namespace _telraNo
             }
         }
 
-        private void macroName_KeyUp(object sender, KeyEventArgs e)
+        private void macroName_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Tab)
             {
@@ -805,7 +846,7 @@ namespace _telraNo
             }
         }
 
-        private void MacroEditor_KeyDown(object sender, KeyEventArgs e)
+        private void MacroEditor_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             if (e.KeyCode == Keys.F4 && e.Alt)
             {
@@ -891,17 +932,17 @@ namespace _telraNo
         {
             this.macroBodyPanel = new System.Windows.Forms.Panel();
             this.macroBody = new System.Windows.Forms.Label();
-            this.macroBodyScrollBar = new _telraNo.CustomScrollBar();
-            this.SaveMacro = new _telraNo.NoSelectButton();
+            this.macroBodyScrollBar = new CustomScrollBar();
+            this.SaveMacro = new NoSelectButton();
             this.macroName = new System.Windows.Forms.TextBox();
-            this.CancelBtn = new _telraNo.NoSelectButton();
+            this.CancelBtn = new NoSelectButton();
             this.label1 = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();
             this.label3 = new System.Windows.Forms.Label();
             this.label4 = new System.Windows.Forms.Label();
             this.label5 = new System.Windows.Forms.Label();
-            this.CloseButton = new _telraNo.NoSelectButton();
-            this.MinimizeBtn = new _telraNo.NoSelectButton();
+            this.CloseButton = new NoSelectButton();
+            this.MinimizeBtn = new NoSelectButton();
             this.label6 = new System.Windows.Forms.Label();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.macroBodyPanel.SuspendLayout();
@@ -930,7 +971,7 @@ namespace _telraNo
             this.macroBody.Padding = new System.Windows.Forms.Padding(0, 0, 0, 2);
             this.macroBody.Size = new System.Drawing.Size(240, 62);
             this.macroBody.TabIndex = 2;
-            this.macroBody.Text = global::_telraNo.EmbeddedResources.GetString("ClickHere");
+            this.macroBody.Text = global::BriteZa.SmartUi.EmbeddedResources.GetString("ClickHere");
             this.macroBody.BackColorChanged += new System.EventHandler(this.macroBody_BackColorChanged);
             this.macroBody.SizeChanged += new System.EventHandler(this.macroBody_SizeChanged);
             this.macroBody.Paint += new System.Windows.Forms.PaintEventHandler(this.macroBody_Paint);
@@ -970,7 +1011,7 @@ namespace _telraNo
             this.SaveMacro.RegularImage = null;
             this.SaveMacro.Size = new System.Drawing.Size(100, 28);
             this.SaveMacro.TabIndex = 3;
-            this.SaveMacro.Text = global::_telraNo.EmbeddedResources.GetString("Save");
+            this.SaveMacro.Text = global::BriteZa.SmartUi.EmbeddedResources.GetString("Save");
             this.SaveMacro.UseVisualStyleBackColor = false;
             this.SaveMacro.Click += new System.EventHandler(this.OK_Click);
             // 
@@ -984,7 +1025,7 @@ namespace _telraNo
             this.macroName.Size = new System.Drawing.Size(240, 22);
             this.macroName.TabIndex = 4;
             this.macroName.TabStop = false;
-            this.macroName.Text = global::_telraNo.EmbeddedResources.GetString("EnterMacro");
+            this.macroName.Text = global::BriteZa.SmartUi.EmbeddedResources.GetString("EnterMacro");
             this.macroName.Enter += new System.EventHandler(this.macroName_Enter);
             this.macroName.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.macroName_KeyPress);
             this.macroName.KeyUp += new System.Windows.Forms.KeyEventHandler(this.macroName_KeyUp);
@@ -1002,7 +1043,7 @@ namespace _telraNo
             this.CancelBtn.RegularImage = null;
             this.CancelBtn.Size = new System.Drawing.Size(100, 28);
             this.CancelBtn.TabIndex = 4;
-            this.CancelBtn.Text = global::_telraNo.EmbeddedResources.GetString("Cancel");
+            this.CancelBtn.Text = global::BriteZa.SmartUi.EmbeddedResources.GetString("Cancel");
             this.CancelBtn.UseVisualStyleBackColor = false;
             this.CancelBtn.Click += new System.EventHandler(this.CancelButton_Click);
             // 
@@ -1015,7 +1056,7 @@ namespace _telraNo
             this.label1.Name = "label1";
             this.label1.Size = new System.Drawing.Size(210, 25);
             this.label1.TabIndex = 7;
-            this.label1.Text = global::_telraNo.EmbeddedResources.GetString("YourMacro");
+            this.label1.Text = global::BriteZa.SmartUi.EmbeddedResources.GetString("YourMacro");
             this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.label1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Default_MouseDown);
             // 
@@ -1028,7 +1069,7 @@ namespace _telraNo
             this.label2.Name = "label2";
             this.label2.Size = new System.Drawing.Size(210, 20);
             this.label2.TabIndex = 8;
-            this.label2.Text = global::_telraNo.EmbeddedResources.GetString("MacroEditor");
+            this.label2.Text = global::BriteZa.SmartUi.EmbeddedResources.GetString("MacroEditor");
             this.label2.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.label2.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Default_MouseDown);
             // 
@@ -1041,7 +1082,7 @@ namespace _telraNo
             this.label3.Name = "label3";
             this.label3.Size = new System.Drawing.Size(210, 20);
             this.label3.TabIndex = 9;
-            this.label3.Text = global::_telraNo.EmbeddedResources.GetString("MacroName");
+            this.label3.Text = global::BriteZa.SmartUi.EmbeddedResources.GetString("MacroName");
             this.label3.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.label3.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Default_MouseDown);
             // 
@@ -1054,7 +1095,7 @@ namespace _telraNo
             this.label4.Name = "label4";
             this.label4.Size = new System.Drawing.Size(210, 20);
             this.label4.TabIndex = 10;
-            this.label4.Text = global::_telraNo.EmbeddedResources.GetString("Macro");
+            this.label4.Text = global::BriteZa.SmartUi.EmbeddedResources.GetString("Macro");
             this.label4.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.label4.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Default_MouseDown);
             // 
@@ -1067,7 +1108,7 @@ namespace _telraNo
             this.label5.Name = "label5";
             this.label5.Size = new System.Drawing.Size(250, 35);
             this.label5.TabIndex = 11;
-            this.label5.Text = global::_telraNo.EmbeddedResources.GetString("CreateCombination");
+            this.label5.Text = global::BriteZa.SmartUi.EmbeddedResources.GetString("CreateCombination");
             this.label5.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.label5.MouseDown += new System.Windows.Forms.MouseEventHandler(this.Default_MouseDown);
             // 
@@ -1076,12 +1117,12 @@ namespace _telraNo
             this.CloseButton.BackColor = System.Drawing.Color.Transparent;
             this.CloseButton.FlatAppearance.BorderSize = 0;
             this.CloseButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.CloseButton.HoverImage = global::_telraNo.Resource.SmartUI_BTN_Close_hover;
-            this.CloseButton.Image = global::_telraNo.Resource.SmartUI_BTN_Close;
+            this.CloseButton.HoverImage = global::BriteZa.SmartUi.Resource.SmartUI_BTN_Close_hover;
+            this.CloseButton.Image = global::BriteZa.SmartUi.Resource.SmartUI_BTN_Close;
             this.CloseButton.Location = new System.Drawing.Point(272, 5);
             this.CloseButton.Name = "CloseButton";
             this.CloseButton.OwnerDrawText = null;
-            this.CloseButton.RegularImage = global::_telraNo.Resource.SmartUI_BTN_Close;
+            this.CloseButton.RegularImage = global::BriteZa.SmartUi.Resource.SmartUI_BTN_Close;
             this.CloseButton.Size = new System.Drawing.Size(29, 22);
             this.CloseButton.TabIndex = 24;
             this.CloseButton.UseVisualStyleBackColor = false;
@@ -1092,12 +1133,12 @@ namespace _telraNo
             this.MinimizeBtn.BackColor = System.Drawing.Color.Transparent;
             this.MinimizeBtn.FlatAppearance.BorderSize = 0;
             this.MinimizeBtn.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.MinimizeBtn.HoverImage = global::_telraNo.Resource.SmartUI_BTN_Min_hover;
-            this.MinimizeBtn.Image = global::_telraNo.Resource.SmartUI_BTN_Min;
+            this.MinimizeBtn.HoverImage = global::BriteZa.SmartUi.Resource.SmartUI_BTN_Min_hover;
+            this.MinimizeBtn.Image = global::BriteZa.SmartUi.Resource.SmartUI_BTN_Min;
             this.MinimizeBtn.Location = new System.Drawing.Point(243, 5);
             this.MinimizeBtn.Name = "MinimizeBtn";
             this.MinimizeBtn.OwnerDrawText = null;
-            this.MinimizeBtn.RegularImage = global::_telraNo.Resource.SmartUI_BTN_Min;
+            this.MinimizeBtn.RegularImage = global::BriteZa.SmartUi.Resource.SmartUI_BTN_Min;
             this.MinimizeBtn.Size = new System.Drawing.Size(29, 22);
             this.MinimizeBtn.TabIndex = 23;
             this.MinimizeBtn.UseVisualStyleBackColor = false;
@@ -1112,7 +1153,7 @@ namespace _telraNo
             this.label6.Name = "label6";
             this.label6.Size = new System.Drawing.Size(72, 20);
             this.label6.TabIndex = 25;
-            this.label6.Text = global::_telraNo.EmbeddedResources.GetString("DeleteKey");
+            this.label6.Text = global::BriteZa.SmartUi.EmbeddedResources.GetString("DeleteKey");
             this.label6.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.label6.Click += new System.EventHandler(this.ClearMacro_Click);
             this.label6.MouseEnter += new System.EventHandler(this.ClearMacro_Enter);
@@ -1120,7 +1161,7 @@ namespace _telraNo
             // 
             // pictureBox1
             // 
-            this.pictureBox1.Image = global::_telraNo.Resource.SmartUI_BTN_Delete;
+            this.pictureBox1.Image = global::BriteZa.SmartUi.Resource.SmartUI_BTN_Delete;
             this.pictureBox1.Location = new System.Drawing.Point(31, 334);
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.Size = new System.Drawing.Size(10, 10);
@@ -1134,7 +1175,7 @@ namespace _telraNo
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(250)))), ((int)(((byte)(250)))), ((int)(((byte)(250)))));
-            this.BackgroundImage = global::_telraNo.Resource.MacroEditorBack;
+            this.BackgroundImage = global::BriteZa.SmartUi.Resource.MacroEditorBack;
             this.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
             this.ClientSize = new System.Drawing.Size(302, 425);
             this.Controls.Add(this.pictureBox1);

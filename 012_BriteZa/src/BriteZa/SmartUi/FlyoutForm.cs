@@ -2,8 +2,10 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using BriteZa.Win32;
+using Point = System.Drawing.Point;
 
-namespace _telraNo
+namespace BriteZa.SmartUi
 {
     public partial class FlyoutForm : Form_ExStyle
     {
@@ -43,6 +45,11 @@ namespace _telraNo
         }
 
         private CustomTreeNode firstSelectedNode = null;
+
+        /// <summary>
+        /// The tree of nodes the flyout lists.
+        /// </summary>
+        public CustomTreeView TreeView => customTree;
 
         /// <summary>
         /// Pixels scrolled per wheel line. With three lines per notch, one notch moves 66 pixels.
@@ -143,7 +150,7 @@ namespace _telraNo
             if (tooltip == null)
                 tooltip = new FlatTooltip();
             else
-                tooltip.Clear();
+                tooltip.RemoveAll();
 
             AddTooltip(customTree.Nodes);
         }
@@ -152,7 +159,7 @@ namespace _telraNo
         /// WS_EX_TOPMOST keeps the flyout above other windows.
         /// </summary>
         public FlyoutForm()
-            : base((int)ExtendedWindowStyles.WS_EX_TOPMOST)
+            : base(WindowExStyles.TopMost)
         {
             InitializeComponent();
 
@@ -162,7 +169,7 @@ namespace _telraNo
 
         #region Private functions
 
-        private void customTree_NodeExpanded(object sender, ExpandEventArgs e)
+        private void customTree_NodeExpanded(object sender, NodeExpandedEventArgs e)
         {
             // Acts only when the expanded content reaches below the visible area.
             if (customTree.Top + e.Bottom > panel1.ClientSize.Height)
@@ -187,9 +194,9 @@ namespace _telraNo
         {
             foreach (CustomTreeNode current in collection)
             {
-                if (current.Nodes.Count > 0)
+                if (current is CategoryNode category && category.Count > 0)
                 {
-                    AddTooltip(current.Nodes);
+                    AddTooltip(category);
                 }
                 else
                 {
@@ -312,7 +319,6 @@ namespace _telraNo
 
         private void panel_SizeChanged(object sender, EventArgs e)
         {
-            customTree.SetWindowHeight(panel1.ClientSize.Height);
         }
 
         private void customTree_SizeChanged(object sender, EventArgs e)
@@ -391,7 +397,7 @@ namespace _telraNo
                 case Keys.Left:
                     // On a leaf, Left moves to the parent and collapses it. A top-level leaf does
                     // nothing.
-                    if (selectedNode.Nodes.Count == 0)
+                    if (!(selectedNode is CategoryNode leftCategory && leftCategory.Count > 0))
                     {
                         CustomTreeNode parent = customTree.GetParentNode(selectedNode);
                         if (parent == null)
@@ -399,41 +405,37 @@ namespace _telraNo
                         customTree.SelectedNode = parent;
                         selectedNode = customTree.SelectedNode;
                     }
-                    if ((selectedNode.Nodes.Count > 0) && (selectedNode.IsExpanded))
+                    if ((selectedNode is CategoryNode collapsing && collapsing.Count > 0) && (collapsing.IsExpanded))
                     {
-                        CustomTreeNode.HideCollapsed(customTree.SelectedNode.Nodes);
-                        customTree.SelectedNode.IsExpanded = false;
+                        collapsing.Collapse();
                         customTree.ArrangeNodes();
                     }
                     break;
                 case Keys.Right:
-                    if ((selectedNode.Nodes.Count > 0) && (!selectedNode.IsExpanded))
+                    if ((selectedNode is CategoryNode expanding && expanding.Count > 0) && (!expanding.IsExpanded))
                     {
-                        CustomTreeNode.ShowExpanded(selectedNode.Nodes);
-                        selectedNode.IsExpanded = true;
+                        expanding.Expand();
                         customTree.ArrangeNodes();
-                        customTree.ScrollExpandedContent(new ExpandEventArgs(selectedNode.Top, CustomTreeNode.GetLastVisibleChildBottom(selectedNode.Nodes)));
+                        customTree.OnNodeExpanded(new NodeExpandedEventArgs(expanding.Top, expanding.GetLastVisibleNode().Bottom));
                         // Moves the selection onto the first child just shown.
                         customTree.SelectNext();
                         CheckSelectionVisibility();
                     }
                     break;
                 case Keys.Return:                   
-                    if (selectedNode.Nodes.Count > 0)
+                    if (selectedNode is CategoryNode category && category.Count > 0)
                     {
-                        if (!selectedNode.IsExpanded)
+                        if (!category.IsExpanded)
                         {
-                            CustomTreeNode.ShowExpanded(selectedNode.Nodes);
-                            selectedNode.IsExpanded = true;
+                            category.Expand();
                             customTree.ArrangeNodes();
-                            customTree.ScrollExpandedContent(new ExpandEventArgs(selectedNode.Top, CustomTreeNode.GetLastVisibleChildBottom(selectedNode.Nodes)));
+                            customTree.OnNodeExpanded(new NodeExpandedEventArgs(category.Top, category.GetLastVisibleNode().Bottom));
                             customTree.SelectNext();
                             CheckSelectionVisibility();
                         }
                         else
                         {
-                            CustomTreeNode.HideCollapsed(customTree.SelectedNode.Nodes);
-                            customTree.SelectedNode.IsExpanded = false;
+                            category.Collapse();
                             customTree.ArrangeNodes();
                         }
                     }
@@ -441,7 +443,7 @@ namespace _telraNo
                     {
                         // Nodes hidden by a collapse are not run as commands.
                         if(!selectedNode.CollapseHidden)
-                            customTree.SelectCommand(new CommandSelectEventArgs(customTree.SelectedNode, CommandSelectEventArgs.CommandState.None));
+                            customTree.OnNodeSelected(new NodeSelectedEventArgs(customTree.SelectedNode, NodeSelectedEventArgs.NodeAction.None));
                     }
                     break;
             }
