@@ -91,6 +91,18 @@ namespace BriteZa.SmartUi
 		}
 
 		/// <summary>
+		/// Grows a Win32 rectangle by dx on the left and right and by dy on the top and bottom, as
+		/// Rectangle.Inflate does.
+		/// </summary>
+		public static void Inflate(ref this Win32.Rect rect, int dx, int dy)
+		{
+			rect.Left -= dx;
+			rect.Right += dx;
+			rect.Top -= dy;
+			rect.Bottom += dy;
+		}
+
+		/// <summary>
 		/// True when the Windows key was held (the key bit FormKeyFilter adds).
 		/// </summary>
 		public static bool WinKeyModifier(this KeyEventArgs e) => (e.KeyData & (Keys)0x00080000) != 0;
@@ -202,6 +214,11 @@ namespace BriteZa.SmartUi
 			}
 			return current;
 		}
+
+		/// <summary>
+		/// Reads the profile again from its file, the counterpart of XmlProfile.Save().
+		/// </summary>
+		public static void Load(this XmlProfile profile) => profile.Load(profile.Path);
 
 		/// <summary>
 		/// A new Device element with the given ID, not yet in the document.

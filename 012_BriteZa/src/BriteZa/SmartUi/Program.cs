@@ -21,7 +21,7 @@ namespace BriteZa.SmartUi
         [STAThread]
         static void Main(string[] args)
         {
-            System.Windows.Application app = System.Windows.Application.Current;
+            Log.Init();
 
             try
             {
@@ -234,7 +234,7 @@ namespace BriteZa.SmartUi
                                     // in the low word; a value that is not hex throws here and is
                                     // caught by the outer handler.
                                     Win32.User32.NativeMethods.PostMessage(hWnd, Win32.User32.NativeMethods.RegisterWindowMessage("BriteZa.SmartUI.ProductID"),
-                                        Win32.User32.NativeMethods.MakeWParam(int.Parse(CmdLineArgs.ProductID, System.Globalization.NumberStyles.HexNumber), 0), 0);
+                                        Win32.User32.NativeMethods.MakeWParam(int.Parse(CmdLineArgs.ProductID, System.Globalization.NumberStyles.HexNumber), 0), IntPtr.Zero);
                                 }
 
                                 if (CmdLineArgs.Form != CmdLineArgs.Forms.None)
@@ -246,7 +246,7 @@ namespace BriteZa.SmartUi
                                     // messages are posted, so this copy can return without waiting
                                     // for them to be handled.
                                     Win32.User32.NativeMethods.PostMessage(hWnd, Win32.User32.NativeMethods.RegisterWindowMessage("BriteZa.SmartUI.Form"),
-                                        Win32.User32.NativeMethods.MakeWParam((int) CmdLineArgs.Form, 0), 0);
+                                        Win32.User32.NativeMethods.MakeWParam((int) CmdLineArgs.Form, 0), IntPtr.Zero);
                                 }
 
                                 return;
