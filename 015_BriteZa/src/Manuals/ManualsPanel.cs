@@ -57,7 +57,7 @@ namespace BriteZa.Manuals
 			Win32.User32.NativeMethods.SetWindowLong(
 				Handle,
 				Win32.GWL.ExStyle,
-				style | (int)Win32.WS_EX.NoActivate);
+				style | (int)Win32.WindowExStyles.NoActivate);
 			TopMost = true;
 			TopMost = false;
 			Win32.User32.NativeMethods.SetWindowLong(Handle, Win32.GWL.ExStyle, style);
@@ -105,6 +105,17 @@ namespace BriteZa.Manuals
 			base.OnShown(e);
 
 			UpdateCurrentDevice();
+		}
+
+		protected override void WndProc(ref Message m)
+		{
+			// A second start posts its product id (Program.cs) through this registered message.
+			if (m.Msg == Win32.User32.NativeMethods.RegisterWindowMessage("BriteZa.Manuals.ProductID"))
+			{
+				DeviceSelectProductID(m.WParam);
+			}
+
+			base.WndProc(ref m);
 		}
 
 		protected override void Dispose(bool disposing)

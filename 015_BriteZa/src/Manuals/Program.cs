@@ -9,6 +9,8 @@ using System.Windows.Forms;
 using BriteZa.Win32;
 using BriteZa.Win32.User32;
 using SU = BriteZa.SmartUi;
+using CmdLineArgs = BriteZa.SmartUi.CmdLineArgs;
+using Log = BriteZa.SmartUi.Log;
 
 namespace BriteZa.Manuals
 {
@@ -90,7 +92,7 @@ namespace BriteZa.Manuals
 
 			try
 			{
-				NativeMethods.EnumWindows(EnumWindow, GCHandle.ToIntPtr(listHandle));
+				SU::NativeMethods.EnumWindows(EnumWindow, GCHandle.ToIntPtr(listHandle));
 			}
 			finally
 			{
@@ -150,8 +152,6 @@ namespace BriteZa.Manuals
 		[STAThread]
 		static void Main(string[] args)
 		{
-			System.Windows.Application mycheckpoint = System.Windows.Application.Current;
-
 			try
 			{
 				// Lets find ProductID
@@ -244,7 +244,7 @@ namespace BriteZa.Manuals
 								// Only check visible windows which aren't our main window
 								int style = NativeMethods.GetWindowLong(z, GWL.ExStyle);
 
-								if (NativeMethods.IsWindowVisible(z) && (style & (int)WS_EX.ToolWindow) == 0)
+								if (NativeMethods.IsWindowVisible(z) && (style & (int)WindowExStyles.ToolWindow) == 0)
 								{
 									NativeMethods.GetWindowRect(z, out Rect r);
 									if (NativeMethods.IntersectRect(out Rect rDummy, ref otherR, ref r))
@@ -305,7 +305,7 @@ namespace BriteZa.Manuals
 					Log.Message($"FileNotFoundException: {fnf.Message}", true);
 				}
 
-                Log.Message($"Language ID: {SU::EmbeddedResources.Language}");
+                Log.Message($"Language ID: {(SU::EmbeddedResources.Language)}");
 
 				Application.EnableVisualStyles();
 				Application.SetCompatibleTextRenderingDefault(false);
@@ -321,7 +321,7 @@ namespace BriteZa.Manuals
 			{
 				Log.Message($"Exception: {ex.Message} Terminating", true);
                 MessageBox.Show("Exception: " + ex.Message.ToString(), "garvaRia");
-				Log.Message($"obviRoServiceState.xml contents:\n{SU::ServiceState.XmlDoc.OuterXml ?? string.Empty}", false);
+				Log.Message($"obviRoServiceState.xml contents:\n{(SU::ServiceState.XmlDoc.OuterXml ?? string.Empty)}", false);
 			}
 			finally
 			{
