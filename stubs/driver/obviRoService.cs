@@ -112,12 +112,9 @@ static class ObviRoService
 			if (device.Contains("force-pair")) { Add(node, "NeedsForcePair"); }
 		}
 
-		// Written whole and renamed into place, so a reader never sees half a file; unchanged state is not rewritten.
+		// Written in place (the programs watch the file for writes); an unchanged state is not rewritten.
 		string text = state.OuterXml;
-		if (File.Exists(statePath) && File.ReadAllText(statePath) == text) { return 0; }
-		File.WriteAllText(statePath + ".tmp", text);
-		if (File.Exists(statePath)) { File.Replace(statePath + ".tmp", statePath, null); }
-		else { File.Move(statePath + ".tmp", statePath); }
+		if (!File.Exists(statePath) || File.ReadAllText(statePath) != text) { File.WriteAllText(statePath, text); }
 		return 0;
 	}
 
