@@ -2,6 +2,8 @@
 
 using System.Linq;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SettingsEditors.Tests")]
+
 namespace BriteZa.SmartUi
 {
 	public static partial class ExtensionMethods

@@ -744,9 +744,7 @@ namespace BriteZa.SmartUi
 					nameNode = CreateElement("Name");
 					actionNode.AppendChild(nameNode);
 				}
-				// InnerText already escapes the text it is given, so escaping here too stores
-				// entity text such as &amp;amp; for a label that contains &.
-				nameNode.InnerText = SecurityElement.Escape(actionName);
+				nameNode.InnerText = actionName;
 			}
 
 			// Any existing Image is replaced in place so that it keeps its position among the
