@@ -10,7 +10,6 @@ using BriteZa.Win32;
 using BriteZa.Win32.User32;
 using SU = BriteZa.SmartUi;
 using CmdLineArgs = BriteZa.SmartUi.CmdLineArgs;
-using Log = BriteZa.SmartUi.Log;
 
 namespace BriteZa.Manuals
 {
