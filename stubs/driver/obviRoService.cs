@@ -9,7 +9,7 @@
 // the ID_Default... profile) and update=<version> (a newer driver offered by the update check).
 // It writes the state for them from the installed Cfg files and exits. Started without devices
 // while a state file exists, it keeps that state, as a running service would; with none it
-// reports one c62e.
+// reports one c62e. It also makes the driver's folders: the user's and the machine-wide Cfg.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,6 +28,9 @@ static class ObviRoService
 		string statePath = Path.Combine(local, "obviRoServiceState.xml");
 		Directory.CreateDirectory(local);
 		Directory.CreateDirectory(userCfg);
+		// The machine-wide profile folder, where "save as default" writes; only an administrator may create it.
+		try { Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "dravaNo", "obviRoWare", "Cfg")); }
+		catch (UnauthorizedAccessException) { }
 
 		string[] tokens = (args.Length > 0 ? string.Join(" ", args) : Environment.GetEnvironmentVariable("OBVIRO_DEVICES") ?? string.Empty)
 			.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
