@@ -77,7 +77,7 @@ namespace BriteZa.SmartUi
 			}
 			else
 			{
-				dispatcher.Invoke(action);
+				dispatcher.Invoke(DispatcherPriority.Normal, action);
 			}
 		}
 
