@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Threading;
@@ -131,34 +130,16 @@ namespace BriteZa.SmartUi
 		public static Rectangle GetBounds(this Cursor cursor) => new Rectangle(Point.Empty, cursor.Size);
 
 		/// <summary>
-		/// A cursor showing the bitmap, with its hot spot at (xHotSpot, yHotSpot); built as a .cur
-		/// file in memory (32 bits a pixel with an empty AND mask).
+		/// A cursor showing the bitmap in colour, with its hot spot at (xHotSpot, yHotSpot).
 		/// </summary>
 		public static Cursor CreateCursor(this Bitmap bitmap, int xHotSpot, int yHotSpot)
 		{
-			int width = bitmap.Width, height = bitmap.Height;
-			int maskStride = ((width + 31) / 32) * 4;
-			var stream = new MemoryStream();
-			var writer = new BinaryWriter(stream);
-			int imageSize = 40 + width * height * 4 + maskStride * height;
-			// CURSORDIR and its one entry
-			writer.Write((short)0); writer.Write((short)2); writer.Write((short)1);
-			writer.Write((byte)width); writer.Write((byte)height); writer.Write((byte)0); writer.Write((byte)0);
-			writer.Write((short)xHotSpot); writer.Write((short)yHotSpot); writer.Write(imageSize); writer.Write(22);
-			// BITMAPINFOHEADER: the height counts the colour rows and the mask rows
-			writer.Write(40); writer.Write(width); writer.Write(height * 2); writer.Write((short)1); writer.Write((short)32);
-			writer.Write(0); writer.Write(0); writer.Write(0); writer.Write(0); writer.Write(0); writer.Write(0);
-			for (int y = height - 1; y >= 0; y--)
-			{
-				for (int x = 0; x < width; x++)
-				{
-					writer.Write(bitmap.GetPixel(x, y).ToArgb());
-				}
-			}
-			writer.Write(new byte[maskStride * height]);
-			writer.Flush();
-			stream.Position = 0;
-			return new Cursor(stream);
+			var info = new NativeMethods.IconInfo();
+			NativeMethods.GetIconInfo(bitmap.GetHicon(), ref info);
+			info.fIcon = false;
+			info.xHotspot = xHotSpot;
+			info.yHotspot = yHotSpot;
+			return new Cursor(NativeMethods.CreateIconIndirect(ref info));
 		}
 		#endregion
 

@@ -29,6 +29,25 @@ namespace BriteZa.SmartUi
         [DllImport("user32")]
         public static extern KeyState GetKeyState(VirtualKey key);
 
+        /// <summary>
+        /// ICONINFO: fIcon false makes a cursor with the given hot spot.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
+        public struct IconInfo
+        {
+            public bool fIcon;
+            public int xHotspot;
+            public int yHotspot;
+            public IntPtr hbmMask;
+            public IntPtr hbmColor;
+        }
+
+        [DllImport("user32")]
+        public static extern bool GetIconInfo(IntPtr hIcon, ref IconInfo info);
+
+        [DllImport("user32")]
+        public static extern IntPtr CreateIconIndirect(ref IconInfo info);
+
         public static IntPtr SendMessage(IntPtr hWnd, WM msg, IntPtr wParam, IntPtr lParam) => User32.SendMessage(hWnd, msg, wParam, lParam);
 
         public static IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam) => User32.SendMessage(hWnd, msg, wParam, lParam);
