@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using BriteZa;
@@ -92,7 +93,8 @@ namespace Core.Tests
 		{
 			using (var manager = new ProfileManager())
 			{
-				Assert.Equal(new[] { "App_Modeler", "App_Viewer" }, manager.Appcfgs.ToArray());
+				// The installed profiles of <Home Directory>/Cfg come after the user's.
+				Assert.Equal(new[] { "App_Modeler", "App_Viewer" }, manager.Appcfgs.Take(2).ToArray());
 			}
 		}
 	}
