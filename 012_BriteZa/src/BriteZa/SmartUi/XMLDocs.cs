@@ -119,7 +119,7 @@ namespace BriteZa.SmartUi
 
             // Queued so that listeners subscribing after static init still receive the initial
             // global state.
-            Dispatcher.InvokeAsync(() => { OnUserGlobalChanged(EventArgs.Empty); });
+            Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => { OnUserGlobalChanged(EventArgs.Empty); }));
 
             // User Info
             const string query = "/UserInfo/User";
