@@ -14,7 +14,18 @@ namespace _dorbeTo
             TabStop = false;
             BorderStyle = BorderStyle.None;
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);
-            BackColor = Color.FromArgb(250, 243, 245);
+            BackColor = Color.Transparent;
+        }
+
+        /// <summary>
+        /// One that has no text when it appears shows nothing, so that what lies beneath stays
+        /// visible.
+        /// </summary>
+        protected override void OnHandleCreated(System.EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            if (TextLength == 0)
+                Visible = false;
         }
 
         protected override CreateParams CreateParams

@@ -8,7 +8,14 @@ namespace _dorbeTo.Properties
     /// </summary>
     internal static class Resources
     {
-        private static Bitmap Get(string name) => new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("_dorbeTo.Resources." + name + ".png"));
+        /// <summary>
+        /// A copy, so the image does not depend on the resource stream staying open.
+        /// </summary>
+        private static Bitmap Get(string name)
+        {
+            using (var image = Image.FromStream(Assembly.GetExecutingAssembly().GetManifestResourceStream("_dorbeTo.Resources." + name + ".png")))
+                return new Bitmap(image);
+        }
 
         private static Icon GetIcon(string name) => new Icon(Assembly.GetExecutingAssembly().GetManifestResourceStream("_dorbeTo.Resources." + name + ".ico"));
 
