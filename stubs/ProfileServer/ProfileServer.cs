@@ -101,7 +101,12 @@ namespace BriteZa.ProfileServer
 		public event StateChangedEventHandler StateChanged
 		{
 			add { stateChanged += value; stateWatcher.EnableRaisingEvents = true; }
-			remove { stateChanged -= value; stateWatcher.EnableRaisingEvents = stateChanged != null; }
+			remove
+			{
+				stateChanged -= value;
+				// A finalizer may unsubscribe after the watcher was finalized itself.
+				try { stateWatcher.EnableRaisingEvents = stateChanged != null; } catch (ObjectDisposedException) { }
+			}
 		}
 
 		static IEnumerable<string> CfgDirs()
