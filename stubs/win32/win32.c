@@ -106,15 +106,57 @@ HANDLE SetWindowsHookEx(int32_t type, void *proc, HANDLE module, uint32_t thread
 BOOL UnhookWindowsHookEx(HANDLE hook) { return 1; }
 HANDLE CallNextHookEx(HANDLE hook, int32_t code, HANDLE w, HANDLE l) { return 0; }
 
-/* The keyboard: US layout, key names are not known. */
+/* The keyboard: US layout. Letters and digits are their own virtual key and name; the rows give
+   their scan codes. The other keys: virtual key, scan code (0xE0 prefix for extended), name. */
+static const struct { uint8_t row; const char *keys; } kb_rows[] = { { 0x02, "1234567890" }, { 0x10, "QWERTYUIOP" }, { 0x1E, "ASDFGHJKL" }, { 0x2C, "ZXCVBNM" } };
+static const struct { uint32_t vk, scan; const char *name; } kb_keys[] = {
+    { 0x08, 0x0E, "Backspace" }, { 0x09, 0x0F, "Tab" }, { 0x0D, 0x1C, "Enter" }, { 0x10, 0x2A, "Shift" }, { 0x11, 0x1D, "Ctrl" },
+    { 0x12, 0x38, "Alt" }, { 0x1B, 0x01, "Esc" }, { 0x20, 0x39, "Space" }, { 0x5B, 0xE05B, "Left Windows" }, { 0x70, 0x3B, "F1" },
+    { 0x71, 0x3C, "F2" }, { 0x72, 0x3D, "F3" }, { 0x73, 0x3E, "F4" }, { 0x74, 0x3F, "F5" }, { 0x75, 0x40, "F6" }, { 0x76, 0x41, "F7" },
+    { 0x77, 0x42, "F8" }, { 0x78, 0x43, "F9" }, { 0x79, 0x44, "F10" }, { 0x7A, 0x57, "F11" }, { 0x7B, 0x58, "F12" } };
 HANDLE GetKeyboardLayout(uint32_t thread) { return 0x04090409; }
-uint32_t MapVirtualKeyEx(uint32_t code, uint32_t type, HANDLE layout) { return 0; }
-int32_t GetKeyNameText(int32_t lparam, char *buf, int32_t size) { if (size > 0) buf[0] = 0; return 0; }
+/* types 0 and 4: virtual key to scan code; 1 and 3: scan code to virtual key */
+uint32_t MapVirtualKeyEx(uint32_t code, uint32_t type, HANDLE layout)
+{
+    int to_scan = type == 0 || type == 4;
+    for (size_t r = 0; r < sizeof kb_rows / sizeof *kb_rows; r++)
+        for (size_t i = 0; kb_rows[r].keys[i]; i++)
+            if (to_scan ? code == (uint8_t)kb_rows[r].keys[i] : code == kb_rows[r].row + i)
+                return to_scan ? kb_rows[r].row + i : (uint8_t)kb_rows[r].keys[i];
+    for (size_t k = 0; k < sizeof kb_keys / sizeof *kb_keys; k++)
+        if (to_scan ? code == kb_keys[k].vk : code == (kb_keys[k].scan & 0xFF))
+            return to_scan ? (type == 4 ? kb_keys[k].scan : kb_keys[k].scan & 0xFF) : kb_keys[k].vk;
+    return 0;
+}
+/* lparam: scan code in bits 16-23, bit 24 for an extended key */
+int32_t GetKeyNameText(int32_t lparam, char *buf, int32_t size)
+{
+    uint32_t scan = ((uint32_t)lparam >> 16 & 0xFF) | ((uint32_t)lparam & 0x1000000 ? 0xE000 : 0);
+    uint32_t vk = MapVirtualKeyEx(scan & 0xFF, 1, 0);
+    const char *name = NULL;
+    char one[2] = { (char)vk, 0 };
+    for (size_t k = 0; k < sizeof kb_keys / sizeof *kb_keys; k++)
+        if (kb_keys[k].scan == scan) name = kb_keys[k].name;
+    if (!name && vk >= '0' && vk <= 'Z' && !(scan & 0xE000)) name = one;
+    if (!name || size <= 0) { if (size > 0) buf[0] = 0; return 0; }
+    strncpy(buf, name, (size_t)size - 1);
+    buf[size - 1] = 0;
+    return (int32_t)strlen(buf);
+}
 
-/* SystemParametersInfo: SPI_GETWHEELSCROLLLINES answers the Windows default of 3 lines. */
+/* SystemParametersInfo: the mouse acceleration triple, mouse speed and wheel lines are kept in
+   this process (Windows defaults 6/10/1, 10, 3 lines); what is set is read back. */
+static int32_t spi_mouse[3] = { 6, 10, 1 }, spi_speed = 10, spi_lines = 3;
 BOOL SystemParametersInfo(uint32_t action, int32_t param, void *pv, uint32_t ini)
 {
-    if (action == 0x0068 && pv) { *(uint32_t *)pv = 3; return 1; }
+    switch (action) {
+    case 0x0003: if (!pv) return 0; memcpy(pv, spi_mouse, sizeof spi_mouse); return 1; /* SPI_GETMOUSE */
+    case 0x0004: if (!pv) return 0; memcpy(spi_mouse, pv, sizeof spi_mouse); return 1; /* SPI_SETMOUSE */
+    case 0x0070: if (!pv) return 0; *(int32_t *)pv = spi_speed; return 1; /* SPI_GETMOUSESPEED */
+    case 0x0071: spi_speed = (int32_t)(intptr_t)pv; return 1; /* SPI_SETMOUSESPEED */
+    case 0x0068: if (!pv) return 0; *(int32_t *)pv = spi_lines; return 1; /* SPI_GETWHEELSCROLLLINES */
+    case 0x0069: spi_lines = param; return 1; /* SPI_SETWHEELSCROLLLINES */
+    }
     return action == 0x000B || action == 0x0017;
 }
 

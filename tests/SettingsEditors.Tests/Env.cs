@@ -2,16 +2,19 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using BriteZa.SmartUi;
 using Microsoft.Win32;
 using Xunit;
 
 // The settings program as Program.Main sets it up (012 SmartUi/Program.cs:171-194): the seeded
-// Home Directory with the installed Cfg, a per-user folder of this process (XDG homes), the driver
-// stand-in's state for one c62e, the string table and the view model with the device selected.
+// Home Directory with the installed Cfg, a per-user folder of this process (XDG homes) that holds
+// a macro and a program start of the user, the driver stand-in's state for one c62e, the string table and the view
+// model with the device selected.
 public sealed class Env
 {
 	const string Key = @"HKEY_LOCAL_MACHINE\SOFTWARE\dravaNo\";
@@ -26,6 +29,13 @@ public sealed class Env
 		Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "data"));
 		if (Registry.GetValue(Key + "jaldeNo", "Home Directory", null) == null)
 			Registry.SetValue(Key + "jaldeNo", "Home Directory", Home);
+		Directory.CreateDirectory(UserCfg);
+		// where the driver puts the applications' extension files
+		Directory.CreateDirectory(Path.Combine(Root, "data", "dravaNo", "obviRoWare", "Cfg", "Ext"));
+		File.WriteAllText(Path.Combine(UserCfg, "DefaultApplication.xml"),
+			"<AppCfg Default=\"false\"><CfgProperties><ID>ID_Default_Application</ID><Name>Default application</Name><InheritsFromID>ID_Default_Application</InheritsFromID></CfgProperties><Settings/>" +
+			"<ButtonActions><ButtonAction Type=\"Sequence\"><ID>Macro_Hello</ID><Name>Hello</Name><Sequence><Text>hello</Text></Sequence></ButtonAction>" +
+			"<ButtonAction Type=\"Exe\"><ID>Exe_Editor</ID><Name>Editor</Name><Executable>/usr/bin/editor</Executable><Arg/></ButtonAction></ButtonActions></AppCfg>");
 		Process.Start(new ProcessStartInfo("mono", Home + "obviRoService.exe c62e") { UseShellExecute = false }).WaitForExit();
 		EmbeddedResources.ResourceDirectory = Path.Combine(Home, @"Cfg\");
 		EmbeddedResources.Culture = XMLDocs.SelectSingleGlobalNode("//Settings/Culture")?.InnerText;
@@ -33,12 +43,38 @@ public sealed class Env
 		App.ViewModel.Product = "c62e";
 	}
 
-	// Runs a private handler of the program's own code, as the click on its control does.
-	public static object Call(object target, string method, params object[] args) =>
-		target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.FlattenHierarchy)
-			.Invoke(target, args);
+	static MemberInfo Member(Type type, string name, Type[] args)
+	{
+		const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly;
+		for (; type != null; type = type.BaseType)
+		{
+			MemberInfo m = args == null ? (MemberInfo)type.GetField(name, all) ?? type.GetProperty(name, all) : type.GetMethod(name, all, null, args, null);
+			if (m != null) return m;
+		}
+		throw new MissingMemberException(name);
+	}
 
-	public static string UserFile(string name) => File.ReadAllText(Path.Combine(UserCfg, name));
+	// Runs a handler of the program's own code, as the click or key on its control does.
+	public static object Call(object target, string method, params object[] args) =>
+		((MethodInfo)Member(target.GetType(), method, args.Select(a => a.GetType()).ToArray())).Invoke(target, args);
+
+	public static object Get(object target, string name) =>
+		Member(target.GetType(), name, null) is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)Member(target.GetType(), name, null)).GetValue(target);
+
+	public static void Pump(int ms)
+	{
+		for (var sw = Stopwatch.StartNew(); sw.ElapsedMilliseconds < ms; Thread.Sleep(10))
+			Application.DoEvents();
+	}
+
+	public static XmlDocument User(string file)
+	{
+		var doc = new XmlDocument();
+		doc.Load(Path.Combine(UserCfg, file));
+		return doc;
+	}
+
+	public static string Text(string file, string xpath) => User(file).SelectSingleNode(xpath)?.InnerText;
 }
 
 [CollectionDefinition("telraNo")]

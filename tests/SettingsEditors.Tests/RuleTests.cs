@@ -6,6 +6,7 @@ using Xunit;
 
 // The rules of the user's Cfg XML that the editors rest on (012 XmlUserProfile and
 // ExtensionMethods.UserProfile): actions, macros and radial menus added, renamed and removed.
+[Collection("telraNo")]
 public class RuleTests
 {
 	static XmlUserProfile Profile(string body)

@@ -744,6 +744,8 @@ namespace BriteZa.SmartUi
                         sequence.AppendChild(macroEvent);
                     }
                 }             
+                XMLDocs.SaveUserDocument((XmlUserProfile)currentCfgDoc);
+                DialogResult = DialogResult.OK;
             }
             Close();
         }
