@@ -306,7 +306,7 @@ namespace BriteZa.SmartUi
             // priority.
             if (Dispatcher.Thread != Thread.CurrentThread)
             {
-                Dispatcher.Invoke(() => { ApplicationIcon = e.Data?.GetAppImage(new SizeF(16.0f, 16.0f)); }, DispatcherPriority.Send);
+                Dispatcher.Invoke(DispatcherPriority.Send, new Action(() => { ApplicationIcon = e.Data?.GetAppImage(new SizeF(16.0f, 16.0f)); }));
             }
             else
             {
