@@ -4,7 +4,10 @@ global using NativeMethods = _dorbeTo.NativeMethods;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
+
+[assembly: InternalsVisibleTo("Pairing.Tests")]
 
 namespace _dorbeTo
 {

@@ -18,7 +18,7 @@ namespace _dorbeTo
         public Image RegularImage { get; set; }
 
         /// <summary>
-        /// Whether the button can take the focus, e.g. by the Tab key; it can't by default.
+        /// Whether the button can take the focus, e.g. by the Tab key, and be clicked by PerformClick.
         /// </summary>
         public bool Selectable
         {
@@ -115,8 +115,8 @@ namespace _dorbeTo
             RegularImage = null;
             HoverImage = null;
 
-            // Prevent the button from being focused when clicked
-            this.SetStyle(ControlStyles.Selectable, false);
+            // The panels' buttons can be selected (PerformClick and tab mode need it) unless
+            // Selectable is cleared.
 
             // StringFormat.GenericTypographic returns a new instance on each call, so adding flags
             // here does not affect other users.

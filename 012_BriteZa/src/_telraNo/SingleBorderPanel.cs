@@ -166,8 +166,8 @@ namespace _dorbeTo
         }
 
         /// <summary>
-        /// Shows the next panel of the pairing steps in place of this one, which is hidden and
-        /// stays its owner. A panel that closes without showing its owner again ends the owner too.
+        /// Shows the next panel of the steps in place of this one, which is hidden and stays its
+        /// owner. A panel that closes without showing its owner again ends the owner too.
         /// </summary>
         public void ShowDialog<T>() where T : Form, new()
         {
@@ -183,13 +183,11 @@ namespace _dorbeTo
         {
             panel.StartPosition = FormStartPosition.Manual;
             panel.Location = new Point(Left + (Width - panel.Width) / 2, Top + (Height - panel.Height) / 2);
-            panel.FormClosed += (s, e) => BeginInvoke((MethodInvoker)delegate
-            {
-                if (!Visible && !IsDisposed)
-                    Close();
-            });
             Hide();
-            panel.Show(this);
+            using (panel)
+                panel.ShowDialog(this);
+            if (!Visible && !IsDisposed)
+                Close();
         }
 
         protected virtual void MinimizeBtn_Click(object sender, EventArgs e)
