@@ -73,7 +73,7 @@ namespace BriteZa
 		}
 
 		/// <summary>
-		/// Retries while the writer still holds the file.
+		/// Retries while the writer still holds the file or has not finished it.
 		/// </summary>
 		private T Read(string fullPath)
 		{
@@ -89,13 +89,9 @@ namespace BriteZa
 					}
 					return document;
 				}
-				catch (IOException)
+				catch (Exception e) when (e is IOException || e is XmlException) // still being written
 				{
 					Thread.Sleep(50);
-				}
-				catch (XmlException)
-				{
-					break;
 				}
 			}
 			return CreateEmptyDocument();

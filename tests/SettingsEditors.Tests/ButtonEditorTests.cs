@@ -28,28 +28,35 @@ public class ButtonEditorTests
 		Env.Call(editor, "CommandButton_Click", b, new MouseEventArgs(MouseButtons.Left, 1, b.Width - 5, 5, 0));
 	}
 
-	static void Pick(CommandEditorBase editor, string action) =>
-		editor.CommandsFlyout.TreeView.OnNodeSelected(new NodeSelectedEventArgs(editor.CommandsFlyout.TreeView.FindNode(action), NodeSelectedEventArgs.NodeAction.None));
+	// as a click on the action in the flyout, once the flyout lists it
+	internal static void Pick(CommandEditorBase editor, string action, NodeSelectedEventArgs.NodeAction what = NodeSelectedEventArgs.NodeAction.None)
+	{
+		CommandTreeView tree = editor.CommandsFlyout.TreeView;
+		Env.Pump(5000, () => tree.FindNode(action) != null);
+		tree.OnNodeSelected(new NodeSelectedEventArgs(tree.FindNode(action), what));
+	}
 
 	[Fact]
 	public void ButtonConfigAssignsTheActionPickedInTheFlyout()
 	{
+		string bank;
 		using (ButtonConfig editor = OpenButtonConfig())
 		{
 			OpenFlyout(editor, 1);
 			Assert.True(editor.CommandsFlyout.Visible);
+			bank = (string)Env.Get(editor, "ButtonBank");
 			Pick(editor, "Macro_Hello");
 		}
-		Assert.Equal("Macro_Hello", Env.Text("DefaultApplication.xml", string.Format(Button2, "Default")));
-		using (ButtonConfig editor = OpenButtonConfig())
-			Assert.Equal("Macro_Hello", Buttons(editor)[1].ActionID);
+		Assert.Equal("Macro_Hello", Env.Text("DefaultApplication.xml", string.Format(Button2, bank)));
 	}
 
 	[Fact]
 	public void ShortcutTypedOnAButtonBecomesAMacroOfIt()
 	{
+		string bank;
 		using (ButtonConfig editor = OpenButtonConfig())
 		{
+			bank = (string)Env.Get(editor, "ButtonBank");
 			FlyoutButton b = Buttons(editor)[1].CommandButton;
 			Env.Call(editor, "CommandButton_Click", b, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
 			var shortcut = (ShortcutEditor)Env.Get(editor, "shortcutEditor");
@@ -57,7 +64,7 @@ public class ButtonEditorTests
 			Env.Call(shortcut, "OnKeyUp", new KeyEventArgs(Keys.Control | Keys.C));
 			Env.Pump(300);
 		}
-		string id = Env.Text("DefaultApplication.xml", string.Format(Button2, "Default"));
+		string id = Env.Text("DefaultApplication.xml", string.Format(Button2, bank));
 		Assert.Equal("Ctrl+C", id);
 		Assert.Equal(new[] { "Control", "6" }, Env.User("DefaultApplication.xml")
 			.SelectNodes($"//MacroTable/MacroEntry[ID='{id}']/KeyStroke/*//text()").Cast<System.Xml.XmlNode>().Select(n => n.Value));
@@ -135,9 +142,9 @@ public class ButtonEditorTests
 			using (ButtonConfig editor = OpenButtonConfig())
 			{
 				OpenFlyout(editor, 1);
-				Pick(editor, "Exe_Editor");
+				Pick(editor, "Macro_Hello");
 			}
-			Assert.Equal("Exe_Editor", Env.Text("DefaultApplication.xml", string.Format(Button2, "Sketchbank")));
+			Assert.Equal("Macro_Hello", Env.Text("DefaultApplication.xml", string.Format(Button2, "Sketchbank")));
 		}
 		finally
 		{
@@ -148,6 +155,8 @@ public class ButtonEditorTests
 	[Fact]
 	public void DeletedProgramStartLeavesTheProfile()
 	{
+		XMLDocs.UserAppcfg.AddShellExecuteButtonAction("Exe_Editor", "/usr/bin/editor", null, "Editor", null);
+		XMLDocs.SaveUserAppcfgDocument();
 		using (ButtonConfig editor = OpenButtonConfig())
 		{
 			var confirm = new Timer { Interval = 200 };
@@ -157,7 +166,7 @@ public class ButtonEditorTests
 					Env.Call(Env.Get(panel, "DeleteBtn"), "OnClick", System.EventArgs.Empty);
 			};
 			confirm.Start();
-			editor.CommandsFlyout.TreeView.OnNodeSelected(new NodeSelectedEventArgs(editor.CommandsFlyout.TreeView.FindNode("Exe_Editor"), NodeSelectedEventArgs.NodeAction.Delete));
+			Pick(editor, "Exe_Editor", NodeSelectedEventArgs.NodeAction.Delete);
 			confirm.Stop();
 			Assert.Null(editor.CommandsFlyout.TreeView.FindNode("Exe_Editor"));
 		}

@@ -13,7 +13,7 @@ using Xunit;
 
 // The settings program as Program.Main sets it up (012 SmartUi/Program.cs:171-194): the seeded
 // Home Directory with the installed Cfg, a per-user folder of this process (XDG homes) that holds
-// a macro and a program start of the user, the driver stand-in's state for one c62e, the string table and the view
+// one macro of the user, the driver stand-in's state for one c62e, the string table and the view
 // model with the device selected.
 public sealed class Env
 {
@@ -34,8 +34,7 @@ public sealed class Env
 		Directory.CreateDirectory(Path.Combine(Root, "data", "dravaNo", "obviRoWare", "Cfg", "Ext"));
 		File.WriteAllText(Path.Combine(UserCfg, "DefaultApplication.xml"),
 			"<AppCfg Default=\"false\"><CfgProperties><ID>ID_Default_Application</ID><Name>Default application</Name><InheritsFromID>ID_Default_Application</InheritsFromID></CfgProperties><Settings/>" +
-			"<ButtonActions><ButtonAction Type=\"Sequence\"><ID>Macro_Hello</ID><Name>Hello</Name><Sequence><Text>hello</Text></Sequence></ButtonAction>" +
-			"<ButtonAction Type=\"Exe\"><ID>Exe_Editor</ID><Name>Editor</Name><Executable>/usr/bin/editor</Executable><Arg/></ButtonAction></ButtonActions></AppCfg>");
+			"<ButtonActions><ButtonAction Type=\"Sequence\"><ID>Macro_Hello</ID><Name>Hello</Name><Sequence><Text>hello</Text></Sequence></ButtonAction></ButtonActions></AppCfg>");
 		Process.Start(new ProcessStartInfo("mono", Home + "obviRoService.exe c62e") { UseShellExecute = false }).WaitForExit();
 		EmbeddedResources.ResourceDirectory = Path.Combine(Home, @"Cfg\");
 		EmbeddedResources.Culture = XMLDocs.SelectSingleGlobalNode("//Settings/Culture")?.InnerText;
@@ -61,9 +60,9 @@ public sealed class Env
 	public static object Get(object target, string name) =>
 		Member(target.GetType(), name, null) is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)Member(target.GetType(), name, null)).GetValue(target);
 
-	public static void Pump(int ms)
+	public static void Pump(int ms, Func<bool> done = null)
 	{
-		for (var sw = Stopwatch.StartNew(); sw.ElapsedMilliseconds < ms; Thread.Sleep(10))
+		for (var sw = Stopwatch.StartNew(); sw.ElapsedMilliseconds < ms && !(done?.Invoke() ?? false); Thread.Sleep(10))
 			Application.DoEvents();
 	}
 

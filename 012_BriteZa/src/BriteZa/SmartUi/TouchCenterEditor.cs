@@ -119,6 +119,9 @@ namespace BriteZa.SmartUi
             this.ResumeLayout(false);
 
             ActionSet = this.ViewModel.ButtonBank;
+            // The first fill; the flyout then has the configuration, which the setter below finds
+            // unchanged when it is the default one.
+            _ = this.CommandsFlyout.FillFlyoutForm(this.ViewModel.ButtonConfigType, ActionSet);
             Configuration = this.ViewModel.ButtonConfigType;
             this.ViewModel.PropertyChanged += this.ViewModel_PropertyChanged;
 
