@@ -2,9 +2,11 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using BriteZa.SmartUi;
 using Xunit;
 
 // The start of the settings program (012 SmartUi/Program.cs): its switches and -shutdown.
+[Collection("telraNo")]
 public class StartTests
 {
 	static readonly Type Program = typeof(BriteZa.SmartUi.ViewModel).Assembly.GetType("BriteZa.SmartUi.Program");
@@ -25,6 +27,9 @@ public class StartTests
 		Assert.False((bool)Arg("Shutdown"));
 		Assert.Equal("About", Arg("Form").ToString());
 		Assert.Equal("c62e", Arg("ProductID"));
+		foreach (var name in new[] { "Edit", "SaveAsDefault" }) Args.GetProperty(name).SetValue(null, false);
+		Args.GetProperty("Form").SetValue(null, Enum.ToObject(Args.GetNestedType("Forms"), 0));
+		Args.GetProperty("ProductID").SetValue(null, "");
 	}
 
 	[Fact]
@@ -46,5 +51,59 @@ public class StartTests
 		string log = File.ReadAllText(Path.Combine(data, "dravaNo", "obviRoWare", "telraNo.log"));
 		Assert.Contains("no another instance running", log);
 		Assert.DoesNotContain("Exception", log);
+	}
+
+	[Fact]
+	public void StartShowsTheChosenDeviceInEditModeWithSaveAsDefault()
+	{
+		// Started as a user does; it starts the driver stand-in itself (no driver window), which keeps
+		// the state written for the collection: a wireless 3D mouse and a universal receiver.
+		var start = new ProcessStartInfo("mono", $"\"{Env.Home}telraNo.exe\" -edit -enablesaveasdefault productid=c652") { UseShellExecute = false, WorkingDirectory = Env.Home };
+		start.EnvironmentVariables["MONO_IOMAP"] = "all";
+		using (var process = Process.Start(start))
+		{
+			try
+			{
+				Assert.True(Shows("Add device"));
+				Assert.True(Shows("Save as default"));
+				Assert.False(Shows("Speed", 1));
+			}
+			finally
+			{
+				process.Kill();
+			}
+		}
+		Assert.Contains("Startup edit mode", File.ReadAllText(Path.Combine(Env.Root, "data", "dravaNo", "obviRoWare", "telraNo.log")));
+	}
+
+	// A visible window (Mono names each control's X window after its text) on the test's display.
+	static bool Shows(string text, int seconds = 30)
+	{
+		for (int i = 0; i < seconds * 4; i++, System.Threading.Thread.Sleep(250))
+		{
+			var search = Process.Start(new ProcessStartInfo("xdotool", $"search --onlyvisible --name \"^{text}$\"") { UseShellExecute = false, RedirectStandardOutput = true });
+			string found = search.StandardOutput.ReadToEnd();
+			search.WaitForExit();
+			if (found.Trim().Length > 0) return true;
+		}
+		return false;
+	}
+
+	[Fact]
+	public void RunningPanelTakesTheProductIdASecondStartPosts()
+	{
+		// Mono's named mutexes are per process and the win32 stand-in has no other windows, so a
+		// second start can't find the first here: the message it posts (Program.cs) is handed to the
+		// running panel's WndProc directly.
+		App.ViewModel.Product = "c62e";
+		using (var panel = new MainPanel())
+		{
+			panel.Show();
+			Env.Pump(300);
+			int id = BriteZa.Win32.User32.NativeMethods.RegisterWindowMessage("BriteZa.SmartUI.ProductID");
+			var message = System.Windows.Forms.Message.Create(panel.Handle, id, BriteZa.Win32.User32.NativeMethods.MakeWParam(0xc652, 0), IntPtr.Zero);
+			Env.Call(panel, "WndProc", message);
+			Assert.Equal("c652", App.ViewModel.Product);
+		}
 	}
 }

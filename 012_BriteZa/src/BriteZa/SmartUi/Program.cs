@@ -12,6 +12,8 @@ using MessageBox = System.Windows.Forms.MessageBox;
 using BriteZa.Win32;
 using BriteZa.Win32.User32;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SettingsProgram.Tests")]
+
 namespace BriteZa.SmartUi
 {
     static class Program

@@ -215,7 +215,7 @@ namespace BriteZa.SmartUi
         {
             // Invoke runs the async lambda on the dispatcher and returns at its first await. The
             // icon in the ProfileID case is therefore assigned later, on the dispatcher.
-            Dispatcher.Invoke<Task>(async () =>
+            Dispatcher.InvokeIfRequired(async () =>
             {
                 if (sender is AppProfile profile)
                 {
