@@ -172,4 +172,18 @@ public class ButtonEditorTests
 		}
 		Assert.Null(Env.User("DefaultApplication.xml").SelectSingleNode("//ButtonAction[ID='Exe_Editor'] | //Output[ActionID='Exe_Editor']"));
 	}
+
+	[Fact]
+	public void NumpadEditorStoresTheDecimalSeparator()
+	{
+		using (var editor = new NumpadButtonEditor { Configuration = App.ViewModel.ButtonConfigType })
+		{
+			editor.Show();
+			Env.Pump(500);
+			((RadioButton)Env.Get(editor, "CommaDecimalSeparator")).Checked = true;
+			Assert.Equal("Comma", Env.Text("DefaultApplication.xml", "//Settings/NumPadDotButton"));
+			((RadioButton)Env.Get(editor, "DefaultDecimalSeparator")).Checked = true;
+		}
+		Assert.Equal(NumericDecimalSeparator.SystemDefault, App.ViewModel.DecimalSeparator);
+	}
 }
