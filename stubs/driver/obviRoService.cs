@@ -28,6 +28,8 @@ static class ObviRoService
 		string statePath = Path.Combine(local, "obviRoServiceState.xml");
 		Directory.CreateDirectory(local);
 		Directory.CreateDirectory(userCfg);
+		// The driver's folder for the applications' extension files (the settings program lists it).
+		Directory.CreateDirectory(Path.Combine(local, "Cfg", "Ext"));
 		// The machine-wide profile folder, where "save as default" writes; only an administrator may create it.
 		try { Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "dravaNo", "obviRoWare", "Cfg")); }
 		catch (UnauthorizedAccessException) { }
