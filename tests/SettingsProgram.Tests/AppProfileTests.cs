@@ -30,6 +30,7 @@ public class AppProfileTests
 				Assert.True(flyout.Visible);
 				Assert.Equal(new[] { "ID_Default_Application", "AddApplication..." }, flyout.TreeView.Nodes.Cast<CustomTreeNode>().Select(n => n.Name));
 
+				Assert.Equal("Add application...", flyout.TreeView.FindNode("AddApplication...").Text);
 				flyout.TreeView.OnNodeSelected(new NodeSelectedEventArgs(flyout.TreeView.FindNode("ID_Default_Application"), NodeSelectedEventArgs.NodeAction.None));
 				Assert.False(flyout.Visible);
 				Assert.Equal("ID_Default_Application", App.ViewModel.ProfileID);
