@@ -132,7 +132,7 @@ public class MainPanelTests
 		using (var about = new AboutBox())
 		{
 			Assert.Equal("10.8.0", Env.Field<Control>(about, "_obviRoWareVer").Text);
-			Assert.Equal(EmbeddedResources.GetString("Status_UpdateAvailable"), Env.Field<Control>(about, "UpdateStatusLabel").Text);
+			Assert.Equal("An update is available:", Env.Field<Control>(about, "UpdateStatusLabel").Text);
 			Assert.Equal("10.9.0", Env.Field<Control>(about, "UpdateLink").Text);
 			Assert.Equal(new[] { "Wireless 3D Mouse", "Universal Receiver" },
 				Env.Field<Control>(about, "DevicePanel").Controls.OfType<Label>().Select(l => l.Text).Where(t => t != ""));
