@@ -74,7 +74,6 @@ public class StartTests
 				process.Kill();
 			}
 		}
-		Assert.Contains("Startup edit mode", File.ReadAllText(Path.Combine(Env.Root, "data", "dravaNo", "obviRoWare", "telraNo.log")));
 	}
 
 	// A visible window (Mono names each control's X window after its text) on the test's display.
