@@ -118,7 +118,7 @@ namespace _dorbeTo
             {
                 _closeEvent = NativeMethods.CreateEvent(IntPtr.Zero, true, false, "");
                 _thread = new Thread(ReadReports) { IsBackground = true };
-                _thread.Start();
+                _thread.Start(_closeEvent);
             }
         }
 
@@ -128,19 +128,18 @@ namespace _dorbeTo
         {
             if (_thread == null)
                 return;
+            // No waiting: the reader may be handing a report to the thread that stops it.
             NativeMethods.SetEvent(_closeEvent);
-            if (_thread != Thread.CurrentThread)
-                _thread.Join();
             _thread = null;
         }
 
-        private void ReadReports()
+        private void ReadReports(object closeEvent)
         {
             var overlapped = new NativeOverlapped { EventHandle = NativeMethods.CreateEvent(IntPtr.Zero, true, false, "") };
             var pinned = GCHandle.Alloc(overlapped, GCHandleType.Pinned);
             var events = Marshal.AllocHGlobal(IntPtr.Size * 2);
             Marshal.WriteIntPtr(events, 0, overlapped.EventHandle);
-            Marshal.WriteIntPtr(events, IntPtr.Size, _closeEvent);
+            Marshal.WriteIntPtr(events, IntPtr.Size, (IntPtr)closeEvent);
             var data = Marshal.AllocHGlobal(32);
 
             while (NativeMethods.ReadFile(_handle, data, 32, out _, pinned.AddrOfPinnedObject()) || Marshal.GetLastWin32Error() == 997)
@@ -167,7 +166,7 @@ namespace _dorbeTo
             Marshal.FreeHGlobal(data);
             Marshal.FreeHGlobal(events);
             NativeMethods.CloseHandle(overlapped.EventHandle);
-            NativeMethods.CloseHandle(_closeEvent);
+            NativeMethods.CloseHandle((IntPtr)closeEvent);
             pinned.Free();
         }
 

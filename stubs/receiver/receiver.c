@@ -178,6 +178,11 @@ static void *watch(void *unused)
         if (rep) complete_reads(0, -1, report, 8, 0);
 
         char p[300];
+        static char last_path[512];
+        if (strcmp(last_path, state_path())) {          /* another device (a new test run) */
+            snprintf(last_path, sizeof last_path, "%s", state_path());
+            last_present = last_epoch = -1;
+        }
         if (last_present >= 0 && present != last_present)
             for (int r = present < last_present ? present : last_present; r < (present > last_present ? present : last_present); r++) {
                 receiver_path(p, &s, r);

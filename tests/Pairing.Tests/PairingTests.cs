@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using _dorbeTo;
 using Xunit;
 
@@ -72,6 +73,139 @@ namespace Pairing.Tests
                 desk.Until(() => desk.Overview.Visible && !confirmed.Visible, "back to the overview");
                 Assert.Equal("Currently paired devices (3/5)", desk.Text(desk.Overview, "PairedDevicesLbl"));
                 Assert.Empty(desk.Errors);
+            }
+        }
+    
+        private static void Select(Desk desk, DeviceType type)
+        {
+            var selection = desk.WaitPanel<DeviceSelectionPanel>();
+            desk.Do(() => selection.Controls.OfType<DevicePanel>().First(p => p.DeviceType == type).SelectDevice());
+        }
+
+        [Fact]
+        public void PairDevice_TimesOutToTheFailurePanelAndRetries()
+        {
+            using (var desk = new Desk("c652 adddevice en", TwoPaired))
+            {
+                Select(desk, DeviceType.SMPW);
+                var pairing = desk.WaitPanel<PairingPanel>();
+                desk.Until(() => desk.Device("mode") == "1", "pairing mode");
+                // No device shows up: the 55 s of detection run out.
+                desk.Do(() => Desk.Field<Timer>(pairing, "timer").Tag = 110);
+                var failed = desk.WaitPanel<PairingFailedPanel>();
+                Assert.Equal("0", desk.Device("mode"));
+                Assert.Contains("dravaNo support", desk.Text(failed, "InstructionLbl"));
+
+                desk.Click(failed, "RetryBtn");
+                desk.Until(() => pairing.Visible && !failed.Visible, "the pairing panel again");
+                desk.Until(() => desk.Device("mode") == "1", "pairing mode again");
+                Assert.Empty(desk.Errors);
+            }
+        }
+
+        [Fact]
+        public void KeypadPairing_ShowsThePinAndFailsOnAWrongOne()
+        {
+            using (var desk = new Desk("c668 adddevice en", "pid=C668 slot0=54,2B3C4D5E6F70"))
+            {
+                Select(desk, DeviceType.NP);
+                var pairing = desk.WaitPanel<PairingPanel>();
+                desk.Until(() => desk.Device("mode") == "6", "keypad pairing mode");
+                var pin = desk.Device("pin");
+                Assert.Matches("^[0-9]{6}$", pin);
+                Assert.Equal(pin, desk.Text(pairing, "PinLabel"));
+
+                desk.Device("pin_typed", pin == "000000" ? "111111" : "000000");
+                desk.Until(() => desk.Alerts.Count == 1, "the PIN error");
+                Assert.Equal("The PIN was not entered correctly. Please start the pairing again.", desk.Alerts[0]);
+                desk.Until(() => !pairing.Visible && desk.Device("mode") == "0", "back from pairing");
+
+                Select(desk, DeviceType.NP);
+                pairing = desk.WaitPanel<PairingPanel>();
+                desk.Until(() => desk.Device("mode") == "6", "keypad pairing mode again");
+                desk.Device("pin_typed", desk.Device("pin"));
+                var confirmed = desk.WaitPanel<PairingConfirmedPanel>();
+                Assert.Contains("Numpad is paired", desk.Get(() => Desk.Field<RichTextBox>(confirmed, "PressLbl").Text));
+                Assert.StartsWith("434B", desk.Device("slot5"));
+            }
+        }
+
+        [Fact]
+        public void RemovePairing_FreesTheSlotAndShowsTheReceiverAgain()
+        {
+            using (var desk = new Desk("c652 en", TwoPaired))
+            {
+                var tile = desk.Get(() => desk.Overview.Controls.OfType<DevicePanel>().Last());
+                desk.Do(() =>
+                {
+                    tile.GetType().GetMethod("DevicePanel_MouseEnter", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(tile, new object[] { tile, System.EventArgs.Empty });
+                    tile.DeleteBtn.PerformClick();
+                });
+                desk.Until(() => desk.Device("slot1") == "0,", "slot 1 freed");
+                desk.Until(() => desk.Overview.Controls.OfType<DevicePanel>().Count() == 1 && Desk.Field<Button>(desk.Overview, "PairBtn").Enabled, "the overview rebuilt");
+                Assert.Equal("Currently paired devices (1/5)", desk.Text(desk.Overview, "PairedDevicesLbl"));
+                Assert.Empty(desk.Alerts);
+            }
+        }
+
+        [Fact]
+        public void ReceiverAlerts_Removed_TooMany_NotResponding()
+        {
+            using (var desk = new Desk("c652 en", TwoPaired))
+            {
+                desk.Device("present", "0");
+                desk.Until(() => desk.Overview.IsDisposed || !desk.Overview.Visible, "the overview to close");
+                Assert.Equal(new[] { "The Universal Receiver was unplugged. dravaNo Pairing closes." }, desk.Alerts);
+            }
+            using (var desk = new Desk("c652 en", "present=2 " + TwoPaired))
+            {
+                desk.Until(() => desk.Alerts.Count == 1 && !desk.Overview.Visible, "the alert to close all");
+                Assert.StartsWith("More than one receiver is plugged in.", desk.Alerts[0]);
+            }
+            using (var desk = new Desk("c652 en", "responding=0 " + TwoPaired))
+            {
+                desk.Until(() => desk.Alerts.Count == 1, "the alert");
+                Assert.Equal("The receiver does not respond. Please unplug it and plug it in again.", desk.Alerts[0]);
+            }
+        }
+
+        [Fact]
+        public void FirmwareUpdate_RunsBeforePairingAMouseOnAnOldReceiver()
+        {
+            // A failing update reports how far it came and goes back to the selection.
+            using (var desk = new Desk("c652 adddevice en", "fw=0103 update_fails=1 " + TwoPaired))
+            {
+                Select(desk, DeviceType.CM);
+                desk.Click(desk.WaitPanel<DeviceUpdatePanel>(), "UpdateBtn");
+                desk.Until(() => desk.Alerts.Count == 1 && desk.Panel<DeviceSelectionPanel>() != null, "the failure");
+                Assert.Equal("The firmware update stopped at 50%. Please unplug the receiver, plug it in again and retry.", desk.Alerts[0]);
+                Assert.Equal("0103", desk.Device("fw"));
+            }
+
+            // A working one flashes the receiver, waits for it to come back and goes on to pairing.
+            using (var desk = new Desk("c652 adddevice en", "fw=0103 " + TwoPaired))
+            {
+                Select(desk, DeviceType.CM);
+                var update = desk.WaitPanel<DeviceUpdatePanel>();
+                Assert.Contains("firmware 1.03 of your Universal Receiver", desk.Text(update, "MessageLbl"));
+                desk.Click(update, "UpdateBtn");
+                var pairing = desk.WaitPanel<PairingPanel>();
+                Assert.Equal("0105", desk.Device("fw"));
+                Assert.Equal("1.05", desk.Get(() => desk.Overview.Receiver.VersionNumber));
+                desk.Until(() => desk.Device("mode") == "2", "mouse pairing mode");
+            }
+        }
+
+        [Fact]
+        public void CableConnectedDevice_IsNotPairedWhileOnItsCable()
+        {
+            using (var desk = new Desk("c652 adddevice en", "cable=C62E " + TwoPaired))
+            {
+                Select(desk, DeviceType.SMW);
+                desk.Until(() => desk.Alerts.Count == 1, "the cable alert");
+                Assert.Equal("Your SpaceMouse Wireless is connected by cable. Please unplug the cable before pairing it.", desk.Alerts[0]);
+                Assert.Null(desk.Panel<PairingPanel>());
+                Assert.NotEqual("1", desk.Device("mode"));
             }
         }
     }
