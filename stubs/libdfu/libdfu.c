@@ -11,7 +11,7 @@ enum { Success, ErrorNoData, ErrorInvalidArgument, ErrorInsufficientBuffer, Erro
 typedef uint32_t (*fp_update)(void *context, uint32_t percent, uint32_t msg_type, uint32_t msg_size, const char *msg);
 typedef uint32_t (*fp_changed)(void *context);
 
-#define MAXSNAP 64
+#define MAXSNAP 4096
 static struct { int used, count, pid[4]; } snaps[MAXSNAP];
 static struct { int used, running, seen; } listeners[MAXSNAP];
 

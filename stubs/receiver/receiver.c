@@ -105,7 +105,8 @@ static void post_devicechange(int wparam, const char *path)
             intptr_t hwnd = windows[i], wp = wparam, lp = (intptr_t)m;
             int msg = 0x0219;
             void *args[4] = { &hwnd, &msg, &wp, &lp };
-            invoke(post, NULL, args, NULL);
+            void *exc = NULL;   /* a window that is gone answers with an exception */
+            invoke(post, NULL, args, &exc);
         }
     detach(thread);
 }

@@ -59,11 +59,12 @@ namespace Pairing.Tests
         }
 
         /// <summary>
-        /// Clicks the button that closes the alert: OK, Yes, Close or Back.
+        /// (Forms of earlier desks may still be open on their own threads, so only this desk's
+        /// thread's forms count.) Clicks the button that closes the alert: OK, Yes, Close or Back.
         /// </summary>
         private void AnswerAlerts(object sender, EventArgs e)
         {
-            foreach (var alert in Application.OpenForms.OfType<AlertPanel>().Where(a => a.Visible && a.Tag == null).ToList())
+            foreach (var alert in Application.OpenForms.OfType<AlertPanel>().Where(a => a.Visible && a.Tag == null && !a.InvokeRequired).ToList())
             {
                 alert.Tag = true;
                 Alerts.Add(alert.Controls["MessageLbl"].Text);
@@ -97,11 +98,11 @@ namespace Pairing.Tests
         /// <summary>
         /// The visible panel of type T, or null.
         /// </summary>
-        public T Panel<T>() where T : Form => Get(() => Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible));
+        public T Panel<T>() where T : Form => Get(() => Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && !f.InvokeRequired));
 
         public T WaitPanel<T>() where T : Form
         {
-            Until(() => Application.OpenForms.OfType<T>().Any(f => f.Visible), typeof(T).Name);
+            Until(() => Application.OpenForms.OfType<T>().Any(f => f.Visible && !f.InvokeRequired), typeof(T).Name);
             return Panel<T>();
         }
 
