@@ -143,7 +143,7 @@ namespace Pairing.Tests
             {
                 _marshal.BeginInvoke((Action)(() =>
                 {
-                    foreach (var form in Application.OpenForms.Cast<Form>().Reverse().ToList())
+                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).Reverse().ToList())
                         form.Close();
                     Application.ExitThread();
                 }));
