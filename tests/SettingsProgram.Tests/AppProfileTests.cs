@@ -41,6 +41,7 @@ public class AppProfileTests
 				Assert.Contains("<ID>ID_Modeler</ID>", added);
 				Assert.Contains("<ExecutableName>modeler.exe</ExecutableName>", added);
 				Assert.Contains("ID_Modeler", flyout.TreeView.Nodes.Cast<CustomTreeNode>().Select(n => n.Name));
+				Assert.Equal("ID_Modeler", App.ViewModel.ProfileID);
 			}
 		}
 		finally
