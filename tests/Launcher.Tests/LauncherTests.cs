@@ -30,8 +30,10 @@ public class LauncherTests
         Environment.SetEnvironmentVariable("STUB_LOG", stubLog);
         Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Home + "../stubs/bin") + ":" + Environment.GetEnvironmentVariable("PATH"));
         // As in the README's start command: Mono's GDI+ and chdir take the "\" the code builds literally.
-        foreach (string link in new[] { "obviRoHome", "obviRoHome/Images" })
-            Process.Start("ln", "-sfn " + link + " '" + Home + link.Replace('/', '\\') + "'").WaitForExit();
+        // The commands go through a script file: Mono's path mapping turns a trailing "\" of an argument into "/".
+        string script = Path.Combine(userDir, "links.sh");
+        File.WriteAllText(script, "cd '" + Home + "' && ln -sfn obviRoHome 'obviRoHome\\' && ln -sfn obviRoHome/Images 'obviRoHome\\Images'\n");
+        Process.Start("sh", script).WaitForExit();
     }
 
     static List<_obviRoHomeButton> Buttons(Form form) =>
