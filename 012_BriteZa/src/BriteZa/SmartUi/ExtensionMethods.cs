@@ -44,17 +44,7 @@ namespace BriteZa.SmartUi
 		/// <summary>
 		/// Runs the action on the control's thread, at once when already on it.
 		/// </summary>
-		public static void InvokeIfRequired(this Control control, Action action)
-		{
-			if (control.InvokeRequired)
-			{
-				control.Invoke(action);
-			}
-			else
-			{
-				action();
-			}
-		}
+		public static void InvokeIfRequired(this Control control, Action action) => control.InvokeIfRequired<Control>(c => action());
 
 		public static void InvokeIfRequired<T>(this T control, Action<T> action) where T : Control
 		{
