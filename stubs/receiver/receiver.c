@@ -34,7 +34,10 @@ static pthread_mutex_t mx = PTHREAD_MUTEX_INITIALIZER;
 static pthread_cond_t cv = PTHREAD_COND_INITIALIZER;
 static intptr_t windows[8];
 static int gone_until_ms;                /* receiver off the bus while re-enumerating */
+static char gone_path[512];              /* the device (state file) that re-enumerates */
 static int watching, last_present = -1, last_epoch = -1;
+static char last_path[512];              /* the device (state file) last_present belongs to */
+static pthread_mutex_t watch_mx = PTHREAD_MUTEX_INITIALIZER;   /* one watch step, or a registration */
 
 static int now_ms(void) { struct timespec t; clock_gettime(CLOCK_MONOTONIC, &t); return (int)(t.tv_sec * 1000 + t.tv_nsec / 1000000); }
 static void sleep_ms(int ms) { struct timespec t = { ms / 1000, (ms % 1000) * 1000000L }; nanosleep(&t, NULL); }
@@ -53,7 +56,7 @@ static int present_paths(char (*out)[300], int *slots)
 {
     devstate s; int n = 0;
     state_end(state_begin(&s), &s, 0);
-    if (now_ms() < gone_until_ms) s.present = 0;
+    if (now_ms() < gone_until_ms && !strcmp(gone_path, state_path())) s.present = 0;
     for (int r = 0; r < s.present && n < MAXP - 8; r++) {
         slots[n] = -1; receiver_path(out[n++], &s, r);
         for (int k = 0; k < SLOTS; k++)
@@ -133,6 +136,7 @@ static void reenumerate(const devstate *s)
 {
     char p[300];
     receiver_path(p, s, 0);
+    snprintf(gone_path, sizeof gone_path, "%s", state_path());
     gone_until_ms = now_ms() + 700;
     complete_reads(0, -2, NULL, 0, ERROR_NOT_CONNECTED);
     post_devicechange(0x8004, p);
@@ -148,6 +152,7 @@ static void *watch(void *unused)
 {
     for (;;) {
         devstate s;
+        pthread_mutex_lock(&watch_mx);
         int fd = state_begin(&s), dirty = 0, rep = 0;
         uint8_t report[16] = { 0 };
         if (s.move) {
@@ -179,7 +184,6 @@ static void *watch(void *unused)
         if (rep) complete_reads(0, -1, report, 8, 0);
 
         char p[300];
-        static char last_path[512];
         if (strcmp(last_path, state_path())) {          /* another device (a new test run) */
             snprintf(last_path, sizeof last_path, "%s", state_path());
             last_present = last_epoch = -1;
@@ -193,6 +197,7 @@ static void *watch(void *unused)
         else if (last_epoch >= 0 && epoch != last_epoch)
             reenumerate(&s);
         last_present = present; last_epoch = epoch;
+        pthread_mutex_unlock(&watch_mx);
         sleep_ms(100);
     }
     return unused;
@@ -362,7 +367,7 @@ BOOL DeviceIoControl(intptr_t h, uint32_t code, uint8_t *in, uint32_t inlen, uin
     devstate s;
     int fd = state_begin(&s);
     uint8_t id = in[0];
-    if (!s.responding || now_ms() < gone_until_ms) {
+    if (!s.responding || (now_ms() < gone_until_ms && !strcmp(gone_path, state_path()))) {
     } else if (code == 0xB0192 && slot == -1) {
         memset(out, 0, outlen);
         out[0] = id;
@@ -409,8 +414,11 @@ intptr_t RegisterDeviceNotification(intptr_t hwnd, void *filter, uint32_t flags)
     for (int i = 0; i < 8; i++)
         if (!windows[i]) {
             devstate s;
+            pthread_mutex_lock(&watch_mx);
             state_end(state_begin(&s), &s, 0);
+            snprintf(last_path, sizeof last_path, "%s", state_path());
             last_present = s.present; last_epoch = s.epoch;
+            pthread_mutex_unlock(&watch_mx);
             windows[i] = hwnd;
             start_watch();
             return i + 1;

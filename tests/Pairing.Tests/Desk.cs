@@ -21,11 +21,35 @@ namespace Pairing.Tests
         [DllImport("libc")] private static extern int close(int fd);
 
         private readonly string _state = Path.GetTempFileName();
-        private readonly Thread _ui;
-        private Control _marshal;
+        private readonly System.Windows.Forms.Timer _alerts = new System.Windows.Forms.Timer { Interval = 100 };
         public readonly List<string> Alerts = new List<string>();
         public readonly List<Exception> Errors = new List<Exception>();
         public OverviewPanel Overview { get; private set; }
+
+        /// <summary>
+        /// All desks share one UI thread: Mono posts a thread's quit message to the window of the
+        /// first thread that ran a message loop, so no later UI thread could end.
+        /// </summary>
+        private static Control _marshal;
+        private static Desk _current;
+
+        private static void StartUiThread()
+        {
+            var ready = new ManualResetEventSlim();
+            var ui = new Thread(() =>
+            {
+                Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+                Application.ThreadException += (s, e) => _current.Errors.Add(e.Exception);
+                _marshal = new Control();
+                _marshal.CreateControl();
+                ready.Set();
+                Application.Run();
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            ready.Wait();
+        }
 
         /// <param name="args">dorbeTo's command line</param>
         /// <param name="state">the device, as key=value pairs separated by blanks</param>
@@ -33,38 +57,32 @@ namespace Pairing.Tests
         {
             File.WriteAllText(_state, state.Replace(' ', '\n') + "\n");
             Environment.SetEnvironmentVariable("RECEIVER_STATE", _state);
+            if (_marshal == null)
+                StartUiThread();
+            _current = this;
             var ready = new ManualResetEventSlim();
-            _ui = new Thread(() =>
+            _marshal.BeginInvoke((Action)(() =>
             {
-                Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
-                Application.ThreadException += (s, e) => Errors.Add(e.Exception);
-                _marshal = new Control();
-                _marshal.CreateControl();
-                var alerts = new System.Windows.Forms.Timer { Interval = 100 };
-                alerts.Tick += AnswerAlerts;
-                alerts.Start();
+                _alerts.Tick += AnswerAlerts;
+                _alerts.Start();
                 typeof(OverviewPanel).GetProperty("Instance").SetValue(null, null);
                 CmdLineArgs.Parse(args.Split(' '));
                 var devices = new List<DevicePathEx>();
                 DevicePathEx.EnumerateDevices(devices);
                 Overview = new OverviewPanel(devices);
-                Overview.Show();
                 ready.Set();
-                Application.Run();
-            });
-            _ui.SetApartmentState(ApartmentState.STA);
-            _ui.IsBackground = true;
-            _ui.Start();
+                // With adddevice the overview opens the device selection as a dialog when shown.
+                Overview.Show();
+            }));
             ready.Wait(20000);
         }
 
         /// <summary>
-        /// (Forms of earlier desks may still be open on their own threads, so only this desk's
-        /// thread's forms count.) Clicks the button that closes the alert: OK, Yes, Close or Back.
+        /// Clicks the button that closes the alert: OK, Yes, Close or Back.
         /// </summary>
         private void AnswerAlerts(object sender, EventArgs e)
         {
-            foreach (var alert in Application.OpenForms.OfType<AlertPanel>().Where(a => a.Visible && a.Tag == null && !a.InvokeRequired).ToList())
+            foreach (var alert in Application.OpenForms.OfType<AlertPanel>().Where(a => a.Visible && a.Tag == null).ToList())
             {
                 alert.Tag = true;
                 Alerts.Add(alert.Controls["MessageLbl"].Text);
@@ -98,11 +116,11 @@ namespace Pairing.Tests
         /// <summary>
         /// The visible panel of type T, or null.
         /// </summary>
-        public T Panel<T>() where T : Form => Get(() => Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && !f.InvokeRequired));
+        public T Panel<T>() where T : Form => Get(() => Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible));
 
         public T WaitPanel<T>() where T : Form
         {
-            Until(() => Application.OpenForms.OfType<T>().Any(f => f.Visible && !f.InvokeRequired), typeof(T).Name);
+            Until(() => Application.OpenForms.OfType<T>().Any(f => f.Visible), typeof(T).Name);
             return Panel<T>();
         }
 
@@ -137,18 +155,22 @@ namespace Pairing.Tests
             }
         }
 
+        /// <summary>
+        /// Closes every panel of this desk, open dialogs included, before the next desk starts.
+        /// Mono ignores closing a form that an open dialog has disabled, so this repeats until the
+        /// dialogs' loops have ended (a form disposed while hidden stays listed in OpenForms).
+        /// </summary>
         public void Dispose()
         {
-            if (_ui.IsAlive)
+            _marshal.Invoke((Action)_alerts.Dispose);
+            var end = DateTime.Now.AddSeconds(20);
+            while (Get(() =>
             {
-                _marshal.BeginInvoke((Action)(() =>
-                {
-                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired).Reverse().ToList())
-                        form.Close();
-                    Application.ExitThread();
-                }));
-                _ui.Join(20000);
-            }
+                foreach (var form in Application.OpenForms.Cast<Form>().Reverse().ToList())
+                    form.Close();
+                return Application.OpenForms.Cast<Form>().Count(f => !f.IsDisposed);
+            }) > 0 && DateTime.Now < end)
+                Thread.Sleep(100);
             File.Delete(_state);
         }
     }

@@ -70,7 +70,7 @@ namespace Pairing.Tests
                 var confirmed = desk.WaitPanel<PairingConfirmedPanel>();
                 Assert.Equal("Your SpaceMouse Wireless is paired and ready to use.", desk.Get(() => Desk.Field<RichTextBox>(confirmed, "PressLbl").Text).Trim());
                 desk.Click(confirmed, "ContinueBtn");
-                desk.Until(() => desk.Overview.Visible && !confirmed.Visible, "back to the overview");
+                desk.Until(() => desk.Overview.Visible && desk.Overview.Enabled && !confirmed.Visible, "back to the usable overview");
                 Assert.Equal("Currently paired devices (3/5)", desk.Text(desk.Overview, "PairedDevicesLbl"));
                 Assert.Empty(desk.Errors);
             }

@@ -186,6 +186,9 @@ namespace _dorbeTo
             Hide();
             using (panel)
                 panel.ShowDialog(this);
+            // Mono enables the forms a dialog disabled only when the dialog closes, not when it is
+            // hidden; Windows enables the owner when ShowDialog returns.
+            Enabled = true;
             if (!Visible && !IsDisposed)
                 Close();
         }
