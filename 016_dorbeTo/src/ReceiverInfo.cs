@@ -56,7 +56,10 @@ namespace _dorbeTo
         public string PairingPINToString => _pin == null ? string.Empty : string.Concat(_pin);
         protected IntPtr Handle => _handle;
 
-        protected virtual ushort ReadFirmwareVersion() => DeviceUpdate.GetFirmwareVersion(this);
+        /// <summary>
+        /// The firmware the receiver runs (GetFirmwareVersion is the one libdfu holds for it).
+        /// </summary>
+        protected virtual ushort ReadFirmwareVersion() => DeviceUpdate.GetReceiverDfuDevice(this)?.Bcd ?? 0;
 
         /// <summary>
         /// BCD 0x0104 reads "1.04".

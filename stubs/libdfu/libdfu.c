@@ -40,10 +40,11 @@ int LibDfuGetDeviceCount(uint32_t h, uint32_t *n) { SNAP(h, 0u * 0); *n = snaps[
 int LibDfuGetDeviceVID(uint32_t h, uint32_t i, uint16_t *v) { SNAP(h, i); *v = 0x256F; return Success; }
 int LibDfuGetDevicePID(uint32_t h, uint32_t i, uint16_t *v) { SNAP(h, i); *v = snaps[h].pid[i]; return Success; }
 
-static uint16_t firmware(void) { devstate s; state_end(state_begin(&s), &s, 0); return s.fw; }
+static devstate device(void) { devstate s; state_end(state_begin(&s), &s, 0); return s; }
 
-int LibDfuGetDeviceBCD(uint32_t h, uint32_t i, uint16_t *v) { SNAP(h, i); *v = firmware(); return Success; }
-int LibDfuGetDeviceFirmwareBCD(uint32_t h, uint32_t i, uint16_t *v) { SNAP(h, i); *v = firmware(); return Success; }
+/* BCD: the firmware the device runs; FirmwareBCD: the firmware this library holds for it. */
+int LibDfuGetDeviceBCD(uint32_t h, uint32_t i, uint16_t *v) { SNAP(h, i); *v = device().fw; return Success; }
+int LibDfuGetDeviceFirmwareBCD(uint32_t h, uint32_t i, uint16_t *v) { SNAP(h, i); *v = device().fw_update; return Success; }
 int LibDfuGetDeviceUpdateTime(uint32_t h, uint32_t i, uint16_t *v) { SNAP(h, i); *v = 2; return Success; }
 
 /* Two-call pattern: a NULL buffer asks for the size including the terminator. */

@@ -61,6 +61,8 @@ public class FirmwareUpdaterTests
 
         Assert.Single(model);
         Assert.Equal("1.03", ready.DeviceInstalledFirmware);
+        Assert.Equal("1.05", ready.DeviceNewFirmware);
+        Assert.True(ready.IsFirmwareDifferent);
         Assert.Equal("RC2F1E3D4C", ready.DeviceSerialNumber);
         Assert.Equal("Do not disconnect your CadMouse Pro Wireless during the update.", ready.AlertText);
         Assert.Equal("/Resources/C654_Head.png", ready.DeviceImageResources.Single());
