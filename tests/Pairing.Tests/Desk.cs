@@ -11,7 +11,7 @@ using _dorbeTo;
 namespace Pairing.Tests
 {
     /// <summary>
-    /// The person at the desk: starts dorbeTo's overview on its own UI thread against the receiver
+    /// The person at the desk: starts dorbeTo's overview on the desks' UI thread against the receiver
     /// stand-in (state file of stubs/libdfu/devstate.h), acts on the panels and answers alerts.
     /// </summary>
     internal sealed class Desk : IDisposable
