@@ -41,6 +41,7 @@ static pthread_mutex_t watch_mx = PTHREAD_MUTEX_INITIALIZER;   /* one watch step
 
 static int now_ms(void) { struct timespec t; clock_gettime(CLOCK_MONOTONIC, &t); return (int)(t.tv_sec * 1000 + t.tv_nsec / 1000000); }
 static void sleep_ms(int ms) { struct timespec t = { ms / 1000, (ms % 1000) * 1000000L }; nanosleep(&t, NULL); }
+static int off_the_bus(void) { return now_ms() < gone_until_ms && !strcmp(gone_path, state_path()); }
 
 static intptr_t new_handle(int kind)
 {
@@ -56,7 +57,7 @@ static int present_paths(char (*out)[300], int *slots)
 {
     devstate s; int n = 0;
     state_end(state_begin(&s), &s, 0);
-    if (now_ms() < gone_until_ms && !strcmp(gone_path, state_path())) s.present = 0;
+    if (off_the_bus()) s.present = 0;
     for (int r = 0; r < s.present && n < MAXP - 8; r++) {
         slots[n] = -1; receiver_path(out[n++], &s, r);
         for (int k = 0; k < SLOTS; k++)
@@ -367,7 +368,7 @@ BOOL DeviceIoControl(intptr_t h, uint32_t code, uint8_t *in, uint32_t inlen, uin
     devstate s;
     int fd = state_begin(&s);
     uint8_t id = in[0];
-    if (!s.responding || (now_ms() < gone_until_ms && !strcmp(gone_path, state_path()))) {
+    if (!s.responding || off_the_bus()) {
     } else if (code == 0xB0192 && slot == -1) {
         memset(out, 0, outlen);
         out[0] = id;

@@ -166,8 +166,7 @@ namespace Pairing.Tests
             var end = DateTime.Now.AddSeconds(20);
             while (Get(() =>
             {
-                foreach (var form in Application.OpenForms.Cast<Form>().Reverse().ToList())
-                    form.Close();
+                Overview?.CloseAllPanels();
                 return Application.OpenForms.Cast<Form>().Count(f => !f.IsDisposed);
             }) > 0 && DateTime.Now < end)
                 Thread.Sleep(100);
