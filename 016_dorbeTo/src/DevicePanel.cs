@@ -297,7 +297,7 @@ namespace _dorbeTo
             // DevicePanel
             // 
             this.AutoScaleDimensions = new SizeF(6F, 13F);
-            this.AutoScaleMode = AutoScaleMode.Font;
+            this.AutoScaleMode = AutoScaleMode.None;
             this.BackColor = Color.FromArgb(250, 250, 250);
             this.Controls.Add(this.PID_Lbl);
             this.Controls.Add(this.DeviceNameLbl);

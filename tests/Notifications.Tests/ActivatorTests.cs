@@ -8,6 +8,9 @@ using Xunit;
 
 public class ActivatorTests
 {
+    // The program's start step before its first log line (App.OnStartup).
+    public ActivatorTests() { Log.Init(); }
+
     [Fact]
     public void TurningOffAToastTypeKeepsItsGuidInTheSavedFilter()
     {

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
 using Timer = System.Windows.Forms.Timer;
@@ -162,11 +163,42 @@ namespace Pairing.Tests
                 desk.Until(() => desk.Alerts.Count == 1 && !desk.Overview.Visible, "the alert to close all");
                 Assert.StartsWith("More than one receiver is plugged in.", desk.Alerts[0]);
             }
-            using (var desk = new Desk("c652 en", "responding=0 " + TwoPaired))
+            // Started as the settings program starts it, which waits for it to end: Close on the
+            // alert closes every panel and ends the program.
+            string state = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(state, "responding=0\n" + TwoPaired.Replace(' ', '\n') + "\n");
+            string home = Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\dravaNo\obviRoWare", "Home Directory", "").ToString();
+            var start = new ProcessStartInfo("mono", $"\"{home}dorbeTo.exe\" \"c652 en\"") { UseShellExecute = false };
+            start.EnvironmentVariables["RECEIVER_STATE"] = state;
+            using (var dorbeTo = Process.Start(start))
             {
-                desk.Until(() => desk.Alerts.Count == 1, "the alert");
-                Assert.Equal("The receiver does not respond. Please unplug it and plug it in again.", desk.Alerts[0]);
+                try
+                {
+                    Assert.NotEmpty(Xdotool("The receiver does not respond. Please unplug it and plug it in again."));
+                    Process.Start("xdotool", $"mousemove --window {Xdotool("Close").Max()} 5 5 click 1").WaitForExit();
+                    Assert.True(dorbeTo.WaitForExit(15000));
+                }
+                finally
+                {
+                    if (!dorbeTo.HasExited) dorbeTo.Kill();
+                    System.IO.File.Delete(state);
+                }
             }
+        }
+
+        /// <summary>
+        /// The visible X windows of that name (Mono names each control's window after its text).
+        /// </summary>
+        private static long[] Xdotool(string name)
+        {
+            for (int i = 0; i < 60; i++, System.Threading.Thread.Sleep(250))
+            {
+                var search = Process.Start(new ProcessStartInfo("xdotool", $"search --onlyvisible --name \"^{name}$\"") { UseShellExecute = false, RedirectStandardOutput = true });
+                long[] found = search.StandardOutput.ReadToEnd().Split(new[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToArray();
+                search.WaitForExit();
+                if (found.Length > 0) return found;
+            }
+            return new long[0];
         }
 
         [Fact]

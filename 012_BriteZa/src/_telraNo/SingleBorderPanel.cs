@@ -149,12 +149,14 @@ namespace _dorbeTo
         }
 
         /// <summary>
-        /// Closes every open panel, the last opened first, which ends the program.
+        /// Closes every open panel, the last opened first, and ends the program's message loop,
+        /// also when called from a panel shown as a dialog.
         /// </summary>
         public void CloseAllPanels()
         {
             foreach (var form in Application.OpenForms.Cast<Form>().Reverse().ToList())
                 form.Close();
+            Application.ExitThread();
         }
 
         /// <summary>
