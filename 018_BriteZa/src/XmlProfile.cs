@@ -86,11 +86,12 @@ namespace BriteZa
         public XPathCustomFormatter XPathCustomFormatter => xpathCustomFormatter;
 
         /// <summary>
-        /// The file of the profile: the one it was loaded from unless set.
+        /// The file of the profile: the one it was loaded from unless set. The Cfg readers load
+        /// "file:///" + full path, which for a path that begins with '/' gives four slashes.
         /// </summary>
         public string Path
         {
-            get => path ?? (string.IsNullOrEmpty(BaseURI) ? null : new System.Uri(BaseURI).LocalPath);
+            get => path ?? (string.IsNullOrEmpty(BaseURI) ? null : new System.Uri(BaseURI.Replace("file:////", "file:///")).LocalPath);
             set => path = value;
         }
 

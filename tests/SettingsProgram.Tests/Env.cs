@@ -12,7 +12,8 @@ using Xunit;
 
 // The settings program as Program.Main sets it up (012 SmartUi/Program.cs:269-313): the seeded Home
 // Directory, per-user folders of this process (XDG homes), the state the driver stand-in writes for a
-// wireless 3D mouse with 80% battery and a universal receiver with a firmware update, the string
+// wireless 3D mouse with 80% battery, a universal receiver with a firmware update, a 2D mouse and
+// a 3D mouse with a display from the installed data, the string
 // table and the view model.
 public sealed class Env
 {
@@ -27,7 +28,7 @@ public sealed class Env
 		Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
 		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
 		Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "data"));
-		Process.Start(new ProcessStartInfo("mono", $"\"{Home}obviRoService.exe\" c62e,battery=80 c652,firmware-update update=10.9.0") { UseShellExecute = false }).WaitForExit();
+		Process.Start(new ProcessStartInfo("mono", $"\"{Home}obviRoService.exe\" c62e,battery=80 c652,firmware-update c650 c633 update=10.9.0") { UseShellExecute = false }).WaitForExit();
 		EmbeddedResources.ResourceDirectory = Path.Combine(Home, @"Cfg\");
 		EmbeddedResources.Culture = XMLDocs.SelectSingleGlobalNode("//Settings/Culture")?.InnerText;
 		App.ViewModel = new ViewModel();

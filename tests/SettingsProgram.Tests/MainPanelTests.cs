@@ -50,6 +50,15 @@ public class MainPanelTests
 			Assert.False(Env.Field<SpeedSliderControl>(panel, "OverallScale").Visible);
 			Assert.False(battery.Visible);
 			Assert.True(Env.Field<PictureBox>(panel, "UpdateAvailableIcon").Visible);
+
+			// The installed 2D mouse opens its advanced settings, the 3D mouse with a display its LCD settings.
+			foreach (var (product, button) in new[] { ("c650", "AdvancedSettings"), ("c633", "LCDSettings") })
+			{
+				Env.Call(panel, "CurrentDevicePicture_Click", switchDevice, EventArgs.Empty);
+				Env.Call(Env.Field<System.Collections.Generic.List<DeviceNode>>(flyout, "devices").Single(d => d.PID == product), "OnClick", EventArgs.Empty);
+				Assert.Equal(product, App.ViewModel.Product);
+				Assert.True(Env.Field<FlatButton>(panel, button).Visible && Env.Field<FlatButton>(panel, button).Enabled);
+			}
 		}
 	}
 
@@ -134,7 +143,7 @@ public class MainPanelTests
 			Assert.Equal("10.8.0", Env.Field<Control>(about, "_obviRoWareVer").Text);
 			Assert.Equal("An update is available:", Env.Field<Control>(about, "UpdateStatusLabel").Text);
 			Assert.Equal("10.9.0", Env.Field<Control>(about, "UpdateLink").Text);
-			Assert.Equal(new[] { "Wireless 3D Mouse", "Universal Receiver" },
+			Assert.Equal(new[] { "Wireless 3D Mouse", "Universal Receiver", "Wireless 2D Mouse", "3D Mouse with Display" },
 				Env.Field<Control>(about, "DevicePanel").Controls.OfType<Label>().Select(l => l.Text).Where(t => t != ""));
 
 			Env.Field<CheckBox>(about, "UpdateCheckBox").Checked = true;
