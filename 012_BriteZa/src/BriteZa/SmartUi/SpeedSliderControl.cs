@@ -240,7 +240,6 @@ namespace BriteZa.SmartUi
 
         private void SetupTrackBar()
         {
-            using (var g = CreateGraphics())
             {
                 trackRectangle.X = ClientRectangle.X;
                 // The track sits 20 px below the top and the thumb 8 px above the track.
