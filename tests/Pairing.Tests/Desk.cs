@@ -28,8 +28,7 @@ namespace Pairing.Tests
 
         /// <summary>
         /// All desks share one UI thread: Mono posts a thread's quit message to the window of the
-        /// first thread that ran a message loop, so no later UI thread could end. dorbeTo's
-        /// CloseAllPanels ends the thread's loop; the next desk gets a new one.
+        /// first thread that ran a message loop, so no later UI thread could end.
         /// </summary>
         private static Control _marshal;
         private static Desk _current;
@@ -44,8 +43,7 @@ namespace Pairing.Tests
                 _marshal = new Control();
                 _marshal.CreateControl();
                 ready.Set();
-                while (true)
-                    Application.Run();
+                Application.Run();
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.IsBackground = true;

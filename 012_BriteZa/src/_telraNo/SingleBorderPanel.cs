@@ -149,14 +149,18 @@ namespace _dorbeTo
         }
 
         /// <summary>
-        /// Closes every open panel, the last opened first, and ends the program's message loop,
-        /// also when called from a panel shown as a dialog.
+        /// Closes every open panel, the last opened first, which ends the program, also when called
+        /// from a panel shown as a dialog.
         /// </summary>
         public void CloseAllPanels()
         {
-            foreach (var form in Application.OpenForms.Cast<Form>().Reverse().ToList())
+            foreach (var form in Application.OpenForms.Cast<Form>().Skip(1).Reverse().ToList())
                 form.Close();
-            Application.ExitThread();
+            // The first panel ends the program's loop: a hidden one is closed by the step that hid
+            // it (ShowPanel), a shown one once the dialogs' loops have returned.
+            var first = Application.OpenForms.Cast<Form>().FirstOrDefault();
+            if (first?.Visible == true)
+                first.BeginInvoke((Action)first.Close);
         }
 
         /// <summary>
