@@ -57,7 +57,7 @@ public class StartTests
 	public void StartShowsTheChosenDeviceInEditModeWithSaveAsDefault()
 	{
 		// Started as a user does; it starts the driver stand-in itself (no driver window), which keeps
-		// the state written for the collection: a wireless 3D mouse and a universal receiver. The
+		// the state written for the collection (Env), where c652 is the universal receiver. The
 		// user's Global.xml is one that telraNo saved before: the start watches its folder.
 		XMLDocs.SaveUserGlobalDocument();
 		Env.Pump(500); // the windows of panels closed before are gone from the display
