@@ -52,6 +52,9 @@ namespace _cyvaTor
             // handledEventsToo is true, so Loaded still arrives when something earlier marked it
             // handled.
             this.AddHandler(Window.LoadedEvent, new RoutedEventHandler(VirtualLCD_Loaded), true);
+            MouseLeftButtonDown += VirtualLCD_MouseLeftButtonDown;
+            MouseMove += VirtualLCD_MouseMove;
+            MouseLeftButtonUp += VirtualLCD_MouseLeftButtonUp;
         }
         /// <summary>
         /// The name must be registered in the window's own name scope, so the storyboards can
@@ -351,6 +354,7 @@ namespace _cyvaTor
         protected override void OnClosing(CancelEventArgs e)
         {
             base.OnClosing(e);
+            VirtualLCD_Closing(this, e);
         }
 
         private void VirtualLCD_Loaded(object sender, RoutedEventArgs e)
