@@ -44,11 +44,10 @@ namespace AppCmdServer
             MemoryStream ms = new MemoryStream();
             // The cast holds only for stream-valued entries. Strings and other objects throw
             // InvalidCastException, and a missing name gives null, so the read fails.
-            using (UnmanagedMemoryStream us = (UnmanagedMemoryStream)resSet.GetObject(name))
-            {
-                us.CopyTo(ms);
-                return ms.ToArray();
-            }
+            UnmanagedMemoryStream us = (UnmanagedMemoryStream)resSet.GetObject(name);
+            us.Position = 0;
+            us.CopyTo(ms);
+            return ms.ToArray();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
