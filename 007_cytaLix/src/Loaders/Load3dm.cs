@@ -101,7 +101,7 @@ namespace cytaLix.Loaders
                     material.diffuse = ColorData.FromABGR(System.Drawing.ColorTranslator.ToWin32(materials[mi].DiffuseColor));
                     material.specular = ColorData.FromABGR(System.Drawing.ColorTranslator.ToWin32(materials[mi].SpecularColor));
                     material.emission = ColorData.FromABGR(System.Drawing.ColorTranslator.ToWin32(materials[mi].EmissionColor));
-                    material.alpha = (float)materials[mi].Transparency;
+                    material.alpha = 1.0f - (float)materials[mi].Transparency;
                     material.shininess = (float)materials[mi].Shine;
 
                     var texture = materials[mi].GetBitmapTexture();
