@@ -246,8 +246,8 @@ namespace BriteZa
         /// </summary>
         private static Command ExtractCommandFromItem(RibbonItem item, Dictionary<string, Tuple<string, string>> cmdsData)
         {
-            // The item Id becomes the command Id, so an item with an empty Id gets no command.
-            if ((string)item.Id == string.Empty)
+            // The item Id becomes the command Id, so an item with an empty or unset Id gets no command.
+            if (string.IsNullOrEmpty((string)item.Id))
             {
                 return null;
             }
