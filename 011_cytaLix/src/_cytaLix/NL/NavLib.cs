@@ -112,6 +112,11 @@ namespace cytaLix.NL
         /// Keys are command ids that the driver sends.
         /// </summary>
         static IDictionary<string, Action> m_commands = null;
+
+        /// <summary>
+        /// Keeps the callback delegates handed to the driver reachable for the library's lifetime.
+        /// </summary>
+        static capability_t[] m_capabilities = null;
         #endregion
 
         #region Structs and Delegates
@@ -915,7 +920,7 @@ namespace cytaLix.NL
 
             // Each driver property maps to a getter and a setter. A null entry means the driver
             // cannot read or cannot write that property.
-            capability_t[] cabilities = new capability_t[]
+            capability_t[] cabilities = m_capabilities = new capability_t[]
                     {
                       new capability_t("coordinateSystem",              GetCoordinateSystem,    null),
                       new capability_t("motion",                        null,                   PutMotion),
