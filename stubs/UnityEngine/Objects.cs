@@ -168,6 +168,7 @@ namespace UnityEngine
         public Transform root { get { return parent == null ? this : parent.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
+        public bool IsChildOf(Transform p) { return this == p || (parent != null && parent.IsChildOf(p)); }
 
         public void SetParent(Transform p)
         {

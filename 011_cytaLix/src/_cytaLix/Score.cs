@@ -26,9 +26,9 @@ namespace cytaLix
 
 		public override string ToString()
 		{
-			// The invariant culture keeps a comma out of the decimals. A name containing ',' or
-			// ';' would still break LoadScores parsing.
-			return m_sName + "," + m_iClicks + "," + m_fTime.ToString(CultureInfo.InvariantCulture) + "," + m_fTravel.ToString(CultureInfo.InvariantCulture) + "," + m_iPartCount + ";";
+			// The invariant culture keeps a comma out of the decimals. Separators in the name are
+			// replaced by spaces so LoadScores can parse the entry.
+			return m_sName.Replace(',', ' ').Replace(';', ' ') + "," + m_iClicks + "," + m_fTime.ToString(CultureInfo.InvariantCulture) + "," + m_fTravel.ToString(CultureInfo.InvariantCulture) + "," + m_iPartCount + ";";
 		}
 	}
 
@@ -188,6 +188,11 @@ namespace cytaLix
 		public void ShowResults()
 		{
 			// Clear Items
+			if (removeButton.transform.IsChildOf(content))
+			{
+				removeButton.transform.SetParent(transform.root);
+				SetButtonVisibility(false);
+			}
 			for (int i = content.childCount - 1; i >= 0; i--)
 			{
 				// Immediate destruction keeps the old rows out of childCount and the layout before
