@@ -100,7 +100,7 @@ namespace BriteZa.SmartUi
       // The machine-wide registry value is only a fallback: a per-user AutoCheckForUpdates setting
       // read on the next line takes precedence. Any registry value other than "1", including a
       // missing key, yields "false".
-      string bAutoCheck = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\dravaNo\obviRoWare\AutoCheckForUpdates", string.Empty, "0").ToString() == "1" ? "true" : "false";
+      string bAutoCheck = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\dravaNo\obviRoWare\AutoCheckForUpdates", string.Empty, "0")?.ToString() == "1" ? "true" : "false";
       XmlNode node = XMLDocs.UserGlobal.DocumentElement?.SelectSingleNode("//Settings/AutoCheckForUpdates");
 
       // The handler is detached while the stored value is loaded so that initialising the checkbox
