@@ -1062,8 +1062,8 @@ public class AdvancedSettings : SingleBorderPanel
 
 					try
 					{
-							// Keeps retrying every 50 ms for as long as loading the file throws
-							// IOException.
+							// Keeps retrying every 50 ms while loading the file throws IOException
+							// (file still being written); a missing file or folder is only logged.
 							while (true)
 								{
 									capturedChangeCount = appSettingsExtFileChangeCount;
@@ -1090,7 +1090,7 @@ public class AdvancedSettings : SingleBorderPanel
 
 											break;
 										}
-									catch (IOException ex)
+									catch (IOException ex) when (ex is not FileNotFoundException and not DirectoryNotFoundException)
 										{
 											Log.Message($"IOException: {ex.Message} Sleeping for 50ms and trying again", true);
 											this.appSettingsExtFileWatcher.EnableRaisingEvents = false;
