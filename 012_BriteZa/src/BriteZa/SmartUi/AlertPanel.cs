@@ -69,7 +69,11 @@ namespace BriteZa.SmartUi
             // client area.
             e.Graphics.DrawRectangle(new Pen(color), new Rectangle(0, 0, ClientRectangle.Width - 1, ClientRectangle.Height - 1));
             // A new faded copy of the icon is made on every paint.
-            e.Graphics.DrawImage(SetImageOpacity(Resource.SmartUI_Alert_Icon, (float) Opacity), 21, 24);
+            using (Image icon = Resource.SmartUI_Alert_Icon)
+            using (Image faded = SetImageOpacity(icon, (float) Opacity))
+            {
+                e.Graphics.DrawImage(faded, 21, 24);
+            }
         }
 
         private Image SetImageOpacity(Image image, float opacity)
