@@ -26,8 +26,11 @@ namespace BriteZa.SmartUi
             {
                 var frame = BitmapFrame.Create(uri);
 
+                var scaled = new TransformedBitmap(frame, new System.Windows.Media.ScaleTransform(
+                    (double)desired.Width / frame.PixelWidth, (double)desired.Height / frame.PixelHeight));
+
                 var encoder = new PngBitmapEncoder();
-                encoder.Frames.Add(frame);
+                encoder.Frames.Add(BitmapFrame.Create(scaled));
                 encoder.Save(stream);
 
                 // The caller's stream is returned, positioned after the written PNG data. Readers
