@@ -43,7 +43,11 @@ namespace BriteZa.SmartUi
             var colorValue = (int)(217 + (1 - _transparency) * 33);
             e.Graphics.DrawRectangle(new Pen(Color.FromArgb(colorValue, colorValue, colorValue)), new Rectangle(0, 0, ClientRectangle.Width - 1, ClientRectangle.Height - 1));
 
-            e.Graphics.DrawImage(SetImageOpacity(Resource.SmartUI_Alert_Icon, (float)_transparency), 21, 24);
+            using (var icon = Resource.SmartUI_Alert_Icon)
+            using (var faded = SetImageOpacity(icon, (float)_transparency))
+            {
+                e.Graphics.DrawImage(faded, 21, 24);
+            }
         }
 
         /// <summary>
