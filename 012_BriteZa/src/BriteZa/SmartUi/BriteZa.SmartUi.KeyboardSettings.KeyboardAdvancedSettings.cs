@@ -115,8 +115,8 @@ namespace BriteZa.SmartUi
 			{
 				if (settingNodes != null)
 				{
-					foreach (XmlNode node in settingNodes)
-						node.Prune();
+					for (int i = settingNodes.Count - 1; i >= 0; i--)
+						settingNodes[i].Prune();
 					// UserButtonsDoc and UserGlobal may be the same document. The second save
 					// happens only when they differ and nodes were pruned.
 					saveBoth = !ReferenceEquals(UserButtonsDoc, XMLDocs.UserGlobal);
