@@ -869,7 +869,7 @@ namespace BriteZa.SmartUi
 			// The read-only flag comes from the root's Default attribute; a missing attribute
 			// means false. bool.Parse throws if the attribute holds anything other than true or
 			// false.
-			AddCommandsFromUISection(collection, doc, bool.Parse(doc?.DocumentElement.Attributes["Default"]?.InnerText ?? bool.FalseString));
+			AddCommandsFromUISection(collection, doc, bool.Parse(doc?.DocumentElement?.Attributes["Default"]?.InnerText ?? bool.FalseString));
 		}
 
 		private static void AddCommandsFromUISection(this CustomTreeNodeCollection collection, XmlDocument doc, bool readOnly)
@@ -911,7 +911,7 @@ namespace BriteZa.SmartUi
 		// Supports the operation Delete for user profiles
 		private static void DeleteCommandsFromUISection(this CustomTreeNodeCollection collection, XmlDocument doc)
 		{
-			DeleteCommandsFromUISection(collection, doc, bool.Parse(doc?.DocumentElement.Attributes["Default"]?.InnerText ?? bool.FalseString));
+			DeleteCommandsFromUISection(collection, doc, bool.Parse(doc?.DocumentElement?.Attributes["Default"]?.InnerText ?? bool.FalseString));
 		}
 
 		// Supports the operation Delete for user profiles
@@ -952,7 +952,7 @@ namespace BriteZa.SmartUi
 
 		private static void AddCommandsFromButtonActions(this CustomTreeNodeCollection collection, XmlDocument doc)
 		{
-			AddCommandsFromButtonActions(collection, doc, bool.Parse(doc?.DocumentElement.Attributes["Default"]?.InnerText ?? bool.FalseString));
+			AddCommandsFromButtonActions(collection, doc, bool.Parse(doc?.DocumentElement?.Attributes["Default"]?.InnerText ?? bool.FalseString));
 		}
 
 		private static void AddCommandsFromButtonActions(this CustomTreeNodeCollection collection, XmlDocument doc, bool readOnly)
