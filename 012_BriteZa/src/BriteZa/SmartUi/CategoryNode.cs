@@ -379,7 +379,11 @@ namespace BriteZa.SmartUi
                 ((CustomTreeView)Parent).ArrangeNodes();
                 if (IsExpanded)
                 {
-                    ((CustomTreeView)Parent).OnNodeExpanded(new NodeExpandedEventArgs(Top, GetLastVisibleNode().Bottom));
+                    CustomTreeNode lastVisibleNode = GetLastVisibleNode();
+                    if (lastVisibleNode != null)
+                    {
+                        ((CustomTreeView)Parent).OnNodeExpanded(new NodeExpandedEventArgs(Top, lastVisibleNode.Bottom));
+                    }
                 }
             }
         }
