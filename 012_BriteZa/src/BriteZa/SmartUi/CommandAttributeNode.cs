@@ -39,16 +39,13 @@ namespace BriteZa.SmartUi
                     readOnly = value;
                     // Making the node read-only hides the buttons but keeps them, so they are not
                     // created again later.
-                    if (readOnly)
+                    if (editPicture != null)
                     {
-                        if (editPicture != null)
-                        {
-                            editPicture.Visible = false;
-                        }
-                        if (deletePicture != null)
-                        {
-                            deletePicture.Visible = false;
-                        }
+                        editPicture.Visible = Editable;
+                    }
+                    if (deletePicture != null)
+                    {
+                        deletePicture.Visible = Deletable;
                     }
                     // The editPicture null check is enough because both pictures are always
                     // created together.
