@@ -292,6 +292,7 @@ namespace BriteZa.SmartUi
             // disabling profile change detection: this is a bit drastic as it prevents the
             // display from being updated if the software needs repainting (e.g resizing)
             // but it's the only quick way to detect changes in profiles by the user
+            var profileEvents = App.Profile.EnableRaisingEvents;
             App.Profile.EnableRaisingEvents = false;
             // also disable page editor change detection while this is happening
             // compatibility of page click and page editor may need review when this is the case
@@ -592,7 +593,7 @@ namespace BriteZa.SmartUi
             }
             finally
             {
-                App.Profile.EnableRaisingEvents = trackState;
+                App.Profile.EnableRaisingEvents = profileEvents;
                 ServiceState.File.TrackState = trackState;
             }
         }
