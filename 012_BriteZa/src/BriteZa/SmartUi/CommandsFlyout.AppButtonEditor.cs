@@ -472,8 +472,9 @@ namespace BriteZa.SmartUi
                 }
                 catch (Exception ex)
                 {
-                    // Lowering count makes the check below run the loop once more.
-                    count--;
+                    // Taking the current counter makes the check below end the loop unless a new
+                    // notification arrived.
+                    count = System.Threading.Interlocked.Read(ref appCommandsExtFileChangeCount);
                     Log.Message($"Exception: {ex.Message}", true);
                 }
                 finally
@@ -585,7 +586,7 @@ namespace BriteZa.SmartUi
                 }
                 catch (Exception ex)
                 {
-                    count--;
+                    count = System.Threading.Interlocked.Read(ref appImagesExtFileChangeCount);
                     Log.Message($"Exception: {ex.Message}", true);
                 }
                 finally
