@@ -90,8 +90,8 @@ namespace BriteZa.SmartUi
                 else
                     return this.Items[this.selectedIndex];
             }
-            // Goes through SelectItem(ControlListViewItem), which marks the new item but does not
-            // clear IsSelected on the previous one.
+            // Goes through SelectItem(ControlListViewItem), which marks the new item and clears
+            // IsSelected on the previous one.
             set
             {
                 this.SelectItem(value);
@@ -141,7 +141,12 @@ namespace BriteZa.SmartUi
         public virtual void Insert(int index, ControlListViewItem item)
         {
             this.SuspendLayout();
+            var selectedItem = this.SelectedItem;
             this.collection.Insert(index, item);
+            if (selectedItem != null)
+            {
+                this.selectedIndex = this.Items.IndexOf(selectedItem);
+            }
             this.ResumeLayout(false);
         }
 
@@ -149,14 +154,19 @@ namespace BriteZa.SmartUi
         {
             this.SuspendLayout();
             // Selection is cleared and announced before the item leaves the collection, while
-            // IndexOf can still find it. Remaining indices shift down, but selectedIndex is not
-            // adjusted, so a later selection may point at a different item.
-            if (this.selectedIndex > -1 && this.Items.IndexOf(item) == this.selectedIndex)
+            // IndexOf can still find it. Remaining indices shift down, and selectedIndex shifts
+            // with them.
+            int removedIndex = this.Items.IndexOf(item);
+            if (this.selectedIndex > -1 && removedIndex == this.selectedIndex)
             {
                 this.selectedIndex = -1;
                 this.SelectionChanged?.Invoke(this, EventArgs.Empty);
             }
             this.Items.Remove(item);
+            if (removedIndex > -1 && removedIndex < this.selectedIndex)
+            {
+                --this.selectedIndex;
+            }
             this.ResumeLayout(false);
         }
 
@@ -266,13 +276,13 @@ namespace BriteZa.SmartUi
             }
             // x2 and y2 are the pixel deltas to shift the existing child windows. The stored
             // offset is written even when the delta is zero.
-            if (displayRect.X != x)
+            if (this.displayRectangle.X != x)
             {
-                x2 = x - displayRect.X;
+                x2 = x - this.displayRectangle.X;
             }
-            if (displayRect.Y != y)
+            if (this.displayRectangle.Y != y)
             {
-                y2 = y - displayRect.Y;
+                y2 = y - this.displayRectangle.Y;
             }
             this.displayRectangle.X = x;
             this.displayRectangle.Y = y;
@@ -300,6 +310,10 @@ namespace BriteZa.SmartUi
             if (this.DisplayRectangle.Height <= this.ClientSize.Height)
             {
                 this.SetDisplayRectLocation(0, 0);
+            }
+            else
+            {
+                this.SetDisplayRectLocation(this.displayRectangle.X, this.displayRectangle.Y);
             }
             this.SyncScrollBar();
         }
@@ -332,6 +346,10 @@ namespace BriteZa.SmartUi
             int index = this.Items.IndexOf(item);
             if (index != -1 && index != this.selectedIndex)
             {
+                if (this.selectedIndex != -1)
+                {
+                    this.Items[this.selectedIndex].IsSelected = false;
+                }
                 item.IsSelected = true;
                 this.selectedIndex = index;
                 this.SelectionChanged?.Invoke(this, EventArgs.Empty);
@@ -434,7 +452,7 @@ namespace BriteZa.SmartUi
 
         /// <summary>
         /// Keeps the item list, the child Controls and each item's host link in step, and raises
-        /// CollectionChanged for add, move and remove. Clear raises no event.
+        /// CollectionChanged for add, move and remove, and a Reset for Clear.
         /// </summary>
         public class Collection : IList, ICollection, IEnumerable
         {
@@ -549,11 +567,18 @@ namespace BriteZa.SmartUi
                 foreach (ControlListViewItem item in this.collection)
                 {
                     this.parent.Controls.Remove(item);
-                    // Items are removed from Controls and unhosted one by one, but no
-                    // CollectionChanged event is raised for Clear.
+                    // Items are removed from Controls and unhosted one by one, and a single
+                    // Reset event is raised once the list is empty.
                     item.UnHost(0);
                 }
                 this.collection.Clear();
+                if (this.parent.selectedIndex != -1)
+                {
+                    this.parent.selectedIndex = -1;
+                    this.parent.SelectionChanged?.Invoke(this.parent, EventArgs.Empty);
+                }
+                this.OnCollectionChanged(new System.Collections.Specialized.NotifyCollectionChangedEventArgs(
+                  System.Collections.Specialized.NotifyCollectionChangedAction.Reset));
             }
 
             bool IList.Contains(object value)
@@ -568,10 +593,6 @@ namespace BriteZa.SmartUi
 
             public virtual void Insert(int index, ControlListViewItem item)
             {
-                // An Add event with no index is raised before any change, even when the call then
-                // turns out to be a no-op move; listeners get a second event afterwards.
-                this.OnCollectionChanged(new System.Collections.Specialized.NotifyCollectionChangedEventArgs(
-                  System.Collections.Specialized.NotifyCollectionChangedAction.Add, item));
                 System.Collections.Specialized.NotifyCollectionChangedEventArgs e;
                 int num = this.IndexOf(item);
                 if (num == -1)
@@ -746,13 +767,17 @@ namespace BriteZa.SmartUi
             private void UpdateListView()
             {
                 this.listview.dropHint.Visible = this.Index != -1;
+                if (this.listview.Items.Count == 0)
+                {
+                    return;
+                }
                 bool appearsAfterItem = this.AppearsAfterItem;
                 ControlListViewItem controlListViewItem;
                 if (this.Index == this.listview.Items.Count)
                 {
                     appearsAfterItem = true;
-                    // Index equal to Count is forced to draw after the last item. With an empty
-                    // list, Items[0] throws whenever Index is not -1.
+                    // Index equal to Count is forced to draw after the last item. An empty list
+                    // returns early above, so an item always exists here.
                     controlListViewItem = this.listview.Items[Math.Max(this.listview.Items.Count - 1, 0)];
                 }
                 else
