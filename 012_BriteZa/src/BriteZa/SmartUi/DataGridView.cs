@@ -90,7 +90,7 @@ namespace BriteZa.SmartUi
         {
             // In read-only mode a click on an empty cell is dropped before the base class can
             // select or focus it.
-            if (ReadOnly)
+            if (ReadOnly && e.ColumnIndex >= 0 && e.RowIndex >= 0)
             {
                 DataGridViewCell cell = this[e.ColumnIndex, e.RowIndex];
                 if (cell.Value == null)
