@@ -75,8 +75,9 @@ namespace BriteZa.SmartUi
             var ratio = new SizeF(this.imageRect.Width / imgSize.Width, this.imageRect.Height / imgSize.Height);
             var scale = Math.Min(ratio.Width, ratio.Height);
 
-            // Inflate grows each side by scale pixels rather than multiplying the size by it.
-            imgSize.Inflate(scale, scale);
+            // Multiply the size by the fit ratio so the image fits the target area.
+            imgSize.Width *= scale;
+            imgSize.Height *= scale;
 
             if (imgSize.Width != this.imageRect.Width)
             {
