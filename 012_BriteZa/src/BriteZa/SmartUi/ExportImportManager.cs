@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.IO.Compression;
+using System.Globalization;
 
 namespace BriteZa.SmartUi
 {
@@ -75,9 +76,9 @@ namespace BriteZa.SmartUi
           // Read version.in file to get min obviRoWin CoreVersion to make sure it is cpompatible
           ReadVersionFile(Path.Combine(Path.GetDirectoryName(selectedFilePath), VersionFileName));
 
-          // The version is parsed with the current culture, so in a locale with a comma decimal
-          // separator "1.3" may fail to parse and the check is skipped.
-          if (float.TryParse(importProfile.DocumentElement.GetAttribute("CfgFormatVersion"), out float profileFormatVersion))
+          // The version is parsed with the invariant culture so that a dotted version such as
+          // "1.3" is read the same way in every locale.
+          if (float.TryParse(importProfile.DocumentElement.GetAttribute("CfgFormatVersion"), NumberStyles.Float, CultureInfo.InvariantCulture, out float profileFormatVersion))
           {
             // Only profiles older than format 1.3 whose archive was written by an older core
             // version are rejected. An unreadable version file reads as "0.0.0", which always
