@@ -208,6 +208,7 @@ namespace BriteZa.SmartUi
 			timingTextBox.MouseLeave += ChildControl_MouseLeave;
 			timingTextBox.TextChanged += TimingTextBox_TextChanged;
 			timingTextBox.KeyDown += TimingTextBox_KeyDown;
+			timingTextBox.Leave += TimingTextBox_Leave;
 
 			// 
 			// unitsLabel
