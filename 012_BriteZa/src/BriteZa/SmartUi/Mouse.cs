@@ -113,9 +113,12 @@ namespace BriteZa.SmartUi
         parentNode.RemoveChild(userNode);
 
         // The swap is stored as two mirrored Button entries, and the partner is found through the
-        // first entry's output. If the partner is missing, RemoveChild(null) throws.
+        // first entry's output. A missing partner is skipped.
         userNode = XMLDocs.UserGlobal.DocumentElement.SelectSingleNode(string.Format("//Devices/Device[ID='{0}']/ButtonMap/Button[Input/ActionID='{1}']", device, appOutput));
-        parentNode.RemoveChild(userNode);
+        if (userNode != null)
+        {
+          userNode.ParentNode.RemoveChild(userNode);
+        }
 
         // An empty ButtonMap is removed so the user file holds no empty device mapping.
         if (parentNode.ChildNodes.Count == 0)
@@ -140,7 +143,11 @@ namespace BriteZa.SmartUi
         }
 
         string outputAction;
-        if (LeftHanded)
+        if (!value)
+        {
+          outputAction = "HIDButton_2";    // No swap
+        }
+        else if (LeftHanded)
         {
           outputAction = "HIDButton_1";    // LeftMouse
         }
@@ -149,15 +156,18 @@ namespace BriteZa.SmartUi
           outputAction = "HIDButton_3";    // RightMouse
         }
 
-        // Two entries are written: button 2 maps to the target and the target maps back to button
-        // 2, making the swap symmetric.
+        // For a swap two entries are written: button 2 maps to the target and the target maps back
+        // to button 2, making the swap symmetric. Otherwise button 2 maps to itself.
         string xmlString = string.Format("<Button><Input><ActionID>HIDButton_2</ActionID></Input><Output><ActionID>{0}</ActionID></Output></Button>", outputAction);
         XmlNode newNode = XMLDocs.UserGlobal.ReadNode(XmlReader.Create(new StringReader(xmlString)));
         buttonMapNode.AppendChild(newNode);
 
-        xmlString = string.Format("<Button><Input><ActionID>{0}</ActionID></Input><Output><ActionID>HIDButton_2</ActionID></Output></Button>", outputAction);
-        newNode = XMLDocs.UserGlobal.ReadNode(XmlReader.Create(new StringReader(xmlString)));
-        buttonMapNode.AppendChild(newNode);
+        if (outputAction != "HIDButton_2")
+        {
+          xmlString = string.Format("<Button><Input><ActionID>{0}</ActionID></Input><Output><ActionID>HIDButton_2</ActionID></Output></Button>", outputAction);
+          newNode = XMLDocs.UserGlobal.ReadNode(XmlReader.Create(new StringReader(xmlString)));
+          buttonMapNode.AppendChild(newNode);
+        }
       }
     }
   }
