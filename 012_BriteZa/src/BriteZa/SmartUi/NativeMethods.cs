@@ -23,7 +23,7 @@ namespace BriteZa.SmartUi
         public const int WM_WINDOWPOSCHANGING = 0x0046;
         public const uint WM_NCHITTEST = 0x84;
         public const int WM_NCLBUTTONDOWN = 0xA1;
-        public const uint WM_LBUTTONDBLCLK = 0xA3;
+        public const uint WM_LBUTTONDBLCLK = 0x203;
         public const int WM_LBUTTONDOWN = 0x201;
         public const int WM_LBUTTONUP = 0x202;
         public const int HT_CAPTION = 0x2;
