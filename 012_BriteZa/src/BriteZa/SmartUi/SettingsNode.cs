@@ -96,10 +96,11 @@ namespace BriteZa.SmartUi
             if (!this.Enabled)
             {
                 textColor = SysDraw.SystemColors.GrayText;
-                // Image is not checked for null, so every node needs an icon.
-                SysHost.ControlPaint.DrawImageDisabled(e.Graphics, this.Image, ImageRect.Left, ImageRect.Top, this.BackColor);
+                // A node without an image draws only its text.
+                if (this.Image != null)
+                    SysHost.ControlPaint.DrawImageDisabled(e.Graphics, this.Image, ImageRect.Left, ImageRect.Top, this.BackColor);
             }
-            else
+            else if (this.Image != null)
             {
                 e.Graphics.DrawImage(this.Image, ImageRect);
             }
