@@ -16,7 +16,7 @@ namespace BriteZa.SmartUi
         public bool ShowTooltip
         {
             get { return showTooltip; }
-            set { showTooltip = value; }
+            set { showTooltip = value; toolTip.Active = value; }
         }
 
         public int Maximum
@@ -94,7 +94,7 @@ namespace BriteZa.SmartUi
             InitializeComponent();
 
             toolTip = new System.Windows.Forms.ToolTip(components);
-            toolTip.Active = false;
+            toolTip.Active = showTooltip;
 
             SetStyle(ControlStyles.UserPaint, true);
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);
