@@ -67,7 +67,7 @@ namespace BriteZa.SmartUi
         /// <summary>
         /// Only Height is used: it sets the label height and the underline position.
         /// </summary>
-        public Size ItemSize { get; set; } = new Size(int.MaxValue, int.MaxValue);
+        public Size ItemSize { get; set; } = new Size(int.MaxValue, 20);
 
         public Color InactiveForeColor { get; set; }
 
@@ -287,7 +287,7 @@ namespace BriteZa.SmartUi
             Controls.SetChildIndex(tabPage, index);
 
             // Inserting at or before the selection shifts it, so the index moves up by one.
-            if (index == SelectedIndex)
+            if (index <= SelectedIndex)
                 SelectedIndex += 1;
         }
 
