@@ -371,7 +371,10 @@ namespace BriteZa.SmartUi
 
                 case nameof(this.ViewModel.ButtonBank):
                     this.ActionSet = this.ViewModel.ButtonBank;
-                    await this.CommandsFlyout.FillFlyoutForm(this.Configuration, this.ActionSet);
+                    if (this.CommandsFlyout != null)
+                    {
+                        await this.CommandsFlyout.FillFlyoutForm(this.Configuration, this.ActionSet);
+                    }
                     break;
 
                 case nameof(this.ViewModel.ProfileID):
@@ -380,7 +383,10 @@ namespace BriteZa.SmartUi
                     if (this.ProfileID != this.ViewModel.ProfileID)
                     {
                         this.ProfileID = this.ViewModel.ProfileID;
-                        await this.CommandsFlyout.FillFlyoutForm(this.Configuration, this.ActionSet);
+                        if (this.CommandsFlyout != null)
+                        {
+                            await this.CommandsFlyout.FillFlyoutForm(this.Configuration, this.ActionSet);
+                        }
                     }
                     break;
 
