@@ -157,6 +157,14 @@ namespace BriteZa.SmartUi
             set { base.TabStop = value; }
         }
 
+        [Browsable(false)]
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public override RightToLeft RightToLeft
+        {
+            get { return RightToLeft.No; }
+            set { }
+        }
+
         [Category("Behavior")]
         [DefaultValue(0)]
         [Bindable(true)]
@@ -412,7 +420,7 @@ namespace BriteZa.SmartUi
 
         private void DoScroll(ScrollEventType type)
         {
-            // In right-to-left layout, direction types are swapped before the value is computed.
+            // A vertical bar reports RightToLeft.No, so direction types are never swapped here.
             if (RightToLeft == RightToLeft.Yes)
             {
                 switch (type)
