@@ -437,7 +437,11 @@ namespace BriteZa.SmartUi
         {
             if (CmdLineArgs.Edit)
             {
-                syncIdList.TryGetValue(ProfileID, out string syncId);
+                string syncId = null;
+                if (ProfileID != null)
+                {
+                    syncIdList.TryGetValue(ProfileID, out syncId);
+                }
                 // A profile with no cached entry gets a null SyncID.
                 SyncID = syncId;
             }
