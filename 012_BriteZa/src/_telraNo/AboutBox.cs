@@ -328,7 +328,7 @@ namespace _telraNo {
             int i = (int)(sender as Control).Tag;
             // Moving from the icon onto its label, or back, raises MouseLeave. The highlight stays
             // while the pointer is still over either one.
-            if (_discontinuedDevices[i].Icon.IsMouseHover() || _discontinuedDevices[i].Label.IsMouseHover())
+            if (!_discontinuedDevices.ContainsKey(i) || _discontinuedDevices[i].Icon.IsMouseHover() || _discontinuedDevices[i].Label.IsMouseHover())
                 return;
 
             if (_discontinuedDevices.ContainsKey(i))
