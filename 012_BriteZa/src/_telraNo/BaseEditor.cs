@@ -332,22 +332,24 @@ namespace _telraNo
                     radialMenuEditor.AppName.Text = App.MainPanel.AppName.Text;
                     if (wasTracking)
                         App.MainPanel.TrackServiceStateUpdates(false);
-                    // Unlike the macro path, the result is assigned without checking whether a
-                    // menu was created.
+                    // As in the macro path, the button is reassigned only when the editor returns a
+                    // menu name.
                     radialMenuEditor.ShowModal(this);
-                    
-                    string oldActionID = buttonData[currentButton].actionID;
-                    
-                    buttonData[currentButton].modified = true;
-                    buttonData[currentButton].actionID = radialMenuPrefix + radialMenuEditor.menuID;
-                    buttonData[currentButton].Text = radialMenuEditor.menuName;
-                    buttonData[currentButton].DescriptionText = null;
-                    buttonData[currentButton].Image = Resource.SmartUI_RadialMenu_4_0;
-                    SaveModifiedButtons();
+                    if (!String.IsNullOrEmpty(radialMenuEditor.menuName))
+                    {
+                        string oldActionID = buttonData[currentButton].actionID;
 
-                    UpdateAppCommandButtonActions(oldActionID, null, null);
+                        buttonData[currentButton].modified = true;
+                        buttonData[currentButton].actionID = radialMenuPrefix + radialMenuEditor.menuID;
+                        buttonData[currentButton].Text = radialMenuEditor.menuName;
+                        buttonData[currentButton].DescriptionText = null;
+                        buttonData[currentButton].Image = Resource.SmartUI_RadialMenu_4_0;
+                        SaveModifiedButtons();
 
-                    App.MainPanel.SaveUserConfigXML();
+                        UpdateAppCommandButtonActions(oldActionID, null, null);
+
+                        App.MainPanel.SaveUserConfigXML();
+                    }
                 }
                 flyoutForm.customTree.CommandSelected += new CommandSelectEventHandler(flyOutTree_NodeMouseClick);
                 // Gives ownership of the flyout back to this editor after the radial menu editor
@@ -460,7 +462,7 @@ namespace _telraNo
                     // The distinct action IDs inside the menu are collected before the menu node
                     // is removed. Once it is removed, the query can no longer find them.
                     List<string> menuActions = new List<string>();
-                    XmlNodeList menuDescendents = XMLDocs.userDoc.DocumentElement.SelectNodes(String.Format(XMLDocs.xpathCustomFormatter, "//Menus/Menu[ID={0:V}]/Button/Output/ActionID", e.Node.Name));
+                    XmlNodeList menuDescendents = XMLDocs.userDoc.DocumentElement.SelectNodes(String.Format(XMLDocs.xpathCustomFormatter, "//Menus/Menu[ID={0:V}]/Button/Output/ActionID", buttonAction["MenuID"].InnerText));
                     foreach (XmlNode menuDescendent in menuDescendents)
                     {
                         if (!menuActions.Contains(menuDescendent.InnerText))
