@@ -595,6 +595,7 @@ namespace _telraNo
             {
                 // Profile button data is looked up by the lower-cased vkey. Entries with no
                 // profile data keep the defaults set in ConstructButtonList.
+                if (buttonData[i].vkey == null) continue;
                 string vkey = buttonData[i].vkey.ToLowerInvariant();
                 briteza.ButtonData button = profileData.Button(vkey);
                 if (button != null)
@@ -1140,7 +1141,7 @@ namespace _telraNo
             }
 
             // Save watcher file names
-            appCommandsExtFileWatcher.Filter = System.IO.Path.GetFileName(fullPath);
+            appImagesExtFileWatcher.Filter = System.IO.Path.GetFileName(fullPath);
 
             // store new file
             XMLDocs.appImagesExt = tempAppImagesExt;
@@ -1679,7 +1680,7 @@ namespace _telraNo
             // if referenced ButtonAction is a type "Menu", mark it as a RadialMenu
             NodeState nodeState = NodeState.RegularCommand;
             XmlNode baNode = FindButtonAction(buttonActionNode["ID"].InnerText);
-            if (baNode.Attributes.Count > 0)
+            if (baNode != null && baNode.Attributes.Count > 0)
             {
                 string baType = baNode.Attributes["Type"].InnerText;
                 if (baType == "Menu") nodeState = NodeState.RadialMenu;
