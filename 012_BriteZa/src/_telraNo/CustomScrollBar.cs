@@ -28,7 +28,7 @@ namespace _telraNo {
 		}
 
 		private void SetUpScrollBar() {
-			this.scrollPosition = (double)this.viewPosition / (this.totalHeight - this.viewHeight);
+			this.scrollPosition = this.totalHeight - this.viewHeight > 0 ? (double)this.viewPosition / (this.totalHeight - this.viewHeight) : 0;
 			// The thumb is sized in proportion to the visible share of the content. With a 200px
 			// track, view 100 and total 400, it is 50px tall, and never less than minThumbHeight.
 			this.thumbHeight = this.ClientRectangle.Height * this.viewHeight / this.totalHeight;
@@ -102,7 +102,7 @@ namespace _telraNo {
 			// Delta is in content pixels and is turned into a fraction of the scrollable range.
 			// With total 1000 and view 200, a delta of 80 moves 0.1. A positive delta moves toward
 			// the end, and the result is clamped to 0..1.
-			double newScrollPosition = (double)delta / (this.totalHeight - this.viewHeight);
+			double newScrollPosition = this.totalHeight - this.viewHeight > 0 ? (double)delta / (this.totalHeight - this.viewHeight) : 0;
 			if(this.scrollPosition + newScrollPosition <= 0) {
 				this.scrollPosition = 0;
 			} else if(this.scrollPosition + newScrollPosition >= 1) {
