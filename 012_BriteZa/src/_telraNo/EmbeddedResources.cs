@@ -305,19 +305,26 @@ namespace _dorbeTo
 
         public static XmlNode FindStringNode(string name)
         {
-            // Any apostrophe in the key is replaced by the text &apos;, so the key cannot close
-            // the single-quoted XPath literal early.
-            name = name.Replace("'", "&apos;");
-            XmlNode rtNode = XMLDocs.defDoc.DocumentElement.SelectSingleNode(string.Format("//StringTable/StringEntry[Key='{0}']/Value", name));
+            // The key is written as an XPath string literal, so an apostrophe in it cannot close
+            // the literal early.
+            name = XPathLiteral(name);
+            XmlNode rtNode = XMLDocs.defDoc.DocumentElement.SelectSingleNode(string.Format("//StringTable/StringEntry[Key={0}]/Value", name));
             if (rtNode != null) return rtNode;
             else
             {
                 // The English table is searched only when the loaded definition file is not
                 // already the en-US file, so the same document is not searched twice.
                 if (XMLDocs.defDoc.BaseURI.CompareTo(XMLDocs.EnUSDoc.BaseURI) != 0)
-                    rtNode = XMLDocs.EnUSDoc.DocumentElement.SelectSingleNode(string.Format("//StringTable/StringEntry[Key='{0}']/Value", name));
+                    rtNode = XMLDocs.EnUSDoc.DocumentElement.SelectSingleNode(string.Format("//StringTable/StringEntry[Key={0}]/Value", name));
                 return rtNode;
             }
+        }
+
+        private static string XPathLiteral(string value)
+        {
+            if (!value.Contains("'")) return "'" + value + "'";
+            if (!value.Contains("\"")) return "\"" + value + "\"";
+            return "concat('" + value.Replace("'", "',\"'\",'") + "')";
         }
     }
 }
