@@ -384,6 +384,8 @@ namespace BriteZa.SmartUi
         private void customTree_KeyDown(object sender, KeyEventArgs e)
         {
             CustomTreeNode selectedNode = customTree.SelectedNode;
+            if ((selectedNode == null) && ((e.KeyCode == Keys.Left) || (e.KeyCode == Keys.Right) || (e.KeyCode == Keys.Return)))
+                return;
             switch (e.KeyCode)
             {
                 case Keys.Down:                    
@@ -416,7 +418,7 @@ namespace BriteZa.SmartUi
                     {
                         expanding.Expand();
                         customTree.ArrangeNodes();
-                        customTree.OnNodeExpanded(new NodeExpandedEventArgs(expanding.Top, expanding.GetLastVisibleNode().Bottom));
+                        customTree.OnNodeExpanded(new NodeExpandedEventArgs(expanding.Top, expanding.GetLastVisibleNode()?.Bottom ?? expanding.Bottom));
                         // Moves the selection onto the first child just shown.
                         customTree.SelectNext();
                         CheckSelectionVisibility();
@@ -429,7 +431,7 @@ namespace BriteZa.SmartUi
                         {
                             category.Expand();
                             customTree.ArrangeNodes();
-                            customTree.OnNodeExpanded(new NodeExpandedEventArgs(category.Top, category.GetLastVisibleNode().Bottom));
+                            customTree.OnNodeExpanded(new NodeExpandedEventArgs(category.Top, category.GetLastVisibleNode()?.Bottom ?? category.Bottom));
                             customTree.SelectNext();
                             CheckSelectionVisibility();
                         }
