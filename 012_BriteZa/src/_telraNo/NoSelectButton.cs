@@ -276,11 +276,11 @@ namespace _dorbeTo
 				}
 				// When clipped, two fewer characters than fit are kept and an ellipsis is
 				// appended, so the ellipsis takes a slot already in xAdvances.
-				string UnClippedOwnerDrawText = clipped ? ownerDrawText.Substring(0, xAdvances.Count - 2) + "…" : ownerDrawText;
+				string UnClippedOwnerDrawText = clipped ? ownerDrawText.Substring(0, Math.Max(0, xAdvances.Count - 2)) + "…" : ownerDrawText;
 
 				using (Brush ForeBrush = new SolidBrush(this.ForeColor))
 				{
-					for (int i=0;i<UnClippedOwnerDrawText.Length;i++)
+					for (int i=0;i<UnClippedOwnerDrawText.Length && i<xAdvances.Count;i++)
 					{
 						e.Graphics.DrawString(UnClippedOwnerDrawText[i].ToString(), this.Font, ForeBrush, xAdvances[i], YOffset, stringFormat);
 					}
