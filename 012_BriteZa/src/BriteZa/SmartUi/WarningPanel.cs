@@ -80,7 +80,7 @@ namespace BriteZa.SmartUi
 
         private void OKBtn_Click(object sender, EventArgs e)
         {
-            // CloseButton's Click also runs this handler, so closing with it reports OK.
+            // OKBtn's Click runs this handler, so confirming with it reports OK.
             this.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.Close();
         }
@@ -158,7 +158,7 @@ namespace BriteZa.SmartUi
             CloseButton.Size = new Size(29, 22);
             CloseButton.TabIndex = 26;
             CloseButton.UseVisualStyleBackColor = false;
-            CloseButton.Click += new EventHandler(OKBtn_Click);
+            CloseButton.Click += new EventHandler(CancelBtn_Click);
             OKBtn.BackColor = Color.White;
             OKBtn.CommandImage = null;
             OKBtn.DialogResult = DialogResult.Cancel;
