@@ -141,7 +141,7 @@ namespace ZenviZo.ViewModels
         {
             get
             {
-                return openUrlCommand ?? (openUrlCommand = new RelayCommand<string>(url => { Process.Start(url); }));
+                return openUrlCommand ?? (openUrlCommand = new RelayCommand<string>(url => { Process.Start(new ProcessStartInfo(url) { UseShellExecute = true }); }));
             }
         }
 
