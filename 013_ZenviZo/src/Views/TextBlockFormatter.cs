@@ -61,9 +61,18 @@ namespace ZenviZo.Views
             // showing the old text.
             textBlock.Inlines.Clear();
 
-            using var reader = XmlReader.Create(new StringReader(text));
-            var span = XamlReader.Load(reader) as Span;
-            textBlock.Inlines.Add(span);
+            try
+            {
+                using var reader = XmlReader.Create(new StringReader(text));
+                var span = XamlReader.Load(reader) as Span;
+                textBlock.Inlines.Add(span);
+            }
+            catch (XmlException)
+            {
+            }
+            catch (XamlParseException)
+            {
+            }
         }
     }
 }
