@@ -105,8 +105,8 @@ namespace _obviRoHome
             string fullPathFileName = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\dravaNo\\obviRoWare\\obviRoHome\\obviRoHome.xml";
             // The registry directory must end in a separator, since names are appended directly:
             // "C:\X\" gives "C:\X\obviRoHome\".
-            string _obviRoHomeDir = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\dravaNo\obviRoWare",
-                                                       "Home Directory", "").ToString() + "obviRoHome\\";
+            string _obviRoHomeDir = (Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\dravaNo\obviRoWare",
+                                                       "Home Directory", "") ?? "").ToString() + "obviRoHome\\";
             string defaultFile = _obviRoHomeDir + "obviRoHome.xml";
 
             AppletList = new List<Applet>();
