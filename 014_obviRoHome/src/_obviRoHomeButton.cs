@@ -84,7 +84,7 @@ namespace _obviRoHome
         private void _obviRoHomeButton_MouseClick(object sender, MouseEventArgs e)
         {
             // An applet with no command does nothing on click.
-            if (applet.Command != null)
+            if (e.Button == MouseButtons.Left && applet.Command != null)
             {
                 try
                 {
