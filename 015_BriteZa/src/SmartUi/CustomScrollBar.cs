@@ -61,7 +61,7 @@ namespace BriteZa.SmartUi
         {
             // Converts pixels of content into a fraction of the scroll range. With total 400 and
             // view 100, a delta of 60 moves 0.2.
-            double deltaPosition = (double)delta / (this.totalHeight - this.viewHeight);
+            double deltaPosition = this.totalHeight > this.viewHeight ? (double)delta / (this.totalHeight - this.viewHeight) : 0.0;
 
             // Clamped to 0 through 1 so the thumb and view never move past either end.
             if (this.scrollPosition + deltaPosition <= 0.0)
@@ -191,9 +191,8 @@ namespace BriteZa.SmartUi
 
         private void SetUpScrollBar()
         {
-            // Requires totalHeight greater than viewHeight. Equal heights make the fraction NaN or
-            // infinite.
-            this.scrollPosition = (double)this.viewPosition / (this.totalHeight - this.viewHeight);
+            // When the content fits the view there is nothing to scroll, so the fraction is 0.
+            this.scrollPosition = this.totalHeight > this.viewHeight ? (double)this.viewPosition / (this.totalHeight - this.viewHeight) : 0.0;
             // The thumb is proportional to the visible share: a 150 px bar showing 150 of 300 gets
             // a 75 px thumb.
             this.thumbHeight = (this.ClientRectangle.Height * this.viewHeight) / this.totalHeight;
