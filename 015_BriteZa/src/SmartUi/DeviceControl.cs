@@ -28,7 +28,7 @@ namespace BriteZa.SmartUi
             RectangleF bounds = DeviceIcon.GetBounds(ref graphicsUnit);
             SizeF scale = new SizeF(imageRect.Width / bounds.Width, imageRect.Height / bounds.Height);
             float ratio = Math.Min(scale.Width, scale.Height);
-            bounds.Inflate(ratio, ratio);
+            bounds.Size = new SizeF(bounds.Width * ratio, bounds.Height * ratio);
             if (bounds.Width != imageRect.Width)
                 bounds.X = (imageRect.Width - bounds.Width) / 2.0f;
             if (bounds.Height != imageRect.Height)
