@@ -116,7 +116,13 @@ namespace BriteZa.SmartUi
             int deviceAdditionalSpaceHeight = 10;
             int deviceAdditionalSpaceWidth = 10;
             int rows = devices.Count;
-            // Tile size is taken from the first device, so an empty list throws here.
+            if (rows == 0)
+            {
+                DevicesPanel.Controls.Clear();
+                return;
+            }
+
+            // Tile size is taken from the first device.
             int deviceHeight = devices[0].Height;
             int deviceWidth = devices[0].Width;
             // Three columns are used for 3 or more than 4 devices. For 1, 2 or 4 devices, two
