@@ -215,7 +215,7 @@ namespace BriteZa.SmartUi
             if (endIndex == -1)
             {
                 // With no CRLF after it, the entry runs to the end of the text.
-                endIndex = dictionary.Length - 1;
+                endIndex = dictionary.Length;
             }
 
             // One character is dropped at each end of the value, so "a = \"Hi\"" gives Hi.
