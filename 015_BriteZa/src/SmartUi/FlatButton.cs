@@ -131,9 +131,8 @@ namespace BriteZa.SmartUi {
                     } else {
                         base.FlatAppearance.BorderColor = this.FlatAppearance.BorderColor;
 
-                        // Goes through the Image getter, which returns the saved normal image
-                        // rather than the hover one.
-                        base.Image = this.Image;
+                        // Uses the saved normal image field rather than the hover one.
+                        base.Image = this.image;
 
                         if (!this.color.IsEmpty) {
                             this.ForeColor = this.color;
@@ -277,7 +276,7 @@ namespace BriteZa.SmartUi {
                     appendEllipsis = true;
 
                     float targetLength = r.Width + (length / this.Text.Length) / 2;
-                    int expectedLength = (int)(this.Text.Length * targetLength / length) - 2;
+                    int expectedLength = Math.Max(0, (int)(this.Text.Length * targetLength / length) - 2);
 
                     string rest = "…" + this.Text.Substring(0, expectedLength);
                     float restLength = pevent.Graphics.MeasureString(rest, this.Font, int.MaxValue, StringFormat.GenericTypographic)
@@ -293,14 +292,14 @@ namespace BriteZa.SmartUi {
                         text = this.Text.Substring(0, expectedLength - 1) + "…";
                     } else {
                         if (restLength > targetLength) {
-                            while (restLength > targetLength) {
+                            while (rest.Length > 0 && restLength > targetLength) {
                                 rest = rest.Substring(0, rest.Length - 1);
                                 restLength = pevent.Graphics.MeasureString(rest, this.Font, int.MaxValue, StringFormat.GenericTypographic)
                                    .Width;
                                 expectedLength--;
                             }
                         }
-                        text = this.Text.Substring(0, expectedLength) + "…";
+                        text = this.Text.Substring(0, Math.Max(0, expectedLength)) + "…";
                     }
                 }
 
