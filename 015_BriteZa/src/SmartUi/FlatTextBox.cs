@@ -194,7 +194,7 @@ namespace BriteZa.SmartUi {
                 Control parent = this.Parent;
                 if (parent != null) {
                     m.HWnd = parent.Handle;
-                    this.DefWndProc(ref m);
+                    m.Result = BriteZa.Win32.User32.NativeMethods.SendMessage(m.HWnd, m.Msg, m.WParam, m.LParam);
                     return;
                 }
             }
