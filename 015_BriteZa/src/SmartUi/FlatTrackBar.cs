@@ -69,6 +69,7 @@ namespace BriteZa.SmartUi
                     ValueChanged?.Invoke(this, EventArgs.Empty);
                     if (ShowTooltip)
                     {
+                        toolTip.Active = true;
                         toolTip.SetToolTip(this, value.ToString("0.00"));
                     }
                 }
@@ -91,6 +92,7 @@ namespace BriteZa.SmartUi
                     // One tick per integer in the range, so 0 to 10 gives 11 ticks.
                     numberTicks = Maximum - Minimum + 1;
                     SetupTrackBar();
+                    Value = currentValue;
                 }
             }
         }
@@ -108,6 +110,7 @@ namespace BriteZa.SmartUi
                     maximum = value;
                     numberTicks = Maximum - Minimum + 1;
                     SetupTrackBar();
+                    Value = currentValue;
                 }
             }
         }
@@ -176,11 +179,11 @@ namespace BriteZa.SmartUi
             {
                 // The thumb advances one tick per mouse event once the cursor is half a spacing
                 // past the current tick, so a fast move takes several events to catch up.
-                if (position < numberTicks - 1 && e.Location.X > CurrentTickXCoordinate() + (int)(tickSpace / 2f))
+                if (position < maximum && e.Location.X > CurrentTickXCoordinate() + (int)(tickSpace / 2f))
                 {
                     position++;
                 }
-                else if (position > 0 && e.Location.X < CurrentTickXCoordinate() - (int)(tickSpace / 2f))
+                else if (position > minimum && e.Location.X < CurrentTickXCoordinate() - (int)(tickSpace / 2f))
                 {
                     position--;
                 }
