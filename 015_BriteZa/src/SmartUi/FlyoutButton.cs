@@ -266,10 +266,10 @@ namespace BriteZa.SmartUi
                 // Truncated text keeps markers.Count − 2 characters plus the ellipsis, so every
                 // drawn character, the ellipsis included, has a recorded x. Example: 10 markers
                 // give 8 characters, with the ellipsis at markers[8].
-                string text = isTooLong ? ownerDrawText.Substring(0, markers.Count - 2) + "…" : ownerDrawText;
+                string text = isTooLong ? ownerDrawText.Substring(0, Math.Max(0, markers.Count - 2)) + "…" : ownerDrawText;
                 using (Brush brush = new SolidBrush(ForeColor))
                 {
-                    for (int i = 0; i < text.Length; i++)
+                    for (int i = 0; i < text.Length && i < markers.Count; i++)
                     {
                         e.Graphics.DrawString(text[i].ToString(), Font, brush, markers[i], y, stringFormat);
                     }
