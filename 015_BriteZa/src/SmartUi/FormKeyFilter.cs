@@ -94,16 +94,18 @@ namespace BriteZa.SmartUi {
 
     protected virtual void OnKeyUp(KeyEventArgs e) => base.OnKeyUp(e);
 
+    private static bool IsKeyHeld(VirtualKey key) => (BriteZa.Win32.User32.NativeMethods.GetAsyncKeyState(key) & 0x8000) != 0;
+
     private void OnKey(WM message, Keys keyData) {
       // The low-level hook reports only the virtual key, so modifier state is read here and merged
       // in.
-      if (NativeMethods.GetKeyState(VirtualKey.Shift).Pressed) {
+      if (IsKeyHeld(VirtualKey.Shift)) {
         keyData |= Keys.Shift;
       }
-      if (NativeMethods.GetKeyState(VirtualKey.Control).Pressed) {
+      if (IsKeyHeld(VirtualKey.Control)) {
         keyData |= Keys.Control;
       }
-      if (NativeMethods.GetKeyState(VirtualKey.Menu).Pressed) {
+      if (IsKeyHeld(VirtualKey.Menu)) {
         keyData |= Keys.Alt;
       }
       if (message == WM.KeyDown || message == WM.SysKeyDown) {
