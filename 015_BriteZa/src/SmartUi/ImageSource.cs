@@ -132,7 +132,7 @@ namespace BriteZa.SmartUi {
 
         if (n > 1) {
           // Each tile is Height x Height, cut from x = index * Height.
-          img = new Bitmap(src.Height, src.Height, pixelFormat);
+          img = new Bitmap(src.Height, src.Height, (pixelFormat & PixelFormat.Indexed) != 0 ? PixelFormat.Format32bppArgb : pixelFormat);
           using (var g = Graphics.FromImage(img)) {
             g.DrawImage(src, new RectangleF(0, 0, img.Width, img.Height), new RectangleF(this.index * img.Width, 0, img.Width, img.Height), GraphicsUnit.Pixel);
           }
