@@ -22,7 +22,7 @@ namespace BriteZa.SmartUi {
     private readonly string serviceStatePath = Path.Combine(
       Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
       @"dravaNo\obviRoWare\obviRoServiceState.xml");
-    private readonly XmlDocument xmlDocument = new XmlDocument();
+    private volatile XmlDocument xmlDocument = new XmlDocument();
 
     public event EventHandler Changed;
 
@@ -102,7 +102,9 @@ namespace BriteZa.SmartUi {
             this.serviceStateFileWatcher.NotifyFilter |= NotifyFilters.FileName;
             continue;
           }
-          this.xmlDocument.Load(this.serviceStatePath);
+          XmlDocument loadedDocument = new XmlDocument();
+          loadedDocument.Load(this.serviceStatePath);
+          this.xmlDocument = loadedDocument;
           this.OnServiceStateChanged(EventArgs.Empty);
         } catch (Exception ex) {
           Log.Message($"Exception: {ex.Message}", true);
