@@ -76,7 +76,7 @@ namespace BriteZa.SmartUi
 
             string xpath = '/' + "Global" + '/' + "CfgProperties" + '[' + "ID" + '=' + '\'' + "ID" + '_' + "Global" + '_' + "Cfg" + '\'' + ']';
             // The user entry is added even when null so that it always sits at index 0, and
-            // UserGlobal and the file watcher rely on that.
+            // UserGlobal relies on that; the file watcher is set up only when it exists.
             Globals.Add(Find<XmlProfile>(ProfilePaths[0], xpath));
             for (int i = 1; i < ProfilePaths.Count; i++)
             {
@@ -95,14 +95,17 @@ namespace BriteZa.SmartUi
                 Application.Exit();
             }
 
-            GlobalFileWatcher = new ProfileWatcher
+            if (Globals[0] != null)
             {
-                Path = Path.GetDirectoryName(Globals[0].Path),
-                Filter = Path.GetFileName(Globals[0].Path)
-            };
+                GlobalFileWatcher = new ProfileWatcher
+                {
+                    Path = Path.GetDirectoryName(Globals[0].Path),
+                    Filter = Path.GetFileName(Globals[0].Path)
+                };
 
-            GlobalFileWatcher.Changed += GlobalFile_Changed;
-            GlobalFileWatcher.EnableRaisingEvents = true;
+                GlobalFileWatcher.Changed += GlobalFile_Changed;
+                GlobalFileWatcher.EnableRaisingEvents = true;
+            }
 
             // Queued so that subscribers added after this constructor still get the first
             // notification.
@@ -248,6 +251,10 @@ namespace BriteZa.SmartUi
                     catch (IOException e)
                     {
                         Log.Message(string.Format("IOException: {0} Sleeping for 5ms and trying again", e.Message), true);
+                        if (!File.Exists(file))
+                        {
+                            break;
+                        }
                         // A file locked by another writer is retried every 5 ms until it can be
                         // read.
                         Thread.Sleep(5);
@@ -268,7 +275,7 @@ namespace BriteZa.SmartUi
             // or install file.
             foreach (var global in Globals)
             {
-                node = global.SelectSingleNode(xpath);
+                node = global?.SelectSingleNode(xpath);
                 if (node != null)
                 {
                     break;
@@ -284,6 +291,11 @@ namespace BriteZa.SmartUi
 
             foreach (var global in Globals)
             {
+                if (global == null)
+                {
+                    continue;
+                }
+
                 // The order of the result follows priority, with user nodes first.
                 var globalNodes = global.DocumentElement.SelectNodes(xpath).Cast<XmlNode>();
                 nodes = (nodes == null) ? globalNodes : nodes.Concat(globalNodes);
