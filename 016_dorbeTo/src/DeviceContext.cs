@@ -46,6 +46,7 @@ namespace _dorbeTo
 			{
 				OpenRawInput();
 			}
+			_closeEvent = NativeMethods.CreateEvent(IntPtr.Zero, true, false, "");
 			_thread = new Thread(ThreadProc);
 			_thread.IsBackground = true;
 			_thread.Start();
@@ -75,6 +76,8 @@ namespace _dorbeTo
 			if (client == EuclidControl.InvalidHandleValue)
 			{
 				Log.WriteLine("Failed to open HID client");
+				NativeMethods.CloseHandle(_closeEvent);
+				_closeEvent = IntPtr.Zero;
 				return;
 			}
 			NativeOverlapped readOverlapped = new NativeOverlapped();
@@ -86,8 +89,6 @@ namespace _dorbeTo
 			// pending.
 			GCHandle gcHandle = GCHandle.Alloc(readOverlapped, GCHandleType.Pinned);
 			IntPtr nativeOverlapped = gcHandle.AddrOfPinnedObject();
-
-			_closeEvent = NativeMethods.CreateEvent(IntPtr.Zero, true, false, "");
 
 			// Handle array for WaitForMultipleObjects: index 0 is the read completion, index 1 is
 			// the close request, matching the WAIT_OBJECT_0 cases below.
@@ -180,7 +181,7 @@ namespace _dorbeTo
 			}
 
 			// Cleanup runs after every exit path of the loop except a failed HID open, which
-			// returns before any resources are allocated.
+			// releases only the close event and returns before other resources are allocated.
 			EuclidControl.HidClientClose(client);
 
 			Marshal.FreeHGlobal(data);
