@@ -262,7 +262,10 @@ namespace _dorbeTo
                                     // Start runs the countdown again from its full interval, not
                                     // from where it was paused.
                                     if (_restartDisconnectTimer)
+                                    {
                                         _disconnectingTimer.Start();
+                                        _restartDisconnectTimer = false;
+                                    }
                                 }
                             }
                         }
@@ -349,6 +352,7 @@ namespace _dorbeTo
                         {
                             _expectReconnecting = false;
                             _disconnectingTimer.Stop();
+                            _restartDisconnectTimer = false;
                             Log.WriteLine("Receiver arrived as expected. Path: " + device.Path);
 
                             // Snapshot taken before SetReceiver replaces Receiver with a new
