@@ -20,6 +20,7 @@ namespace _dorbeTo
                 { DeviceType.None, EuclidControl.PairingMode.Disabled },
                 { DeviceType.SMW, EuclidControl.PairingMode.RoundRobin },
                 { DeviceType.SMPW, EuclidControl.PairingMode.RoundRobin },
+                { DeviceType.SMPWBE, EuclidControl.PairingMode.RoundRobin },
                 { DeviceType.CM, EuclidControl.PairingMode.EuclidOnly },
                 { DeviceType.NP, EuclidControl.PairingMode.Integrated }
             };
