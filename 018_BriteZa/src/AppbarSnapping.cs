@@ -63,17 +63,16 @@ namespace BriteZa
                 offset += n * this.Distance.Height;
                 if (n > 0)
                 {
-                    // Keeps the last row inside the strip. The comparison mixes device-pixel
-                    // area.Height with offset, which is in units.
-                    if (offset + this.Distance.Height > area.Height)
+                    // Keeps the last row inside the strip.
+                    if (offset + this.Distance.Height > size.Height)
                     {
                         offset -= this.Distance.Height;
                     }
                 }
 
                 this.Top = location.Y + offset;
-                this.Left = area.Left;
-                this.Width = area.Width;
+                this.Left = location.X;
+                this.Width = size.Width;
                 this.Height = this.Distance.Height;
 
                 if (this.Window.IsDragging)
