@@ -103,6 +103,8 @@ namespace BriteZa
 						}
 						catch (InvalidCastException)
 						{ }
+						catch (System.Runtime.InteropServices.COMException)
+						{ }
 						catch (System.ArgumentException)
 						{ }
 						finally
