@@ -225,6 +225,8 @@ namespace BriteZa.SVG
 				}
 			}
 
+			bitmpap.Dispose();
+
 			// converting to a location and size before converting again to X, Y, Width, Height
 			//  is a little overkill but a bit more elegant IMO
 			if (xMin <= xMax) // a zero in this case would be an empty svg
