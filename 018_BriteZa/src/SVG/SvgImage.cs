@@ -94,7 +94,10 @@ namespace BriteZa.SVG
 					return null;
 				}
 
-				return ImageConverter.ToBitmapSource(bitmap);
+				using (bitmap)
+				{
+					return ImageConverter.ToBitmapSource(bitmap);
+				}
 			}
 		}
 
