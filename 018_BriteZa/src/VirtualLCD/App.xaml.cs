@@ -160,9 +160,12 @@ namespace BriteZa.VirtualLCD
 
                     // The watcher is created before the delete, so a deletion that completes late
                     // is still seen.
+                    using (var deletedEvent = new System.Threading.ManualResetEventSlim(false))
                     using (var fsw = new System.IO.FileSystemWatcher(fi.Directory.FullName))
                     {
                         fsw.Filter = fi.Name;
+                        fsw.Deleted += (s, a) => deletedEvent.Set();
+                        fsw.EnableRaisingEvents = true;
 
                         System.IO.File.Delete(file);
                         isDeleted = true;
@@ -171,8 +174,7 @@ namespace BriteZa.VirtualLCD
                         // until the Deleted event.
                         if (System.IO.File.Exists(file))
                         {
-                            _ = fsw.WaitForChanged(
-                                System.IO.WatcherChangeTypes.Deleted);
+                            deletedEvent.Wait();
                         }
                     }
                 }
@@ -401,6 +403,7 @@ namespace BriteZa.VirtualLCD
             _ = System.Windows.MessageBox.Show(errorMsg, "cyvaTor Unhandled Exception", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
 
             // The exception's HResult becomes the process exit code.
+            e.Handled = true;
             Shutdown(e.Exception.HResult);
         }
 
