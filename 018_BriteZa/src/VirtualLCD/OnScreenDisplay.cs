@@ -214,9 +214,9 @@ namespace BriteZa.VirtualLCD
                 base.Show();
             }
 
-            // Fades in only when not already fully visible; FadeIn_Begin also ignores a fade
-            // already running.
-            if (this.Visibility != Visibility.Visible)
+            // Fades in when not already fully visible or while a fade-out is running; FadeIn_Begin
+            // also ignores a fade already running.
+            if (this.Visibility != Visibility.Visible || this.Hiding)
             {
                 this.FadeIn_Begin();
             }
@@ -301,7 +301,7 @@ namespace BriteZa.VirtualLCD
                 }
 
                 // Set last so OnLayoutChanged sees the colours already applied.
-                this.Layout = dd.Layout;
+                if (ld != null) this.Layout = ld;
             }
         }
 
