@@ -84,11 +84,12 @@ namespace BriteZa.VirtualLCD
 
         private void Profile_ProfileChanged(object sender, ProfileChangedEventArgs e)
         {
-            if (this.Enable)
+            var currentProfile = this.profile;
+            if (this.Enable && currentProfile != null)
             {
                 // Events are paused until the UI thread has handled this change, so changes do not
                 // pile up.
-                this.profile.EnableRaisingEvents = false;
+                currentProfile.EnableRaisingEvents = false;
             }
 
             try
@@ -110,9 +111,9 @@ namespace BriteZa.VirtualLCD
             {
                 // Re-enables events if dispatching fails, so later profile changes are still
                 // received.
-                if (this.profile != null)
+                if (currentProfile != null)
                 {
-                    this.profile.EnableRaisingEvents = true;
+                    currentProfile.EnableRaisingEvents = true;
                 }
             }
         }
