@@ -253,7 +253,7 @@ namespace BriteZa.VirtualLCD
                 case ABEdge.Right: this.Hide(); return;
                 // Rounds down to a whole step from the working area top; e.g. Y 47 with a 20 step
                 // gives the row at offset 40.
-                case ABEdge.Top: this.Top = wpfWorkingArea.Y + ((int)(position.Y / this.Distance.Height)) * this.Distance.Height; break;
+                case ABEdge.Top: this.Top = wpfWorkingArea.Y + ((int)((position.Y - wpfWorkingArea.Y) / this.Distance.Height)) * this.Distance.Height; break;
                 // Counts whole steps up from the bottom, rounding up; e.g. bottom 1000, Y 955,
                 // step 20 gives offset 60 and a top of 940.
                 case ABEdge.Bottom: this.Top = wpfWorkingArea.Bottom - ((int)((wpfWorkingArea.Bottom - position.Y - 1) / this.Distance.Height) + 1) * this.Distance.Height; break;
