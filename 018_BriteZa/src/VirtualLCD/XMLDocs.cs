@@ -134,6 +134,8 @@ namespace BriteZa.VirtualLCD
 
             foreach (string file in xmlFiles)
             {
+                int attempts = 0;
+
                 while (true)
                 {
 
@@ -151,6 +153,12 @@ namespace BriteZa.VirtualLCD
                     }
                     catch (System.IO.IOException exception)
                     {
+                        if (!File.Exists(file) || ++attempts >= 200)
+                        {
+                            Log.Message(String.Format("File: {0}, IOException: {1}", file, exception.Message), log: true);
+                            break;
+                        }
+
                         Log.Message(String.Format("IOException: {0} Sleeping for 5ms and trying again", exception.Message), log: true);
                         Thread.Sleep(5);
                         continue;
