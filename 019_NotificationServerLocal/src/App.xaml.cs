@@ -51,13 +51,17 @@ namespace NotificationServer_Local
             Mutex UniqueAppLock = new Mutex(false, appGuid);
             try
             {
-                // A zero timeout only polls. Any exception leaves HaveLock false, so the loop
-                // below keeps retrying.
+                // A zero timeout only polls. An abandoned mutex is still acquired, so HaveLock is
+                // set; any other exception leaves HaveLock false, so the loop below keeps retrying.
                 HaveLock = UniqueAppLock.WaitOne(0);
                 if (HaveLock)
                 {
                     Log.Message("Got zalviNex Mutex on first request\n");
                 }
+            }
+            catch(AbandonedMutexException)
+            {
+                HaveLock = true;
             }
             catch(Exception)
             {
@@ -75,15 +79,29 @@ namespace NotificationServer_Local
                 if (hwnd != IntPtr.Zero)
                 {
                     Log.Message(string.Format("Another instance is running as {0}.  Waiting...\n", p.Id));
-                    // When another zalviNex with a main window exists, one pass waits here and again
-                    // below, up to 1 s in all. Otherwise it waits 500 ms. Thirty passes therefore
-                    // give up after about 15 to 30 s.
-                    HaveLock = UniqueAppLock.WaitOne(500);
+                    // When another zalviNex with a main window exists, one pass waits here and, if
+                    // that fails, again below, up to 1 s in all. Otherwise it waits 500 ms. Thirty
+                    // passes therefore give up after about 15 to 30 s.
+                    try
+                    {
+                        HaveLock = UniqueAppLock.WaitOne(500);
+                    }
+                    catch (AbandonedMutexException)
+                    {
+                        HaveLock = true;
+                    }
                 }
                 try
                 {
-                    Log.Message(string.Format("Could not get zalviNex Mutex.  Waiting... {0}\n", waits + 1));
-                    HaveLock = UniqueAppLock.WaitOne(500);
+                    if (!HaveLock)
+                    {
+                        Log.Message(string.Format("Could not get zalviNex Mutex.  Waiting... {0}\n", waits + 1));
+                        HaveLock = UniqueAppLock.WaitOne(500);
+                    }
+                }
+                catch (AbandonedMutexException)
+                {
+                    HaveLock = true;
                 }
                 catch (Exception) {}// Ignore
             }
