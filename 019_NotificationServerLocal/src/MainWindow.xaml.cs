@@ -170,7 +170,7 @@ namespace NotificationServer_Local
             switch (actionType)
             {
                 case "Activation":
-                    revStr = actionNode.SelectSingleNode(nsPrefix + "Activation").InnerText;
+                    revStr = actionNode.SelectSingleNode(nsPrefix + "Activation", namespaceManager).InnerText;
                     qsargs = new QueryString
                     {
                         { "action", revStr },
@@ -180,7 +180,7 @@ namespace NotificationServer_Local
                     return qsargs.ToString();
 
                 case "OpenURL":
-                    string s1 = actionNode.SelectSingleNode(nsPrefix + "URL").InnerText;
+                    string s1 = actionNode.SelectSingleNode(nsPrefix + "URL", namespaceManager).InnerText;
                     s1 = ph.Translate(s1);
                     s1 = LocalizeString(s1);
                     return s1;
@@ -194,10 +194,10 @@ namespace NotificationServer_Local
                     return s3;
 
                 case "FirmwareUpgrade":
-                    revStr = actionNode.SelectSingleNode(nsPrefix + "Activation").InnerText;
-                    WorkingDir = actionNode.SelectSingleNode(nsPrefix + "WorkingDir").InnerText;
-                    UpgradeExe = actionNode.SelectSingleNode(nsPrefix + "Exe").InnerText;
-                    Args = actionNode.SelectSingleNode(nsPrefix + "Args").InnerText;
+                    revStr = actionNode.SelectSingleNode(nsPrefix + "Activation", namespaceManager).InnerText;
+                    WorkingDir = actionNode.SelectSingleNode(nsPrefix + "WorkingDir", namespaceManager).InnerText;
+                    UpgradeExe = actionNode.SelectSingleNode(nsPrefix + "Exe", namespaceManager).InnerText;
+                    Args = actionNode.SelectSingleNode(nsPrefix + "Args", namespaceManager).InnerText;
                     productID = "{ProductID}";
                     string locale = GetUserLocale();
 
@@ -257,16 +257,26 @@ namespace NotificationServer_Local
 
                 // Create the buttons
                 int buttonCount = 0;
-                foreach (XmlNode buttonNode in xLanguage.SelectNodes(nsPrefix + "Button"))
+                foreach (XmlNode buttonNode in xLanguage.SelectNodes(nsPrefix + "Button", namespaceManager))
                 {
-                    string buttonLabel = buttonNode.SelectSingleNode(nsPrefix + "Label").InnerText;
+                    string buttonLabel = buttonNode.SelectSingleNode(nsPrefix + "Label", namespaceManager).InnerText;
                     buttonLabel = LocalizeString(buttonLabel);
                     buttonLabel = ph.Translate(buttonLabel);
-                    XmlNode actionNode = buttonNode.SelectSingleNode(nsPrefix + "Action");
+                    XmlNode actionNode = buttonNode.SelectSingleNode(nsPrefix + "Action", namespaceManager);
+                    if (actionNode == null)
+                    {
+                        // A Button with only a label is a dismiss button.
+                        ToastButton dismissButton = new ToastButton(
+                            buttonLabel,
+                            this.ActionArgString(actionNode, namespaceManager, ph, toastTag, toastGroup, nsPrefix));
+                        dismissButton.ActivationType = ToastActivationType.Foreground;
+                        actions.Buttons.Insert(buttonCount++, dismissButton);
+                        continue;
+                    }
                     if (actionNode.Attributes.Count == 0)
                     {
                         // An Action without a type may hold an OpenURL; it gets a link button and a dismiss button.
-                        XmlNode openURLNode = actionNode.SelectSingleNode(nsPrefix + "OpenURL");
+                        XmlNode openURLNode = actionNode.SelectSingleNode(nsPrefix + "OpenURL", namespaceManager);
                         if (openURLNode != null)
                         {
                             string openURL = openURLNode.InnerText;
@@ -348,7 +358,7 @@ namespace NotificationServer_Local
         {
             try
             {
-                XmlNode defActionNode = productNewsNode.SelectSingleNode(nsPrefix + "DefaultAction");
+                XmlNode defActionNode = productNewsNode.SelectSingleNode(nsPrefix + "DefaultAction", namespaceManager);
                 if (defActionNode == null)
                 {
                     return ActionArgString(defActionNode, namespaceManager, ph, toastTag, toastGroup, nsPrefix);
@@ -847,13 +857,15 @@ namespace NotificationServer_Local
 
             // Use a local Placeholders instance to keep the global instance simple.
             Placeholders ph = new Placeholders();
+            ph.Add("{WebFile}", webFile);
+            ph.Add("{Exe}", exe);
             Add_SecondaryPlaceHolders(ref ph, productNewsNode, doc, namespaceManager, nsPrefix);
 
-            dest = ph.Translate(dest);
-            webFile = ph.Translate(webFile);
-            workingDir = ph.Translate(workingDir);
-            exe = ph.Translate(exe);
-            args = ph.Translate(args);
+            dest = ph.Translate("{Destination}");
+            webFile = ph.Translate("{WebFile}");
+            workingDir = ph.Translate("{WorkingDir}");
+            exe = ph.Translate("{Exe}");
+            args = ph.Translate("{Args}");
 
             // Perform the action.
             try
