@@ -102,7 +102,7 @@ namespace BriteZa.Misc
                 if (!NativeMethods.CreateProcessWithTokenW(usrToken,
                     0,
                     startInfo.FileName,
-                    startInfo.Arguments,
+                    "\"" + startInfo.FileName + "\" " + startInfo.Arguments,
                     0,
                     IntPtr.Zero,
                     workDir,
