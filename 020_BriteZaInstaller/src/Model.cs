@@ -285,9 +285,9 @@ namespace BriteZa.Installer
                                               new XElement("Present", feature.IsSelected)));
                     }
                }
-               // A package is still written when it is selected but has unselected features, so
-               // those features' state is preserved.
-               if ((pkg.DisplayToUser && !pkg.IsSelected) || listFeatures.Count > 0)
+               // Every package shown to the user is written with its state; any other package only
+               // when it has unselected features, so those features' state is preserved.
+               if (pkg.DisplayToUser || listFeatures.Count > 0)
                {
                 listComponents.Add(new XElement("Component",
                                               new XAttribute("Id", pkg.PackageId),
