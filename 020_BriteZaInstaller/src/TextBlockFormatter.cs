@@ -32,7 +32,7 @@ namespace BriteZa.Installer
 
         /// <summary>
         /// The text is parsed as XAML, so it must be well-formed markup, for example "a
-        /// &lt;Bold&gt;b&lt;/Bold&gt;". Malformed tags throw from XamlReader.Load.
+        /// &lt;Bold&gt;b&lt;/Bold&gt;". Malformed markup leaves the TextBlock empty.
         /// </summary>
         private static void TextPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
@@ -49,10 +49,19 @@ namespace BriteZa.Installer
             // Existing inlines are cleared first so repeated changes replace the content instead
             // of appending to it.
             textBlock.Inlines.Clear();
-            using (XmlReader reader = XmlReader.Create(new StringReader(text)))
+            try
             {
-                Span span = XamlReader.Load(reader) as Span;
-                textBlock.Inlines.Add(span);
+                using (XmlReader reader = XmlReader.Create(new StringReader(text)))
+                {
+                    Span span = XamlReader.Load(reader) as Span;
+                    textBlock.Inlines.Add(span);
+                }
+            }
+            catch (XmlException)
+            {
+            }
+            catch (XamlParseException)
+            {
             }
         }
 
