@@ -202,8 +202,8 @@ namespace _obviRoHome
         /// </summary>
         private string GetLocaleDir()
         {
-            string _obviRoHomeDir = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\dravaNo\obviRoWare",
-                                                       "Home Directory", "").ToString();
+            string _obviRoHomeDir = (Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\dravaNo\obviRoWare",
+                                                       "Home Directory", "") ?? "").ToString();
 
             string localeStr = Thread.CurrentThread.CurrentUICulture.ToString();
             if (Directory.Exists(_obviRoHomeDir + localeStr))
@@ -225,8 +225,8 @@ namespace _obviRoHome
                 // is cached for this instance.
                 if(string.IsNullOrEmpty(driverVersion))
                 {
-                    this.driverVersion = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\dravaNo\obviRoWare",
-                                                                        "Version", string.Empty).ToString();
+                    this.driverVersion = (Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\dravaNo\obviRoWare",
+                                                                        "Version", string.Empty) ?? string.Empty).ToString();
                 }
                 return driverVersion;
             }
