@@ -530,7 +530,7 @@ namespace BriteZa.SmartUi
       var deviceIndex = (int)(sender as Control).Tag;
       // Leaving the icon for its neighbouring label, or the reverse, keeps the highlight; it is
       // reset only when neither control is hovered.
-      if (discontinuedDevices[deviceIndex].Icon.IsMouseHover() || discontinuedDevices[deviceIndex].Label.IsMouseHover())
+      if (!discontinuedDevices.ContainsKey(deviceIndex) || discontinuedDevices[deviceIndex].Icon.IsMouseHover() || discontinuedDevices[deviceIndex].Label.IsMouseHover())
       {
         return;
       }
