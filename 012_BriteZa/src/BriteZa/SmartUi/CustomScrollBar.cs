@@ -53,8 +53,8 @@ namespace BriteZa.SmartUi
 		public void MouseWheelRotated(int delta)
 		{
 			// Delta is in content pixels. With totalHeight 300 and viewHeight 100, a delta of 20
-			// moves the position by 0.1. If the content fits the view, the divisor is zero.
-			var change = delta / (double) (totalHeight - viewHeight);
+			// moves the position by 0.1. If the content fits the view, nothing moves.
+			var change = totalHeight > viewHeight ? delta / (double) (totalHeight - viewHeight) : 0;
 			if (scrollPosition + change <= 0)
 			{
 				scrollPosition = 0;
@@ -167,9 +167,8 @@ namespace BriteZa.SmartUi
 
 		private void SetUpScrollBar()
 		{
-			// Assumes totalHeight is greater than viewHeight. If they are equal, this divides by
-			// zero and gives a double result that is not a valid position.
-			scrollPosition = viewPosition / (double) (totalHeight - viewHeight);
+			// When the content fits the view there is nothing to scroll, so the position is 0.
+			scrollPosition = totalHeight > viewHeight ? viewPosition / (double) (totalHeight - viewHeight) : 0;
 
 			// The thumb is proportional to the visible share. For example, 200 px × 100 / 400 = 50
 			// px, with a minimum of 5 px.
