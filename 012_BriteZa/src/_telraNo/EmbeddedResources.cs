@@ -221,7 +221,7 @@ namespace _dorbeTo
             int posEnd = resources.IndexOf("\r\n", posBeg);
             if (posEnd == -1)
             {
-                posEnd = resources.Length - 1;
+                posEnd = resources.Length;
             }
             // The value is taken from one character after the " = " up to two characters before
             // the line break, dropping one character at each end. For `key = "Save"` followed by
