@@ -115,7 +115,7 @@ namespace BriteZa.SmartUi
 
         /// <summary>
         /// Rebuilds tiles from product IDs and keeps the previous selection if that ID is still
-        /// present. An empty list throws, because the first tile is read for its size.
+        /// present. An empty list only clears the tiles.
         /// </summary>
         public void FillDeviceList(IList<string> deviceList)
         {
@@ -134,6 +134,11 @@ namespace BriteZa.SmartUi
             // Orders tiles by DevicesSequence; IDs not in that list get index -1 and sort ahead of
             // all listed ones.
             this.devices.Sort();
+            if (this.devices.Count == 0)
+            {
+                this.DevicesPanel.Controls.Clear();
+                return;
+            }
 
             int xOffset = 10;
             // Tiles are 200 x 150, so with a 10 pixel gap each column step is 210 and each row
