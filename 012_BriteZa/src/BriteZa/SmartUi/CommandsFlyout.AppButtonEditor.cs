@@ -129,7 +129,7 @@ namespace BriteZa.SmartUi
                     if (ButtonBank != App.ViewModel.ButtonBank)
                     {
                         ButtonBank = App.ViewModel.ButtonBank;
-                        CommandsFlyout.UpdateCommandsFromApplication(ButtonBank);
+                        CommandsFlyout?.UpdateCommandsFromApplication(ButtonBank);
                     }
                    break;
                 case "ProfileID":
@@ -137,8 +137,11 @@ namespace BriteZa.SmartUi
                     {
                         profileID = App.ViewModel.ProfileID;
                         // Awaited on the UI thread. The handler resumes there once the fill is
-                        // complete.
-                        await CommandsFlyout.FillFlyoutForm(Configuration, ButtonBank);
+                        // complete. No flyout is attached while an edit runs.
+                        if (CommandsFlyout != null)
+                        {
+                            await CommandsFlyout.FillFlyoutForm(Configuration, ButtonBank);
+                        }
                     }
                     break;
                 case "SyncID":
