@@ -82,7 +82,7 @@ namespace _telraNo {
         public const int WM_WINDOWPOSCHANGING = 70;
         public const uint WM_NCHITTEST = 0x0084;
         public const int WM_NCLBUTTONDOWN = 0xa1;
-        public const uint WM_LBUTTONDBLCLK = 0x00A3;
+        public const uint WM_LBUTTONDBLCLK = 0x0203;
         public const int WM_LBUTTONDOWN = 0x201;
         public const int WM_LBUTTONUP = 0x202;
         public const int HT_CAPTION = 0x2;

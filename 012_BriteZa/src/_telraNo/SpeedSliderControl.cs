@@ -46,7 +46,7 @@ namespace _telraNo
         public bool ShowTooltip
         {
             get { return showTooltip; }
-            set { showTooltip = value; }
+            set { showTooltip = value; toolTip.Active = value; }
         }
 
         public int Maximum
@@ -84,7 +84,7 @@ namespace _telraNo
             InitializeComponent();
             toolTip = new ToolTip(components);
             // Tooltip text is still set, but it is not shown while the tooltip is inactive.
-            toolTip.Active = false;
+            toolTip.Active = showTooltip;
 
             SetStyle(ControlStyles.UserPaint, true);
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);
