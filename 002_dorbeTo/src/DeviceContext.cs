@@ -44,6 +44,7 @@ namespace _dorbeTo
             {
                 OpenRawInput(hWnd);
             }
+            _closeEvent = NativeMethods.CreateEvent(IntPtr.Zero, true, false, "");
             _thread = new Thread(ThreadProc);
             _thread.IsBackground = true;
             _thread.Start();
@@ -51,8 +52,7 @@ namespace _dorbeTo
 
         public void StopTracking()
         {
-            // _closeEvent is only set once the thread has created it, so a stop that comes before
-            // that point does not signal it, and Join waits for a read to finish or fail.
+            // _closeEvent is created before the thread starts, so a stop at any point signals it.
             if (_closeEvent != IntPtr.Zero)
             {
                 if (!NativeMethods.SetEvent(_closeEvent))
@@ -82,12 +82,13 @@ namespace _dorbeTo
             if (fh == EuclidControl.InvalidHandleValue)
             {
                 Log.WriteLine("Failed to open HID client");
+                NativeMethods.CloseHandle(_closeEvent);
+                _closeEvent = IntPtr.Zero;
                 return;
             }
 
             var overlapped = new NativeOverlapped();
             overlapped.EventHandle = NativeMethods.CreateEvent(IntPtr.Zero, true, false, "");
-            _closeEvent = NativeMethods.CreateEvent(IntPtr.Zero, true, false, "");
             // Native array for WaitForMultipleObjects. The order sets the wait result: index 0
             // means a read finished, index 1 means close was requested.
             var eventHandles = Marshal.AllocHGlobal(IntPtr.Size * 2);
