@@ -63,7 +63,7 @@ namespace BriteZa.Manuals
 
 						if (File.Exists(filename))
 						{
-							watcher.WaitForChanged(WatcherChangeTypes.Deleted);
+							watcher.WaitForChanged(WatcherChangeTypes.Deleted, 1000);
 						}
 					}
 				}

@@ -399,7 +399,7 @@ namespace BriteZa.SmartUi
                     if (System.IO.File.Exists(filePath))
                     {
                         //wait file to be deleted
-                        watcher.WaitForChanged(System.IO.WatcherChangeTypes.Deleted);
+                        watcher.WaitForChanged(System.IO.WatcherChangeTypes.Deleted, 1000);
                     }
                 }
             }
