@@ -165,9 +165,9 @@ namespace BriteZa.SmartUi
             foreach (var filePath in xmlFiles)
             {
                 // An IOException (for example a file that is still being written) retries the same
-                // file after 5ms, with no limit on retries. An XmlException skips to the next
-                // file. The same document instance is reused across files, so a returned doc holds
-                // the first file whose content matches the query.
+                // file after 5ms until it can be read; a file that is gone is skipped. An
+                // XmlException skips to the next file. The same document instance is reused across
+                // files, so a returned doc holds the first file whose content matches the query.
                 while (true)
                 {
                     try
@@ -190,6 +190,7 @@ namespace BriteZa.SmartUi
                     catch (IOException e)
                     {
                         Log.Message($"IOException: {e.Message} Sleeping for 5ms and trying again", true);
+                        if (e is FileNotFoundException || e is DirectoryNotFoundException) break;
                         Thread.Sleep(5);
                         continue;
                     }
