@@ -40,6 +40,7 @@ public class AppCommandsTests
             while (names.MoveNext()) list.Add((string)names.Current);
             Assert.Equal(new[] { "Icon", "Title" }, list.OrderBy(n => n));
             Assert.Equal(new byte[] { 1, 2, 3 }, commands.GetResourceValue("Icon"));
+            Assert.Equal(new byte[] { 1, 2, 3 }, commands.GetResourceValue("Icon"));
         }
     }
 

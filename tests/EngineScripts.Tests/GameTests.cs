@@ -154,11 +154,28 @@ namespace EngineScripts.Tests
             Assert.Equal("amy,5,30,20,4;bob,3,65.5,12,2;", PlayerPrefs.GetString("ScoreValues"));
             Assert.False(scene.RemoveButton.GetComponent<Image>().enabled);
 
+            // wiped while the pointer is on a row, which holds the remove button
+            scene.Content.GetChild(0).GetComponent<cytaLix.ResultItem>().OnPointerEnter(null);
             Input.HeldKeys.Add(KeyCode.LeftAlt);
             Input.KeysDown.Add(KeyCode.D);
             Engine.Frame();
             Assert.Empty(scene.Rows);
             Assert.Equal("", PlayerPrefs.GetString("ScoreValues"));
+            Assert.True(scene.RemoveButton);
+        }
+
+        [Fact]
+        public void APlayerNameWithACommaIsSavedSoTheScoresLoadAgain()
+        {
+            var scene = new GameScene();
+            PlayerPrefs.SetString("ScoreValues", "bob,3,65.5,12,2;");
+            Engine.Send(scene.Score, "LoadScores");
+            PlayerPrefs.SetString("PlayerName", "ann, jr");
+            Engine.Send(scene.Score, "InsertCurScore");
+            Engine.Send(scene.Score, "SaveScores");
+            Engine.Send(scene.Score, "LoadScores");
+            Engine.Send(scene.Score, "ShowResults");
+            Assert.Equal(new[] { "bob", "ann  jr" }, scene.Rows);
         }
     }
 

@@ -70,9 +70,12 @@ public class LauncherTests
     {
         using (var form = new _obviRoHomeForm())
         {
+            // the right button only opens the context menu
+            Raise(Buttons(form)[0], "OnMouseClick", new MouseEventArgs(MouseButtons.Right, 1, 1, 1, 0));
             Raise(Buttons(form)[0], "OnMouseClick", LeftClick);
         }
         for (int i = 0; i < 100 && !File.Exists(stubLog); i++) Thread.Sleep(100);
+        Thread.Sleep(1000);
         Assert.Equal("obviRoHomeTrainer -start cwd=" + Home + "obviRoHome", File.ReadAllText(stubLog).Trim());
     }
 

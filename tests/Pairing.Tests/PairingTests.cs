@@ -16,6 +16,19 @@ namespace Pairing.Tests
         private const string TwoPaired = "slot0=41,1A2B3C4D5E6F slot1=54,2B3C4D5E6F70";
 
         [Fact]
+        public void Tracking_StopsRightAfterItStarted()
+        {
+            using (var desk = new Desk("c652 en", TwoPaired))
+            {
+                var context = desk.Get(() => desk.Overview.StartTracking(desk.Overview.Receiver.ConnectedDevices.First().DevicePath));
+                var run = System.Threading.Tasks.Task.Run(() => context.StopTracking());
+                Assert.True(run.Wait(5000));
+                // lets the overview finish its start before the next desk
+                System.Threading.Thread.Sleep(1500);
+            }
+        }
+
+        [Fact]
         public void Overview_ShowsTheReceiverAndItsPairedDevicesWithTheSlotCount()
         {
             using (var desk = new Desk("c652 en", TwoPaired))

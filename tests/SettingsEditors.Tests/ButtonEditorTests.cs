@@ -51,6 +51,23 @@ public class ButtonEditorTests
 	}
 
 	[Fact]
+	public void PickingAnActionWhileStateTrackingIsOffKeepsProfileEventsOn()
+	{
+		using (ButtonConfig editor = OpenButtonConfig())
+		{
+			App.Profile.EnableRaisingEvents = true;
+			ServiceState.File.TrackState = false;
+			try
+			{
+				OpenFlyout(editor, 1);
+				Pick(editor, "Macro_Hello");
+				Assert.True(App.Profile.EnableRaisingEvents);
+			}
+			finally { ServiceState.File.TrackState = true; }
+		}
+	}
+
+	[Fact]
 	public void ShortcutTypedOnAButtonBecomesAMacroOfIt()
 	{
 		string bank;

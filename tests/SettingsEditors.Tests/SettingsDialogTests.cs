@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using System.Xml;
 using BriteZa.SmartUi;
 using Xunit;
 
@@ -33,6 +36,38 @@ public class SettingsDialogTests
 			using (var again = Open(() => new AdvancedSettings(App.ViewModel)))
 				Assert.Equal(!on, Box(again, "LEDsEnabled").Checked);
 		}
+	}
+
+	[Fact]
+	public void AdvancedSettingsGiveUpOnASettingsFileThatIsGone()
+	{
+		using (var dialog = Open(() => new AdvancedSettings(App.ViewModel)))
+		{
+			// the file the lookup found is removed before a change event reads it
+			typeof(AdvancedSettings).GetField("appSettingsExtFile", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dialog, Path.Combine(Env.Root, "gone.xml"));
+			var read = Task.Run(() => Env.Call(dialog, "ReadAppSettingsExtFile"));
+			Assert.True(read.Wait(5000));
+		}
+	}
+
+	[Fact]
+	public void SwapOfTheMiddleButtonTurnsOnOverAnUnswappedEntryAndOffAgain()
+	{
+		string device = DeviceHelper.ConvertPIDToDeviceID("c650");
+		XmlElement map = (XmlElement)XMLDocs.UserGlobal.AppendDeviceNode(device).AppendChild(XMLDocs.UserGlobal.CreateElement("ButtonMap"));
+		map.InnerXml = "<Button><Input><ActionID>HIDButton_2</ActionID></Input><Output><ActionID>HIDButton_2</ActionID></Output></Button>";
+		try
+		{
+			var mouse = new Mouse();
+			mouse.Read(device);
+			Assert.False(mouse.SwapRight);
+			mouse.SwapRight = true;
+			mouse.SwapRight = false;
+			var again = new Mouse();
+			again.Read(device);
+			Assert.False(again.SwapRight);
+		}
+		finally { foreach (XmlNode n in XMLDocs.UserGlobal.SelectNodes($"//Devices/Device[ID='{device}']")) n.ParentNode.RemoveChild(n); }
 	}
 
 	[Fact]

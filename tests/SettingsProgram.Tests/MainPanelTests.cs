@@ -128,6 +128,11 @@ public class MainPanelTests
 			Env.Call(panel, "SettingsFlyoutForm_SettingSelected", panel, new SettingSelectedEventArgs("Reset"));
 			Assert.True(File.Exists(Path.Combine(Env.UserCfg, "DefaultApplication.xml")));
 
+			// the close button in the corner cancels too
+			Env.Answer(f => f is WarningPanel, f => Env.Call(Env.Field<NoSelectButton>(f, "CloseButton"), "OnClick", EventArgs.Empty));
+			Env.Call(panel, "SettingsFlyoutForm_SettingSelected", panel, new SettingSelectedEventArgs("Reset"));
+			Assert.True(File.Exists(Path.Combine(Env.UserCfg, "DefaultApplication.xml")));
+
 			Env.Answer(f => f is WarningPanel, f => f.DialogResult = DialogResult.OK);
 			Env.Call(panel, "SettingsFlyoutForm_SettingSelected", panel, new SettingSelectedEventArgs("Reset"));
 			Assert.Empty(Directory.GetFiles(Env.UserCfg));

@@ -33,6 +33,18 @@ public class StartTests
 	}
 
 	[Fact]
+	public void ProfileLookupSkipsAListedFileThatIsGone()
+	{
+		// a dangling link is listed like a file that was removed after the listing
+		string dir = Path.Combine(Path.GetTempPath(), "find" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Process.Start("ln", $"-s \"{Path.Combine(dir, "missing")}\" \"{Path.Combine(dir, "gone.xml")}\"").WaitForExit();
+		var find = System.Threading.Tasks.Task.Run(() => XMLDocs.Find<System.Xml.XmlDocument>(dir, "/Global"));
+		Assert.True(find.Wait(10000));
+		Assert.Null(find.Result);
+	}
+
+	[Fact]
 	public void ShutdownWithoutRunningCopyEndsAtOnce()
 	{
 		// Started as a user does (mono telraNo.exe -shutdown in the Home Directory), with its own
