@@ -157,14 +157,6 @@ namespace BriteZa.SmartUi
             set { base.TabStop = value; }
         }
 
-        [Browsable(false)]
-        [EditorBrowsable(EditorBrowsableState.Never)]
-        public override RightToLeft RightToLeft
-        {
-            get { return RightToLeft.No; }
-            set { }
-        }
-
         [Category("Behavior")]
         [DefaultValue(0)]
         [Bindable(true)]
@@ -420,32 +412,6 @@ namespace BriteZa.SmartUi
 
         private void DoScroll(ScrollEventType type)
         {
-            // A vertical bar reports RightToLeft.No, so direction types are never swapped here.
-            if (RightToLeft == RightToLeft.Yes)
-            {
-                switch (type)
-                {
-                    case ScrollEventType.First:
-                        type = ScrollEventType.Last;
-                        break;
-                    case ScrollEventType.Last:
-                        type = ScrollEventType.First;
-                        break;
-                    case ScrollEventType.SmallDecrement:
-                        type = ScrollEventType.SmallIncrement;
-                        break;
-                    case ScrollEventType.SmallIncrement:
-                        type = ScrollEventType.SmallDecrement;
-                        break;
-                    case ScrollEventType.LargeDecrement:
-                        type = ScrollEventType.LargeIncrement;
-                        break;
-                    case ScrollEventType.LargeIncrement:
-                        type = ScrollEventType.LargeDecrement;
-                        break;
-                }
-            }
-
             int newVal = value;
             int oldVal = value;
 
