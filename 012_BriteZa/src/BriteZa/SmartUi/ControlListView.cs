@@ -191,10 +191,10 @@ namespace BriteZa.SmartUi
         /// </summary>
         internal void NotifyListItemClicked(ControlListViewItem item, MouseEventArgs mevent)
         {
-            int num = this.Items.IndexOf(item);
-            if (num != -1 && num != this.selectedIndex)
+            int index = this.Items.IndexOf(item);
+            if (index != -1 && index != this.selectedIndex)
             {
-                this.selectedIndex = num;
+                this.selectedIndex = index;
                 this.SelectionChanged?.Invoke(this, EventArgs.Empty);
             }
         }
@@ -256,8 +256,8 @@ namespace BriteZa.SmartUi
             int x2 = 0, y2 = 0;
             var clientRect = this.ClientRectangle;
             var displayRect = this.DisplayRectangle;
-            var num3 = Math.Min(clientRect.Width - displayRect.Width, 0);
-            var num4 = Math.Min(clientRect.Height - displayRect.Height, 0);
+            var minX = Math.Min(clientRect.Width - displayRect.Width, 0);
+            var minY = Math.Min(clientRect.Height - displayRect.Height, 0);
             if (x > 0)
             {
                 x = 0;
@@ -266,13 +266,13 @@ namespace BriteZa.SmartUi
             {
                 y = 0;
             }
-            if (x < num3)
+            if (x < minX)
             {
-                x = num3;
+                x = minX;
             }
-            if (y < num4)
+            if (y < minY)
             {
-                y = num4;
+                y = minY;
             }
             // x2 and y2 are the pixel deltas to shift the existing child windows. The stored
             // offset is written even when the delta is zero.
@@ -367,8 +367,8 @@ namespace BriteZa.SmartUi
             {
                 return;
             }
-            int num = this.Items.IndexOf(item);
-            if (num != -1 && num == this.selectedIndex)
+            int index = this.Items.IndexOf(item);
+            if (index != -1 && index == this.selectedIndex)
             {
                 this.selectedIndex = -1;
                 this.SelectionChanged?.Invoke(this, EventArgs.Empty);
@@ -594,8 +594,8 @@ namespace BriteZa.SmartUi
             public virtual void Insert(int index, ControlListViewItem item)
             {
                 System.Collections.Specialized.NotifyCollectionChangedEventArgs e;
-                int num = this.IndexOf(item);
-                if (num == -1)
+                int oldIndex = this.IndexOf(item);
+                if (oldIndex == -1)
                 {
                     this.collection.Insert(index, item);
                     this.parent.Controls.Add(item);
@@ -607,18 +607,18 @@ namespace BriteZa.SmartUi
                     // When moving an item to a later position, the target index drops by one
                     // because removing the item first shifts later items up. Example: moving index
                     // 1 to 4 lands at 3. A move to its own place returns early.
-                    if (num < index)
+                    if (oldIndex < index)
                     {
                         --index;
                     }
-                    if (num == index)
+                    if (oldIndex == index)
                     {
                         return;
                     }
-                    this.collection.RemoveAt(num);
+                    this.collection.RemoveAt(oldIndex);
                     this.collection.Insert(index, item);
                     e = new System.Collections.Specialized.NotifyCollectionChangedEventArgs(
-                      System.Collections.Specialized.NotifyCollectionChangedAction.Move, item, num, index);
+                      System.Collections.Specialized.NotifyCollectionChangedAction.Move, item, oldIndex, index);
                 }
                 // Child index is offset by one because the marker label is Controls[0], added in
                 // InitializeComponent, so list order matches z-order.
