@@ -149,8 +149,8 @@ namespace BriteZa.SmartUi
                 // Subtracting half the thumb width and the track's left edge turns the cursor
                 // position into a tick count. Example: X 50, a 10 px thumb, track at 7 and spacing
                 // 8.1 give (50 − 5 − 7) / 8.1 ≈ 4.69, which rounds to 5, plus Minimum.
-                int num = (int)Math.Round((double)((e.Location.X - thumbRectangle.Width / 2 - trackRectangle.X) / tickSpace)) + minimum;
-                Value = Math.Min(maximum, Math.Max(minimum, num));
+                int tick = (int)Math.Round((double)((e.Location.X - thumbRectangle.Width / 2 - trackRectangle.X) / tickSpace)) + minimum;
+                Value = Math.Min(maximum, Math.Max(minimum, tick));
             }
         }
 
@@ -187,10 +187,10 @@ namespace BriteZa.SmartUi
                 {
                     position--;
                 }
-                int num = CurrentTickXCoordinate();
-                if (thumbRectangle.X != num)
+                int tickX = CurrentTickXCoordinate();
+                if (thumbRectangle.X != tickX)
                 {
-                    thumbRectangle.X = num;
+                    thumbRectangle.X = tickX;
                     Invalidate();
                     return;
                 }
