@@ -58,11 +58,11 @@ namespace BriteZa.SmartUi
             }
             // Ticks spread across Width − 2, so the last one lands 2 px inside the right edge.
             // Example: width 82 with 11 ticks gives spacing 8 and ticks at 0, 8, … 80.
-            float num = (bounds.Width - 2) / (float)(numTicks - 1);
+            float spacing = (bounds.Width - 2) / (float)(numTicks - 1);
             for (float i = 0f; i < numTicks; i++)
             {
-                int num2 = (int)(i * num);
-                int x2 = bounds.Left + num2;
+                int offset = (int)(i * spacing);
+                int x2 = bounds.Left + offset;
                 g.DrawLine(TickPen, x2, bounds.Top, x2, bounds.Bottom - 1);
             }
         }
