@@ -746,13 +746,13 @@ namespace BriteZa.SmartUi
 						{
 							// For example, the line `TITLE = "Hello\nWorld` gives key "TITLE" and
 							// a value with a real line break in place of the \n escape.
-							string[] array2 = text.Split(new string[]
+							string[] parts = text.Split(new string[]
 							{
 								" = \""
 							}, StringSplitOptions.None);
 							// A duplicate key keeps the last value read. A line without ` = "` has
 							// no second part and is only logged.
-							dictionary[array2[0]] = (string.IsNullOrEmpty(array2[1]) ? string.Empty : array2[1].Replace("\\n", "\n"));
+							dictionary[parts[0]] = (string.IsNullOrEmpty(parts[1]) ? string.Empty : parts[1].Replace("\\n", "\n"));
 						}
 						catch (IndexOutOfRangeException)
 						{
