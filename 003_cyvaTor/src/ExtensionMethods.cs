@@ -15,7 +15,7 @@ namespace _cyvaTor
         {
             if (!d.CheckAccess())
             {
-                d.Dispatcher.BeginInvoke(new Action(() => action((T)d)));
+                d.Dispatcher.BeginInvoke(new Action(() => action(d)));
                 return;
             }
             action(d);
