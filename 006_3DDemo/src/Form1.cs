@@ -1078,7 +1078,7 @@ namespace _3DDemo
 
 			// Tabs 1 to 6 teach axes 0 to 5, in the order Y, X, Z, B, A, C of the motion array.
 			// Tab 7 is the all-axes tab, which maps to tab == 6.
-			tab = (int)tabControl1.SelectedIndex - 1;
+			tab = tabControl1.SelectedIndex - 1;
 
 			if( !menuItemMotionHints.Checked || tab == 6 )
 			{
@@ -1622,7 +1622,7 @@ namespace _3DDemo
 				// The low 16 bits of oglDrawFlag select the model: 1 is the cube and 0 is the
 				// teapot. The high bits hold draw flags and are kept, but for recordGame, whose
 				// menu item is unchecked here.
-				this.oglDrawFlag = ( this.oglDrawFlag & 0xffff0000 & ~(uint)OpenGL.WGL.DrawFlags.recordGame ) | (uint)1;
+				this.oglDrawFlag = ( this.oglDrawFlag & 0xffff0000 & ~(uint)OpenGL.WGL.DrawFlags.recordGame ) | 1;
 
 				this.menuItemCube.Checked = true;
 				this.menuItemTeapot.Checked = false;
@@ -1887,7 +1887,6 @@ namespace _3DDemo
 			// resets the total, so the time before the first stage is discarded.
 			TimeSpan playTime = new TimeSpan( now.Ticks - gameStartTime.Ticks );
 			axWindowsMediaPlayer1.Ctlcontrols.stop();
-			string currMediaURL = axWindowsMediaPlayer1.URL;
 			axWindowsMediaPlayer1.URL = null;
 
 			switch( this.gameStage )
