@@ -126,7 +126,7 @@ namespace cytaLix.Loaders
         private void fileReadingCallback(int progress)
         {
             // The native reader reports progress as a percentage from 0 to 100.
-            Progress = (float)progress / 100.0f;
+            Progress = progress / 100.0f;
         }
     }
 }
