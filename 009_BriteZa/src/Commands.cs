@@ -247,7 +247,7 @@ namespace BriteZa
         private static Command ExtractCommandFromItem(RibbonItem item, Dictionary<string, Tuple<string, string>> cmdsData)
         {
             // The item Id becomes the command Id, so an item with an empty or unset Id gets no command.
-            if (string.IsNullOrEmpty((string)item.Id))
+            if (string.IsNullOrEmpty(item.Id))
             {
                 return null;
             }
