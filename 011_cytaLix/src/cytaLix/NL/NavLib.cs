@@ -299,7 +299,7 @@ namespace cytaLix.NL
             Log("GetCoordinateSystem");
             value.u.matrix = new matrix_t(matrixCoordSystem * lh_to_rh_affine);
             value.type = propertyType_e.matrix_type;
-            return (int)S_OK;
+            return S_OK;
         }
 
         public static int GetFrontView(UInt64 param, string property, ref value_t value)
@@ -307,7 +307,7 @@ namespace cytaLix.NL
             Log("GetFrontView");
             value.u.matrix = new matrix_t(Matrix4x4.identity);
             value.type = propertyType_e.matrix_type;
-            return (int)S_OK;
+            return S_OK;
         }
 
         public static int PutMotion(UInt64 param, string property, ref value_t value)
@@ -1075,12 +1075,12 @@ namespace cytaLix.NL
             selectedObjects.Clear();
 
             value_t value = new value_t();
-            value.u.box.min_x = (double)m_model.minBounds.x;
-            value.u.box.min_y = (double)m_model.minBounds.y;
-            value.u.box.min_z = (double)m_model.minBounds.z;
-            value.u.box.max_x = (double)m_model.maxBounds.x;
-            value.u.box.max_y = (double)m_model.maxBounds.y;
-            value.u.box.max_z = (double)m_model.maxBounds.z;
+            value.u.box.min_x = m_model.minBounds.x;
+            value.u.box.min_y = m_model.minBounds.y;
+            value.u.box.min_z = m_model.minBounds.z;
+            value.u.box.max_x = m_model.maxBounds.x;
+            value.u.box.max_y = m_model.maxBounds.y;
+            value.u.box.max_z = m_model.maxBounds.z;
             value.type = propertyType_e.box_type;
 
             // The new extents are pushed to the driver right away, instead of waiting to be
