@@ -201,7 +201,7 @@ namespace BriteZa.Manuals
         {
             DeviceNameLabel.Text = DeviceHelper.GetProductName(App.ViewModel.Product);
             SwitchDevice.OwnerDrawText = DeviceNameLabel.Text;
-            CurrentDevicePicture.BackgroundImage = (Image)DeviceHelper.GetProductPicture(App.ViewModel.Product);
+            CurrentDevicePicture.BackgroundImage = DeviceHelper.GetProductPicture(App.ViewModel.Product);
             DeviceManualLabel.Text = string.Format(EmbeddedResources.GetString("DeviceManual"), DeviceNameLabel.Text);
             DeviceManualLabel.Enabled = true;
             DocumentationLabel.Text = EmbeddedResources.GetString("Documentation");
