@@ -307,10 +307,10 @@ namespace BriteZa.SmartUi
                 SwitchButtonBank.BringToFront();
                 SwitchButtonBank.DataBindings.Add("OwnerDrawText", App.ViewModel, "ButtonBankName");
                 SwitchButtonBank.Visible = true;
-                Generic3DDevicePicture.Image = (Image) DeviceHelper.GetDevicePicture("ID_Standard_3D_Mouse");
-                Generic2DDevicePicture.Image = (Image) DeviceHelper.GetDevicePicture("ID_Standard_2D_Mouse");
-                GenericKeyboardPicture.Image = (Image) DeviceHelper.GetDevicePicture("ID_Standard_Keyboard");
-                GenericNumpadPicture.Image = (Image) DeviceHelper.GetDevicePicture("ID_ProductID_C665");
+                Generic3DDevicePicture.Image = DeviceHelper.GetDevicePicture("ID_Standard_3D_Mouse");
+                Generic2DDevicePicture.Image = DeviceHelper.GetDevicePicture("ID_Standard_2D_Mouse");
+                GenericKeyboardPicture.Image = DeviceHelper.GetDevicePicture("ID_Standard_Keyboard");
+                GenericNumpadPicture.Image = DeviceHelper.GetDevicePicture("ID_ProductID_C665");
                 DisableOnScreenDisplayCheckBox.Enabled = false;
                 SwapRightButtonCheckBox.Enabled = false;
             }
