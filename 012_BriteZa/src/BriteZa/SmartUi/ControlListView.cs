@@ -667,7 +667,7 @@ namespace BriteZa.SmartUi
 
             public IEnumerator GetEnumerator()
             {
-                return (IEnumerator)this.collection.GetEnumerator();
+                return this.collection.GetEnumerator();
             }
 
             protected void OnCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
