@@ -92,7 +92,6 @@ namespace BriteZa.SmartUi
             this.imageRect = imgSize;
 
             // Fit text to rectangle
-            var textBoxSize = new Size(this.textRect.Width, 30);
             if (!string.IsNullOrEmpty(DeviceName))
             {
                 const TextFormatFlags FormatFlags = TextFormatFlags.EndEllipsis | TextFormatFlags.WordBreak;
