@@ -88,7 +88,7 @@ namespace BriteZa.SmartUi
                                             "PollingRateCMW" : "PollingRate");
             DeviceNameLabel.Text = DeviceHelper.GetProductName(product);
             CurrentDevicePicture.BackgroundImage =
-                (Image)DeviceHelper.GetProductPicture(product);
+                DeviceHelper.GetProductPicture(product);
             LiftDetection.Visible = LiftDetectionLabel.Visible =
                 DeviceHelper.HasLiftDetection(product);
             LoadConfig();
