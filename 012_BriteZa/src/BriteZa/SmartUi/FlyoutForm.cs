@@ -178,11 +178,11 @@ namespace BriteZa.SmartUi
                 // stays visible. Otherwise the content bottom is aligned to the panel bottom.
                 if (e.Bottom - e.Top > panel1.ClientSize.Height)
                 {
-                    customTree.Top = -(int)e.Top;
+                    customTree.Top = -e.Top;
                 }
                 else
                 {
-                    customTree.Top = panel1.ClientSize.Height - (int)e.Bottom;
+                    customTree.Top = panel1.ClientSize.Height - e.Bottom;
                 }
                 customScrollBar1.SetScrollValues(-customTree.Top, panel1.ClientSize.Height, customTree.Height);
             }
