@@ -241,7 +241,7 @@ namespace BriteZa.SmartUi
 						DrawToBitmap( source, viewport );
 
 						// The image is scaled to 85%, so a 338×38 item gives a 287×32 image.
-						Bitmap cursorImage = source.Resize( (int) ( ClientSize.Width * scale ), (int) ( ClientSize.Height * scale ) ) as Bitmap;
+						Bitmap cursorImage = source.Resize( (int) ( ClientSize.Width * scale ), (int) ( ClientSize.Height * scale ) );
 
 						Cursor cursor = Cursors.Default;
 
