@@ -962,7 +962,7 @@ namespace BriteZa.SmartUi
             DeviceNameLabel.Text = DeviceHelper.GetProductName(App.ViewModel.Product);
             SwitchDevice.OwnerDrawText = DeviceNameLabel.Text;
             CurrentDevicePicture.BackgroundImage =
-                (Image)(DeviceHelper.GetProductPicture(App.ViewModel.Product));
+                DeviceHelper.GetProductPicture(App.ViewModel.Product);
 
             DiscontinuedDeviceIcon.Visible = DeviceHelper.IsDiscontinuedDevice(App.ViewModel.Device);
 
