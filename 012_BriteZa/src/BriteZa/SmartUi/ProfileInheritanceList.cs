@@ -36,7 +36,7 @@ namespace BriteZa.SmartUi
 			// Precedence order: user global, default global, then application configurations.
 			Profiles = new List<XmlProfile>
 			{
-				(XmlProfile)XMLDocs.UserGlobal,
+				XMLDocs.UserGlobal,
 				XMLDocs.DefaultGlobal
 			};
 			int overrideIndex = 0;
