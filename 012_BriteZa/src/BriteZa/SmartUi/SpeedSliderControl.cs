@@ -163,7 +163,7 @@ namespace BriteZa.SmartUi
                 // A click off the thumb jumps to the nearest step, aiming the thumb centre at the
                 // cursor. With tickSpace 10, track X 0, thumb width 12 and minimum -10, a click at
                 // X 56 gives round(50/10) - 10 = -5.
-                int newPosition = (int)Math.Round((e.Location.X - thumbRectangle.Width / 2 - trackRectangle.X) / (float)tickSpace) + minimum;
+                int newPosition = (int)Math.Round((e.Location.X - thumbRectangle.Width / 2 - trackRectangle.X) / tickSpace) + minimum;
                 newPosition = Math.Min(maximum, Math.Max(minimum, newPosition));
 
                 if (newPosition != position)
