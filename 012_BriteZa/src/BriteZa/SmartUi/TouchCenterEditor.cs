@@ -414,7 +414,7 @@ namespace BriteZa.SmartUi
                 // form. The empty catch also swallows failures when the form is already gone.
                 this.InvokeIfRequired(async c =>
                 {
-                    await ((TouchCenterEditor)c).UpdateViewFromProfileAsync();
+                    await c.UpdateViewFromProfileAsync();
 
                     c.Update();
                     c.Invalidate();
