@@ -86,7 +86,7 @@ namespace BriteZa.SmartUi
             // Globals[0] is reserved for the user global even when it is null, so that Globals[1]
             // is the shared or installed default. Fewer than two entries means no default global
             // was found.
-            Globals.Add((XmlProfile)Find<XmlUserProfile>(ProfilePaths[0], userGlobalQuery));
+            Globals.Add(Find<XmlUserProfile>(ProfilePaths[0], userGlobalQuery));
             for (var i = 1; i < ProfilePaths.Count; ++i)
             {
                 XmlProfile globalProfile = Find<XmlProfile>(ProfilePaths[i], userGlobalQuery);
@@ -103,7 +103,7 @@ namespace BriteZa.SmartUi
             // later, so the watcher may be watching a file that does not exist yet.
             if (Globals[0] == null)
             {
-                Globals[0] = (XmlProfile)CreateUserGlobalDocument();
+                Globals[0] = CreateUserGlobalDocument();
             }
 
             UserGlobalFileWatcher = new UserProfileWatcher {Path = Path.GetDirectoryName(Globals[0].Path), Filter = Path.GetFileName(Globals[0].Path)};
