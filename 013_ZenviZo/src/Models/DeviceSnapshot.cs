@@ -170,10 +170,10 @@ namespace ZenviZo.Models
                 // Pid is this device's product id, not the receiver's.
                 if (!dfu.ReceiverPair(Pid, this.SerialNumber))
                 {
-                    SetProgress((uint)percentEnd, "Receiver pairing failed.");
+                    SetProgress(percentEnd, "Receiver pairing failed.");
                     return 5;
                 }
-                SetProgress((uint)percentEnd, "Receiver pairing updated completed successfully.");
+                SetProgress(percentEnd, "Receiver pairing updated completed successfully.");
                 return 0;
             }
 
@@ -183,7 +183,7 @@ namespace ZenviZo.Models
             /// </summary>
             private uint OnUpdateReport(IntPtr context, uint percent, uint msgType, uint msgSize, string? msg)
             {
-                SetProgress((uint)percent, msg);
+                SetProgress(percent, msg);
                 return 0U;
             }
 
