@@ -17,7 +17,7 @@ namespace ZenviZo.Views
         // Using a DependencyProperty as the backing store for Text.  This enables animation, styling, binding, etc...
         public static readonly DependencyProperty TextProperty =
             DependencyProperty.RegisterAttached("Text", typeof(string), typeof(TextBlockFormatter),
-            new FrameworkPropertyMetadata((string)string.Empty, FrameworkPropertyMetadataOptions.AffectsMeasure, TextPropertyChanged));
+            new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.AffectsMeasure, TextPropertyChanged));
 
         /// <summary>
         /// Sets the string to assign to the text block.
