@@ -258,7 +258,7 @@ namespace BriteZa.SmartUi {
                 RectangleF r = new RectangleF(
                     imageRectangle.Left + imageRectangle.Width + this.imageMargin.Right,
                     (DisplayRectangle.Height - Font.Height) / 2,
-                    (float)(DisplayRectangle.Width - (imageRectangle.Width + imageMargin.Right)), Font.Height);
+                    DisplayRectangle.Width - (imageRectangle.Width + imageMargin.Right), Font.Height);
                 bool appendEllipsis = false;
                 string text = this.Text;
 
