@@ -218,7 +218,7 @@ namespace BriteZa.SmartUi
                 {
                     // The description wraps at MaximumSize.Width minus the 10 px padding, which is
                     // 214 px.
-                    Size size2 = TextRenderer.MeasureText(description, font, new Size((int)MaximumSize.Width - 10, int.MaxValue), flags);
+                    Size size2 = TextRenderer.MeasureText(description, font, new Size(MaximumSize.Width - 10, int.MaxValue), flags);
                     result.Height += size2.Height + 2;
                     if (size2.Width > result.Width)
                     {
