@@ -241,7 +241,7 @@ namespace BriteZa.SmartUi
                         e.Graphics.DrawImage(Image, rectangleF);
                         e.Graphics.PixelOffsetMode = mode;
                     }
-                    x += (int)(rectangle.Left + rectangle.Width);
+                    x += rectangle.Left + rectangle.Width;
                 }
             }
             // Each character is drawn separately with a −0.3 px advance to tighten spacing.
