@@ -109,19 +109,19 @@ namespace _dorbeTo
             this._devInstanceId = GetDeviceInstanceId(this._devPath);
 
             // Because now we are storing the main receiver device id to identify which Receiver the ReceiverPanel is representing, all HID/Collection devices will be cached too
-            var isUr = ((int) this.Pid == ((int) ReceiverType.UR)) && (this.Mi == 4) && ((this.Col == 3) || (this.Col == -1));
+            var isUr = (this.Pid == ((int) ReceiverType.UR)) && (this.Mi == 4) && ((this.Col == 3) || (this.Col == -1));
             // KBP_C668 receivers are matched on interface 5, the others on interface 4. Col -1
             // also accepts paths with no collection part.
             var isKbpC668 = IntegratedReceiverC668.IsReceiver((ReceiverType) this.Pid) && (this.Mi == 5) && ((this.Col == 3) || (this.Col == -1));        // New receivers
             var isKbpC664 = IntegratedReceiverC664.IsReceiver((ReceiverType) this.Pid) && (this.Mi == 4) && ((this.Col == 3) || (this.Col == -1));        // New receivers
             // SMW and SMPW receivers match on PID plus a HID path alone, with no MI or COL test.
-            var isSmw = ((int) this.Pid == ((int) ReceiverType.SMW)) && this._devPath.Contains(@"\HID#VID_256F");
-            var isSmpw = ((int) this.Pid == ((int) ReceiverType.SMPW)) && this._devPath.Contains(@"\HID#VID_256F");
+            var isSmw = (this.Pid == ((int) ReceiverType.SMW)) && this._devPath.Contains(@"\HID#VID_256F");
+            var isSmpw = (this.Pid == ((int) ReceiverType.SMPW)) && this._devPath.Contains(@"\HID#VID_256F");
 
             // With no receiver PID on the command line, any receiver kind qualifies. Otherwise
             // only the kind named there can set IsReceiver, and a PID matching none of these
             // branches leaves it false.
-            if ((int) CmdLineArgs.ReceiverPid == 0)                                         // Receiver PID not found in argument list
+            if (CmdLineArgs.ReceiverPid == 0)                                         // Receiver PID not found in argument list
             {
                 if (isUr || isKbpC664 || isKbpC668 || isSmw || isSmpw)   // Any receiver
                 {
