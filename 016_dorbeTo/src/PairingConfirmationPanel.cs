@@ -17,7 +17,7 @@ namespace _dorbeTo
             _device = OverviewPanel.Instance.StartTracking(devicePath);
             _device.OnDataReceived += CheckConfirmation;
 
-            var message = String.Empty as String;
+            var message = String.Empty;
             message = EmbeddedResources.GetString(_device.IsMouse ? "MoveMouse" : "MoveSensor");
             message = message.Replace("{0}", DeviceInfo.GetDeviceName(_device.Type));
 
@@ -180,7 +180,7 @@ namespace _dorbeTo
 
                 // For 3D devices the bar shows the current value, not a running total: 175 of 350
                 // fills half of the 380 px bar, 190 px, and anything from 350 up fills it.
-                ProgressBar.Width = (int)(Math.Min((float)value / MaximumAxisValue, 1F) * ProgressBar.MaximumSize.Width);
+                ProgressBar.Width = (int)(Math.Min(value / MaximumAxisValue, 1F) * ProgressBar.MaximumSize.Width);
             }
         }
 
