@@ -219,7 +219,6 @@ namespace BriteZa.VirtualLCD
         protected virtual void UpdateSnapRectangle()
         {
             // Needs a presentation source, so this must only run once the window has loaded.
-            var rect = new Rect(this.Left, this.Top, this.Width, this.Height);
             var source = PresentationSource.FromVisual(this);
             var trToDevice = source.CompositionTarget.TransformToDevice;
 
@@ -228,7 +227,6 @@ namespace BriteZa.VirtualLCD
             var pnt = trToDevice.Transform(this.Position);
             var wpnt = new System.Drawing.Point((int)pnt.X, (int)pnt.Y);
 
-            var screen = WinForms.Screen.FromPoint(wpnt);
             this.WorkingArea = WinForms.Screen.FromPoint(wpnt).WorkingArea;
             // A point outside the working area, such as on a taskbar, clears the snap.
             if (!this.WorkingArea.Contains(wpnt))
