@@ -264,7 +264,7 @@ namespace NotificationServer_Local
                 {
                     // The registry value is joined directly to the file name, so it must end with
                     // a path separator.
-                    Process.Start((string)Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\dravaNo\\obviRoWare", "Home Directory", "").ToString() + "telraNo.exe");
+                    Process.Start(Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\dravaNo\\obviRoWare", "Home Directory", "").ToString() + "telraNo.exe");
                     return true;
                 }
                 else
@@ -592,7 +592,7 @@ namespace NotificationServer_Local
             XmlDocument x3dBase = new XmlDocument();
             // The file sits under the product's home directory; the same trailing separator rule
             // applies as for the UI launch.
-            x3dBase.Load((string)Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\dravaNo\\obviRoWare", "Home Directory", "").ToString() + @"Cfg\Base.xml");
+            x3dBase.Load(Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\dravaNo\\obviRoWare", "Home Directory", "").ToString() + @"Cfg\Base.xml");
             XmlNamespaceManager namespaceManager = new XmlNamespaceManager(x3dBase.NameTable);
 
             // Prefixed names in an XPath only resolve through a manager that maps the prefix.
