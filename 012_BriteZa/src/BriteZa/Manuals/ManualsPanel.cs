@@ -52,8 +52,7 @@ namespace BriteZa.Manuals
             // without taking focus; the saved style is restored afterwards so the window can be
             // activated normally later.
             int windowStyle = NativeMethods.GetWindowLong(Handle, GWL.ExStyle);
-            // WS_EX_NOACTIVATE
-            NativeMethods.SetWindowLong(Handle, GWL.ExStyle, windowStyle | 0x08000000);
+            NativeMethods.SetWindowLong(Handle, GWL.ExStyle, windowStyle | BriteZa.SmartUi.NativeMethods.WS_EX_NOACTIVATE);
             TopMost = true;
             TopMost = false;
             NativeMethods.SetWindowLong(Handle, GWL.ExStyle, windowStyle);
