@@ -698,7 +698,7 @@ public class AdvancedSettings : SingleBorderPanel
 			// Each of the six rows is 45 px tall. Check boxes sit 15 px below the top of the row's
 			// slider.
 			int y = 19;
-			axisData = new AxisData[6];
+			axisData = new AxisData[NumAxes];
 			for (int i = 0; i < axisData.Length; ++i)
 				{
 					axisData[i].Active = new FlatCheckBox();
