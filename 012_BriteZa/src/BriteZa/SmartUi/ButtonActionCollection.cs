@@ -426,8 +426,7 @@ namespace BriteZa.SmartUi
 
 		public static string GetButtonBankName(string buttonBank)
 		{
-			var name = XMLDocs.AppCommandsExt?.DocumentElement?.SelectSingleNode(string.Format(XMLDocs.XPathCustomFormatter, "//AppCommands/ActionSet[ID={0:V}]/Name", buttonBank))?.InnerText;
-			return name;
+			return XMLDocs.AppCommandsExt?.DocumentElement?.SelectSingleNode(string.Format(XMLDocs.XPathCustomFormatter, "//AppCommands/ActionSet[ID={0:V}]/Name", buttonBank))?.InnerText;
 		}
 
 		#region Ortho Commands Helpers
