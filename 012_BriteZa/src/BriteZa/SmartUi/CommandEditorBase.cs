@@ -188,7 +188,7 @@ namespace BriteZa.SmartUi
             var macroName = editor.Text;
             // The name is escaped so that characters such as < and & still produce well-formed
             // XML. The KeyStroke element starts empty and gets filled in further down.
-            var newMacroID = $"<MacroEntry><ID>{SecurityElement.Escape(macroName)}</ID><KeyStroke></KeyStroke></MacroEntry>";
+            var newMacroXml = $"<MacroEntry><ID>{SecurityElement.Escape(macroName)}</ID><KeyStroke></KeyStroke></MacroEntry>";
             var macroTable = UserButtonsDoc.DocumentElement.SelectSingleNode("//MacroTable");
             if (macroTable == null)
             {
@@ -196,7 +196,7 @@ namespace BriteZa.SmartUi
                 UserButtonsDoc.DocumentElement.AppendChild(macroTable);
             }
             var existingMacroNode = UserButtonsDoc.DocumentElement.SelectSingleNode(string.Format(XMLDocs.XPathCustomFormatter, "//MacroTable/MacroEntry[ID={0:V}]", macroName));
-            var macroNode = UserButtonsDoc.ReadNode(XmlReader.Create(new StringReader(newMacroID)));
+            var macroNode = UserButtonsDoc.ReadNode(XmlReader.Create(new StringReader(newMacroXml)));
             // An entry with the same ID is replaced rather than duplicated, which means recording
             // the same name twice overwrites the older keystroke.
             if (existingMacroNode != null)
