@@ -236,9 +236,9 @@ namespace BriteZa.SmartUi
 
         protected override void WndProc(ref Message m)
         {
-            // 277 is WM_VSCROLL (0x115). Only with an external bar attached is it routed through
-            // WmVScroll; otherwise default handling applies.
-            if (m.Msg == 277 && this.VerticalScrollBar != null)
+            // Only with an external bar attached is WM_VSCROLL routed through WmVScroll; otherwise
+            // default handling applies.
+            if (m.Msg == NativeMethods.WM_VSCROLL && this.VerticalScrollBar != null)
             {
                 this.WmVScroll(ref m);
             }
