@@ -300,7 +300,7 @@ namespace BriteZa.SmartUi
         {
             if (this.siImage != null && this.picture == null)
             {
-                Size size1 = new Size(16, 16);
+                Size iconSize = new Size(16, 16);
                 // Any failure yields null. On a failure other than FileNotFound, or when the image
                 // is null, siImage is disposed and cleared, so loading is not retried on later
                 // paints. After a FileNotFoundException, siImage is kept and loading is tried
@@ -310,7 +310,7 @@ namespace BriteZa.SmartUi
                     Image desiredImage = null;
                     try
                     {
-                        this.siImage.DesiredSize = size1;
+                        this.siImage.DesiredSize = iconSize;
                         desiredImage = this.siImage.Image;
                     }
                     catch (FileNotFoundException fnfException)
@@ -329,16 +329,16 @@ namespace BriteZa.SmartUi
                     }
                     return desiredImage;
                 };
-                Image image1 = getImage();
-                if (image1 != null)
+                Image loadedImage = getImage();
+                if (loadedImage != null)
                 {
                     this.picture = new PictureBoxEx();
-                    Size size2 = image1.Size;
+                    Size imageSize = loadedImage.Size;
                     // Scales the image to 16 px high and rounds the width up. Example: 40x30 gives
                     // (16*40+29)/30 = 22 px wide.
-                    this.picture.Size = new Size((size1.Height * size2.Width + size2.Height - 1) / size2.Height, size1.Height);
+                    this.picture.Size = new Size((iconSize.Height * imageSize.Width + imageSize.Height - 1) / imageSize.Height, iconSize.Height);
                     this.picture.SizeMode = PictureBoxSizeMode.Zoom;
-                    this.picture.Image = image1;
+                    this.picture.Image = loadedImage;
                     this.picture.Left = this.ClientRectangle.Left + 5;
                     this.picture.Top = this.ClientRectangle.Top + (this.ClientRectangle.Height - this.picture.Height) / 2;
                     // Hover and clicks on the icon are relayed so the whole row behaves as one
