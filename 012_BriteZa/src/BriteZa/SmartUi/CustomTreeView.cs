@@ -220,8 +220,7 @@ namespace BriteZa.SmartUi
         /// <returns>The parent node, or <c>null</c> if this node is a top level node.</returns>
         public CustomTreeNode GetParentNode(CustomTreeNode node)
         {
-            var parentNode = node.ParentCollection?.Parent;
-            return parentNode;
+            return node.ParentCollection?.Parent;
         }
 
         /// <summary>
