@@ -282,9 +282,9 @@ namespace BriteZa.SmartUi
             {
                 int[] rgRes = new int[1];
                 // The buffer is pinned so the native call can write the line count into it.
-                GCHandle gCHandle = GCHandle.Alloc(rgRes, GCHandleType.Pinned);
-                var result = NativeMethods.SystemParametersInfo(SPI.GetWheelScrollLines, 0, gCHandle.AddrOfPinnedObject(), SPIF.NoUpdate);
-                gCHandle.Free();
+                GCHandle handle = GCHandle.Alloc(rgRes, GCHandleType.Pinned);
+                var result = NativeMethods.SystemParametersInfo(SPI.GetWheelScrollLines, 0, handle.AddrOfPinnedObject(), SPIF.NoUpdate);
+                handle.Free();
                 if (!result)
                 {
                     // Failed to get scroll lines number so we can't proceed with scrolling
