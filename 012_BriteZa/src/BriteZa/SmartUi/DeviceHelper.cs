@@ -17,8 +17,7 @@ namespace BriteZa.SmartUi
         {
             get
             {
-                string dId = ServiceState.XmlDoc.DocumentElement?.SelectSingleNode("//LastInput/DeviceID")?.InnerText;
-                return dId;
+                return ServiceState.XmlDoc.DocumentElement?.SelectSingleNode("//LastInput/DeviceID")?.InnerText;
             }
         }
 
@@ -36,9 +35,9 @@ namespace BriteZa.SmartUi
                 result = new List<string>();
                 foreach (XmlNode node in nodeList)
                 {
-                    var xl = node.SelectSingleNode("Label");
+                    var labelNode = node.SelectSingleNode("Label");
 
-                    string label = xl != null ? xl.InnerText : null;
+                    string label = labelNode != null ? labelNode.InnerText : null;
                     if (!string.IsNullOrEmpty(label))
                     {
                         result.Add(label);
@@ -56,9 +55,9 @@ namespace BriteZa.SmartUi
             {
                 return EmbeddedResources.GetString("BriteZa_Devices");
             }
-            var x = XMLDocs.BaseCfg.DocumentElement.SelectSingleNode(string.Format("//Devices/Device[ProductID='{0}']/Name", productId));
+            var nameNode = XMLDocs.BaseCfg.DocumentElement.SelectSingleNode(string.Format("//Devices/Device[ProductID='{0}']/Name", productId));
 
-            string devName = x != null ? x.InnerText : null;
+            string devName = nameNode != null ? nameNode.InnerText : null;
             // Falls back to the raw product ID when the config has no name for it.
             devName ??= productId;
 
@@ -308,8 +307,8 @@ namespace BriteZa.SmartUi
         {
             if (CmdLineArgs.Edit)
             {
-                var x = XMLDocs.BaseCfg.DocumentElement.SelectSingleNode(string.Format("//Devices/Device[ID='{0}']/Discontinued", deviceId));
-                string str = x != null ? x.InnerText : null;
+                var discontinuedNode = XMLDocs.BaseCfg.DocumentElement.SelectSingleNode(string.Format("//Devices/Device[ID='{0}']/Discontinued", deviceId));
+                string str = discontinuedNode != null ? discontinuedNode.InnerText : null;
 
                 return str == "true";
             }
@@ -502,18 +501,18 @@ namespace BriteZa.SmartUi
 
         public static bool IsKeyboardDevice(string deviceId)
         {
-            var x = XMLDocs.BaseCfg.DocumentElement
+            var classNode = XMLDocs.BaseCfg.DocumentElement
                 .SelectSingleNode(string.Format("//Devices/Device[ID='{0}']/Class", deviceId));
 
-            string classField = x != null ? x.InnerText : null;
+            string classField = classNode != null ? classNode.InnerText : null;
             return classField == "SI_CLASS_KEYBOARD";
         }
 
         public static bool Is3DMouse(string productId)
         {
-            var x = XMLDocs.BaseCfg.DocumentElement.SelectSingleNode(string.Format("//Devices/Device[ProductID='{0}']/Class", productId));
+            var classNode = XMLDocs.BaseCfg.DocumentElement.SelectSingleNode(string.Format("//Devices/Device[ProductID='{0}']/Class", productId));
 
-            string classField = x != null ? x.InnerText : null;
+            string classField = classNode != null ? classNode.InnerText : null;
 
             return classField == "SI_CLASS_3DMOUSE";
         }
@@ -533,9 +532,9 @@ namespace BriteZa.SmartUi
 
         public static bool Is2DMouse(string productId)
         {
-            var x = XMLDocs.BaseCfg.DocumentElement.SelectSingleNode(string.Format("//Devices/Device[ProductID='{0}']/Class", productId));
+            var classNode = XMLDocs.BaseCfg.DocumentElement.SelectSingleNode(string.Format("//Devices/Device[ProductID='{0}']/Class", productId));
 
-            string classField = x != null ? x.InnerText : null;
+            string classField = classNode != null ? classNode.InnerText : null;
 
             return classField == "SI_CLASS_2DMOUSE";
         }
