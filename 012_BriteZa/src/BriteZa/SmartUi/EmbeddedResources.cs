@@ -104,35 +104,35 @@ namespace BriteZa.SmartUi
 				// first assignment, from the static constructor, always loads.
 				if (EmbeddedResources.languageID != value)
 				{
-					string text = null;
+					string cultureName = null;
 					switch (value)
 					{
 					case 1031:
-						text = "de-DE";
+						cultureName = "de-DE";
 						break;
 					case 1033:
-						text = "en-US";
+						cultureName = "en-US";
 						break;
 					case 1036:
-						text = "fr-FR";
+						cultureName = "fr-FR";
 						break;
 					case 1041:
-						text = "ja-JP";
+						cultureName = "ja-JP";
 						break;
 					case 2052:
-						text = "zh-CN";
+						cultureName = "zh-CN";
 						break;
 					}
-					if (!string.IsNullOrEmpty(text))
+					if (!string.IsNullOrEmpty(cultureName))
 					{
 						EmbeddedResources.languageID = value;
 						// culture must be assigned before LoadXMLLanguageResource, which builds
 						// the XML file name from Culture.
-						EmbeddedResources.culture = text;
+						EmbeddedResources.culture = cultureName;
 						// The embedded table is read in the background while the XML files load on
 						// this thread. Result then waits for it. An exception from either load
 						// leaves languageID and culture already changed.
-						Task<Dictionary<string, string>> task = EmbeddedResources.LoadStringResourceAsync(text);
+						Task<Dictionary<string, string>> task = EmbeddedResources.LoadStringResourceAsync(cultureName);
 						EmbeddedResources.LoadXMLLanguageResource();
 						EmbeddedResources.stringResources = task.Result;
 					}
