@@ -406,7 +406,7 @@ namespace BriteZa.SmartUi
             int steps = 100;
             var timer = new Timer();
             timer.Interval = duration / steps;
-            var tempColor = SpeedNotRecommendedLabel.ForeColor;
+            var originalForeColor = SpeedNotRecommendedLabel.ForeColor;
             int currentStep = 0;
             timer.Tick += delegate
             {
@@ -415,7 +415,7 @@ namespace BriteZa.SmartUi
                     AlertPanel.Visible = false;
                     AlertPanel.Opacity = 1;
                     FixIt.Visible = true;
-                    SpeedNotRecommendedLabel.ForeColor = tempColor;
+                    SpeedNotRecommendedLabel.ForeColor = originalForeColor;
                     timer.Stop();
                     timer.Dispose();
                 }
