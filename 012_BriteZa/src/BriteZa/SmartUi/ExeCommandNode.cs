@@ -27,8 +27,7 @@ namespace BriteZa.SmartUi
         public static string ID(string path)
         {
             string pathLower = path.ToLower();
-            string result = System.IO.Path.GetFileName(pathLower) + "_" + Crc64.Compute(System.Text.Encoding.Unicode.GetBytes(pathLower)).ToString("x");
-            return result;
+            return System.IO.Path.GetFileName(pathLower) + "_" + Crc64.Compute(System.Text.Encoding.Unicode.GetBytes(pathLower)).ToString("x");
         }
     }
 }
