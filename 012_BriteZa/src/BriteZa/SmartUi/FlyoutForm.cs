@@ -241,9 +241,9 @@ namespace BriteZa.SmartUi
             {
                 // SPI_GETWHEELSCROLLLINES writes a UINT through the pointer, so the buffer stays
                 // pinned during the call and is freed in finally.
-                int[] temp = new int[] { 0 };
+                int[] scrollLines = new int[] { 0 };
 
-                System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(temp, System.Runtime.InteropServices.GCHandleType.Pinned);
+                System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(scrollLines, System.Runtime.InteropServices.GCHandleType.Pinned);
                 bool success;
                 try
                 {
@@ -262,9 +262,9 @@ namespace BriteZa.SmartUi
                 {
                     throw new Exception("Failed to get scroll lines number");
                 }
-                temp[0] = temp[0] * wheelStep;
+                scrollLines[0] = scrollLines[0] * wheelStep;
                 // A negative Delta, with the wheel turned toward the user, scrolls down.
-                customScrollBar1.MouseWheelRotated(e.Delta < 0 ? temp[0] : -temp[0]);
+                customScrollBar1.MouseWheelRotated(e.Delta < 0 ? scrollLines[0] : -scrollLines[0]);
             }
         }
 
