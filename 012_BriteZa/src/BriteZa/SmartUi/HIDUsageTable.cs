@@ -156,12 +156,12 @@ namespace BriteZa.SmartUi
             }
             // The buffer capacity and the size passed to GetKeyNameText must stay equal. Otherwise
             // the API could write past the StringBuilder.
-            StringBuilder temp = new StringBuilder(260);
+            StringBuilder keyName = new StringBuilder(260);
             // A return of 0 means Windows had no name for the code, for example for scan code 0.
             // Execution then falls through to the enum name.
-            int numberOfTChars = NativeMethods.GetKeyNameText(lpScanCode, temp, 260);
+            int numberOfTChars = NativeMethods.GetKeyNameText(lpScanCode, keyName, 260);
             if (numberOfTChars != 0)
-                return temp.ToString();
+                return keyName.ToString();
             // KeyEventArgs.KeyCode removes any modifier bits from the value before its name is
             // used.
             System.Windows.Forms.KeyEventArgs keyArgs = new System.Windows.Forms.KeyEventArgs(HIDUsageIDToKeysEnum(usageID_Code));
