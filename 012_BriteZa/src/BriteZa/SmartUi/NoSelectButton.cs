@@ -219,18 +219,18 @@ namespace BriteZa.SmartUi
         {
             // A WM_LBUTTONUP with no WM_LBUTTONDOWN before it (the press was eaten elsewhere) is
             // first fed through as a down, so the button still sees a full click.
-            if (m.Msg == 0x0202)
+            if (m.Msg == NativeMethods.WM_LBUTTONUP)
             {
                 if (!lbuttonDown)
                 {
                     // come around again as a mouse down message
-                    m.Msg = 0x0201;
+                    m.Msg = NativeMethods.WM_LBUTTONDOWN;
                     base.WndProc(ref m);
-                    m.Msg = 0x0202;
+                    m.Msg = NativeMethods.WM_LBUTTONUP;
                 }
                 lbuttonDown = false;
             }
-            else if (m.Msg == 0x0201)
+            else if (m.Msg == NativeMethods.WM_LBUTTONDOWN)
             {
                 // track if mouse was down during button press
                 lbuttonDown = true;
@@ -239,15 +239,15 @@ namespace BriteZa.SmartUi
             base.WndProc(ref m);
 
             // on mouse activation, keep the click instead of discarding it
-            if (m.Msg == 0x0021)
+            if (m.Msg == NativeMethods.WM_MOUSEACTIVATE)
             {
                 // Under WM_MOUSEACTIVATE, the "eat the message" results are switched to their
                 // non-eating forms. MA_ACTIVATEANDEAT becomes MA_ACTIVATE, and MA_NOACTIVATEANDEAT
                 // becomes MA_NOACTIVATE.
-                if (m.Result == (IntPtr)2)
-                    m.Result = (IntPtr)1;
-                else if (m.Result == (IntPtr)(0x0004))
-                    m.Result = (IntPtr)0x0003;
+                if (m.Result == (IntPtr)NativeMethods.MA_ACTIVATEANDEAT)
+                    m.Result = (IntPtr)NativeMethods.MA_ACTIVATE;
+                else if (m.Result == (IntPtr)NativeMethods.MA_NOACTIVATEANDEAT)
+                    m.Result = (IntPtr)NativeMethods.MA_NOACTIVATE;
             }
 
         }
