@@ -606,8 +606,7 @@ namespace BriteZa.SmartUi
                 // user can be warned.
                 Task<ConcurrentBag<string>> findDependanceTask = Task.Run(() =>
                 {
-                    ConcurrentBag<string> result = XMLDocs.FindMacroOrMenuUsageOf(MenuNode.MenuID);
-                    return result;
+                    return XMLDocs.FindMacroOrMenuUsageOf(MenuNode.MenuID);
                 });
 
                 // The search is waited for on the UI thread, so the dialog does not respond until
