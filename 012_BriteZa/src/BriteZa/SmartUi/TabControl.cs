@@ -258,7 +258,7 @@ namespace BriteZa.SmartUi
         protected override void WndProc(ref Message m)
         {
             // Returning HTTRANSPARENT passes hit testing to the window underneath.
-            if (m.Msg == 0x84)     //WM_NCHITTEST
+            if (m.Msg == NativeMethods.WM_NCHITTEST)
                 m.Result = (IntPtr)(-1);
             else
                 base.WndProc(ref m);
