@@ -46,8 +46,7 @@ namespace BriteZa.SmartUi
 
         protected override void WndProc(ref Message m)
         {
-            // WM_NCHITTEST = 0x84
-            if (m.Msg == 0x84)
+            if (m.Msg == NativeMethods.WM_NCHITTEST)
                 m.Result = (IntPtr)(-1);    // HTTRANSPARENT
             else
                 base.WndProc(ref m);
