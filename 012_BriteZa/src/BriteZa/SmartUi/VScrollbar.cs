@@ -465,10 +465,10 @@ namespace BriteZa.SmartUi
 
             // With no scrollable control set, the message goes to the parent, which must then
             // exist.
-            IntPtr intPtr = scrollableControl is null ? this.Parent.Handle : scrollableControl.Handle;
+            IntPtr targetHandle = scrollableControl is null ? this.Parent.Handle : scrollableControl.Handle;
             // wParam packs the position in the high word and the ScrollEventType in the low word,
             // as SB converts it.
-            Win32.User32.NativeMethods.SendMessage(intPtr, NativeMethods.WM_VSCROLL, (IntPtr)info, IntPtr.Zero);
+            Win32.User32.NativeMethods.SendMessage(targetHandle, NativeMethods.WM_VSCROLL, (IntPtr)info, IntPtr.Zero);
         }
 
         private void ScrollableControl_MouseWheel(object sender, MouseEventArgs e)
