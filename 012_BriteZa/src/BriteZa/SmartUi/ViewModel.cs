@@ -1588,12 +1588,12 @@ namespace BriteZa.SmartUi
             var path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"dravaNo\obviRoWare\Cfg\");
             string baseName = name;
             string fileName = baseName + ".xml";
-            int n = 0;
+            int suffix = 0;
             // Example: with Foo.xml present the file becomes Foo0.xml, then Foo1.xml, and so on.
             while (File.Exists(System.IO.Path.Combine(path, fileName)))
             {
-                fileName = baseName + n.ToString() + ".xml";
-                ++n;
+                fileName = baseName + suffix.ToString() + ".xml";
+                ++suffix;
             }
             XmlUserProfile userDoc = new(profile.FirstChild, csn, newDoc)
             {
@@ -1604,7 +1604,7 @@ namespace BriteZa.SmartUi
             // Allow for the appcfgs to be refreshed after the XmlDocumentWatcher has a chance to actually respond
             // to the WatcherChangedType.Changed event. We'll try up to 10ms. Note, for some reason if we don't
             // do this the new list only includes what's in the directory, not the new profile too.
-            for (int n1 = 1; n1 < 10; ++n1)
+            for (int attempt = 1; attempt < 10; ++attempt)
             {
                 // Nine polls of Sleep(1) each on the calling thread. If the new ID never appears,
                 // ProfileID and Appcfgs are left unchanged.
@@ -1783,8 +1783,7 @@ namespace BriteZa.SmartUi
                                         // Append user defined names to the end of the list
                                         foreach (XmlNode appNode in appExecutableNames)
                                         {
-                                            var node1 = mergedConfig.ImportNode(appNode, true);
-                                            xnBaseSignature.AppendChild(node1);
+                                            xnBaseSignature.AppendChild(mergedConfig.ImportNode(appNode, true));
                                         }
                                     }
                                     else
@@ -2501,8 +2500,7 @@ namespace BriteZa.SmartUi
 
         private object GetAnalyticsDefault()
         {
-            object value = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\dravaNo\obviRoAnalytics\Enabled", string.Empty, null);
-            return value;
+            return Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\dravaNo\obviRoAnalytics\Enabled", string.Empty, null);
         }
 
         private void ReadAnalytics()
@@ -2723,8 +2721,7 @@ namespace BriteZa.SmartUi
                 return NumericDecimalSeparator.SystemDefault;
             }
 
-            NumericDecimalSeparator separator = node.InnerText.ToEnum<NumericDecimalSeparator>();
-            return separator;
+            return node.InnerText.ToEnum<NumericDecimalSeparator>();
         }
 
         private void WriteDecimalSeparatorProperty()
