@@ -390,8 +390,7 @@ namespace BriteZa.SmartUi
 
         public static XmlNode SelectSingleUserInfoNode(string xpath)
         {
-            var node = UserInfo?.SelectSingleNode(xpath);
-            return node;
+            return UserInfo?.SelectSingleNode(xpath);
         }
 
         /// <summary>
