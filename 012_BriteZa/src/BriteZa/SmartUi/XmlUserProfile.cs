@@ -220,14 +220,14 @@ namespace BriteZa.SmartUi
 			}
 			// The user ID from the user info document is preferred, with the Windows user name as
 			// the fallback.
-			var node1 = XMLDocs.SelectSingleUserInfoNode("/UserInfo/User/ID");
-			if (node1 == null)
+			var userIdNode = XMLDocs.SelectSingleUserInfoNode("/UserInfo/User/ID");
+			if (userIdNode == null)
 			{
 				user.InnerText = Environment.UserName;
 			}
 			else
 			{
-				user.InnerText = node1.InnerText;
+				user.InnerText = userIdNode.InnerText;
 			}
 		}
 
