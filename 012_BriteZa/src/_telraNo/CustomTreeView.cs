@@ -166,7 +166,7 @@ namespace _telraNo
             try
             {
                 //iskljuci crtanje u parentu
-                NativeMethods.SendMessage(Parent.Handle, 11, false, 0);
+                NativeMethods.SendMessage(Parent.Handle, NativeMethods.WM_SETREDRAW, false, 0);
                 this.SuspendLayout();
                 // Hidden while node controls are added, so they are not repainted one at a time.
                 this.Visible = false;
@@ -198,7 +198,7 @@ namespace _telraNo
                 this.Visible = true;
                 this.ResumeLayout();
                 //opet ukljuci crtanje u parentu
-                NativeMethods.SendMessage(Parent.Handle, 11, true, 0);
+                NativeMethods.SendMessage(Parent.Handle, NativeMethods.WM_SETREDRAW, true, 0);
                 Parent.Refresh();
             }
         }
@@ -294,14 +294,14 @@ namespace _telraNo
         /// </summary>
         private bool FindAndSelect(CustomTreeNodeCollection nodes)
         {
-            bool traiterFound = false;
+            bool found = false;
             foreach (CustomTreeNode node in nodes)
             {
                 if (node.Nodes.Count > 0)
                 {
                     // The recursive call is evaluated for every group, so all subtrees are visited
                     // and collapsed.
-                    traiterFound |= node.containsSelection = FindAndSelect(node.Nodes);
+                    found |= node.containsSelection = FindAndSelect(node.Nodes);
                     if (node.IsExpanded)
                     {
                         CustomTreeNode.HideCollapsed(node.Nodes);
@@ -313,12 +313,12 @@ namespace _telraNo
                     if (node.Name == this.name)
                     {
                         SelectedNode = node;
-                        traiterFound = true;
+                        found = true;
                     }
                 }
             }
 
-            return traiterFound;
+            return found;
         }
 
         /// <summary>
@@ -465,7 +465,7 @@ namespace _telraNo
                             try
                             {
                                 //iskljuci crtanje u parentu
-                                NativeMethods.SendMessage(Parent.Handle, 11, false, 0);
+                                NativeMethods.SendMessage(Parent.Handle, NativeMethods.WM_SETREDRAW, false, 0);
                                 this.SuspendLayout();
                                 this.Visible = false;
                                 DisplayVisibleNodes(index, revision);
@@ -475,7 +475,7 @@ namespace _telraNo
                                 this.Visible = true;
                                 this.ResumeLayout();
                                 //opet ukljuci crtanje u parentu
-                                NativeMethods.SendMessage(Parent.Handle, 11, true, 0);
+                                NativeMethods.SendMessage(Parent.Handle, NativeMethods.WM_SETREDRAW, true, 0);
                                 Parent.Refresh();
                             }
                         }));
