@@ -149,7 +149,7 @@ namespace _telraNo
                 lpSysParArr[1] = 0;
                 lpSysParArr[2] = 0;
             }
-            bool ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETMOUSE, 0, GCh.AddrOfPinnedObject(), 1);
+            bool ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETMOUSE, 0, GCh.AddrOfPinnedObject(), NativeMethods.SPIF_UPDATEINIFILE);
             if (!ret)
             {
                 throw new Exception("Failed to set mouse acceleration");
@@ -239,7 +239,7 @@ namespace _telraNo
 
             // Mouse speed ranges from 1 to 20; this sets 10, the highest speed that does not
             // trigger the alert.
-            bool ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETMOUSESPEED, 0, (IntPtr)10, 1);
+            bool ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETMOUSESPEED, 0, (IntPtr)10, NativeMethods.SPIF_UPDATEINIFILE);
             if (!ret)
             {
                 throw new Exception("Failed to set mouse speed");
@@ -356,7 +356,7 @@ namespace _telraNo
                     WheelOptions.Enabled = false;
                     // With -1, SPI_SETWHEELSCROLLLINES scrolls one screen per wheel notch;
                     // LoadConfig reads -1 back as the Screen option.
-                    bool ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETWHEELSCROLLLINES, -1, IntPtr.Zero, 1);
+                    bool ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETWHEELSCROLLLINES, -1, IntPtr.Zero, NativeMethods.SPIF_UPDATEINIFILE);
                     if (!ret)
                     {
                         throw new Exception("Failed to set scroll line number");
@@ -369,7 +369,7 @@ namespace _telraNo
                     // entry ends.
                     if (!string.IsNullOrEmpty(WheelOptions.OwnerDrawText))
                     {
-                        bool ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETWHEELSCROLLLINES, Convert.ToInt32(WheelOptions.OwnerDrawText), IntPtr.Zero, 1);
+                        bool ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETWHEELSCROLLLINES, Convert.ToInt32(WheelOptions.OwnerDrawText), IntPtr.Zero, NativeMethods.SPIF_UPDATEINIFILE);
                         if (!ret)
                         {
                             throw new Exception("Failed to set scroll line number");
@@ -409,7 +409,7 @@ namespace _telraNo
 
             // Node Name and Text are both the number string added in the constructor, so Name
             // converts straight to the line count.
-            bool ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETWHEELSCROLLLINES, Convert.ToInt32(e.Node.Name), IntPtr.Zero, 1);
+            bool ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETWHEELSCROLLLINES, Convert.ToInt32(e.Node.Name), IntPtr.Zero, NativeMethods.SPIF_UPDATEINIFILE);
             if (!ret)
             {
                 throw new Exception("Failed to set scroll line number");
@@ -429,13 +429,13 @@ namespace _telraNo
         {
             int[] lpSysParArr = new int[3];
             GCHandle GCh = GCHandle.Alloc(lpSysParArr, GCHandleType.Pinned);
-            bool ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETMOUSE, 0, GCh.AddrOfPinnedObject(), 1);
+            bool ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETMOUSE, 0, GCh.AddrOfPinnedObject(), NativeMethods.SPIF_UPDATEINIFILE);
             if (!ret)
             {
                 Log.Message("Failed to reset mouse acceleration", true);
             }
 
-            ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETWHEELSCROLLLINES, 3, IntPtr.Zero, 1);
+            ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETWHEELSCROLLLINES, 3, IntPtr.Zero, NativeMethods.SPIF_UPDATEINIFILE);
             if (!ret)
             {
                 Log.Message("Failed to reset scroll line number", true);
@@ -662,7 +662,7 @@ namespace _telraNo
                     }
                     else
                     {
-                        bool ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETWHEELSCROLLLINES, scrollLinesNumber, IntPtr.Zero, 1);
+                        bool ret = NativeMethods.SystemParametersInfo(NativeMethods.SPI_SETWHEELSCROLLLINES, scrollLinesNumber, IntPtr.Zero, NativeMethods.SPIF_UPDATEINIFILE);
                         if (!ret)
                         {
                             throw new Exception("Failed to set scroll line number");
