@@ -241,14 +241,14 @@ namespace _telraNo
         /// <summary>
         /// Creates the corresponding configuration node
         /// </summary>
-        private XmlNode CreateNode(string node, XmlNode parent)
+        private XmlNode CreateNode(string nodeName, XmlNode parent)
         {
             // The node must be created by the user document, because a node owned by another
             // document cannot be appended to it.
-            XmlNode n = XMLDocs.globalUserDoc.CreateNode(XmlNodeType.Element, node, null);
-            parent.AppendChild(n);
+            XmlNode newNode = XMLDocs.globalUserDoc.CreateNode(XmlNodeType.Element, nodeName, null);
+            parent.AppendChild(newNode);
             requireSaving = true;
-            return n;
+            return newNode;
         }
         
         /// <summary>
@@ -337,8 +337,8 @@ namespace _telraNo
             if (button != null && button.Checked)
             {
                 XmlNode configNode = buttonStyleNode;
-                XmlNode b = XMLDocs.globalDefDoc.DocumentElement.SelectSingleNode(buttonStyle);
-                if (b == null || b.InnerText != button.Name)
+                XmlNode defaultValueNode = XMLDocs.globalDefDoc.DocumentElement.SelectSingleNode(buttonStyle);
+                if (defaultValueNode == null || defaultValueNode.InnerText != button.Name)
                 {
                     if (configNode == null)
                         configNode = CreateNode("ButtonStyle", settingsNode);
@@ -356,8 +356,8 @@ namespace _telraNo
             if (button != null && button.Checked)
             {
                 XmlNode configNode = textSizeNode;
-                XmlNode b = XMLDocs.globalDefDoc.DocumentElement.SelectSingleNode(textSize);
-                if (b == null || b.InnerText != button.Name)
+                XmlNode defaultValueNode = XMLDocs.globalDefDoc.DocumentElement.SelectSingleNode(textSize);
+                if (defaultValueNode == null || defaultValueNode.InnerText != button.Name)
                 {
                     if (configNode == null)
                         configNode = CreateNode("TextSize", settingsNode);
@@ -372,11 +372,11 @@ namespace _telraNo
         private void LCDIntensity_SliderValueChanged(object sender, EventArgs e)
         {
             XmlNode configNode = intensityNode;
-            XmlNode b = XMLDocs.globalDefDoc.DocumentElement.SelectSingleNode(intensity);
+            XmlNode defaultValueNode = XMLDocs.globalDefDoc.DocumentElement.SelectSingleNode(intensity);
             // Only values that differ from the default file are kept, and the comparison is on
             // text. With a default of "80", moving the slider to 80 removes LCDIntensity, and
             // moving it to 60 writes "60".
-            if (b == null || b.InnerText != LCDIntensity.Value.ToString())
+            if (defaultValueNode == null || defaultValueNode.InnerText != LCDIntensity.Value.ToString())
             {
                 // CreateNode needs the Settings node to exist; LoadConfig creates it when the
                 // panel loads.
