@@ -1416,11 +1416,11 @@ namespace _telraNo
             }
 
             // Add macros from Global.xml and app.xml first so they do not override values in the user file
-            var macroNodes2 = XMLDocs.globalDefDoc.DocumentElement.SelectNodes("//MacroTable/MacroEntry/ID").Cast<XmlNode>();
-            macroNodes2 = macroNodes2.Concat(XMLDocs.globalUserDoc.DocumentElement.SelectNodes("//MacroTable/MacroEntry/ID").Cast<XmlNode>());
-            macroNodes2 = macroNodes2.Concat(XMLDocs.appDoc.DocumentElement.SelectNodes("//MacroTable/MacroEntry/ID").Cast<XmlNode>());
+            var sharedMacroIdNodes = XMLDocs.globalDefDoc.DocumentElement.SelectNodes("//MacroTable/MacroEntry/ID").Cast<XmlNode>();
+            sharedMacroIdNodes = sharedMacroIdNodes.Concat(XMLDocs.globalUserDoc.DocumentElement.SelectNodes("//MacroTable/MacroEntry/ID").Cast<XmlNode>());
+            sharedMacroIdNodes = sharedMacroIdNodes.Concat(XMLDocs.appDoc.DocumentElement.SelectNodes("//MacroTable/MacroEntry/ID").Cast<XmlNode>());
 
-            foreach (XmlNode macroNode in macroNodes2)
+            foreach (XmlNode macroNode in sharedMacroIdNodes)
             {
                 if (!flyoutForm.customTree.Nodes[macrosCategory].Nodes.ContainsKey(macroNode.InnerText))
                 {
@@ -1800,10 +1800,10 @@ namespace _telraNo
             }
 
             // transfer the rest of macros - only add nodes if they don't already exist in tree
-            var macroNodes2 = XMLDocs.appDoc.DocumentElement.SelectNodes("//MacroTable/MacroEntry/ID").Cast<XmlNode>();
-            macroNodes2 = macroNodes2.Concat(XMLDocs.globalUserDoc.DocumentElement.SelectNodes("//MacroTable/MacroEntry/ID").Cast<XmlNode>());
+            var sharedMacroIdNodes = XMLDocs.appDoc.DocumentElement.SelectNodes("//MacroTable/MacroEntry/ID").Cast<XmlNode>();
+            sharedMacroIdNodes = sharedMacroIdNodes.Concat(XMLDocs.globalUserDoc.DocumentElement.SelectNodes("//MacroTable/MacroEntry/ID").Cast<XmlNode>());
 
-            foreach (XmlNode macroNode in macroNodes2)
+            foreach (XmlNode macroNode in sharedMacroIdNodes)
             {
                 if (!flyoutForm.customTree.Nodes[category].Nodes.ContainsKey(macroNode.InnerText))
                 {
