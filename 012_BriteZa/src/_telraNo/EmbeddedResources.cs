@@ -197,19 +197,19 @@ namespace _dorbeTo
             // Matching on a preceding CRLF anchors the key at a line start, so a key that ends
             // another key's name does not match. Only the first line of the table has no CRLF
             // before it, hence the separate start-of-text check.
-            string str = "\r\n" + key + " = ";
-            int posBeg = resources.IndexOf(str);
+            string searchKey = "\r\n" + key + " = ";
+            int posBeg = resources.IndexOf(searchKey);
             if (posBeg != -1)
             {
-                posBeg += str.Length;
+                posBeg += searchKey.Length;
             }
             else
             {
-                str = key + " = ";
-                if ((resources.Length >= str.Length) &&
-                    (resources.Substring(0, str.Length) == str))
+                searchKey = key + " = ";
+                if ((resources.Length >= searchKey.Length) &&
+                    (resources.Substring(0, searchKey.Length) == searchKey))
                 {
-                    posBeg = str.Length;
+                    posBeg = searchKey.Length;
                 }
                 else
                 {
@@ -226,8 +226,7 @@ namespace _dorbeTo
             // The value is taken from one character after the " = " up to two characters before
             // the line break, dropping one character at each end. For `key = "Save"` followed by
             // CRLF, posBeg points at the opening quote and the result is Save.
-            string resourceStr = resources.Substring(posBeg + 1, posEnd - posBeg - 2);
-            return resourceStr;
+            return resources.Substring(posBeg + 1, posEnd - posBeg - 2);
         }
 
         /// <summary>
