@@ -214,7 +214,7 @@ namespace _telraNo
             statusFileWatcher.Changed += new FileSystemEventHandler(On3DxServiceStateChanged);
             statusFileWatcher.EnableRaisingEvents = true;
 
-            // to avoid first left mouse button doesn't work(The mouse hangs after the iconified window is restored. LE-10871)
+            // to avoid the first left mouse click not working (the mouse hangs after the iconified window is restored)
             int defaultWindowExtendedStyle = NativeMethods.GetWindowLong(Handle, NativeMethods.GWL_EXSTYLE);
             // The original extended style is saved and restored at the end, so WS_EX_NOACTIVATE
             // applies only while TopMost is toggled.
@@ -958,8 +958,7 @@ namespace _telraNo
 
         private void DiscontinuedDevice_Click(Object sender, EventArgs e)
         {
-            string _obviRoWinCoreVersionShort = AboutBox._obviRoWinCoreVersion;
-            string url = string.Format(Resource.DiscontinuedDeviceLinkTemplate, _obviRoWinCoreVersionShort, deviceList[currentDevice]);
+            string url = string.Format(Resource.DiscontinuedDeviceLinkTemplate, AboutBox._obviRoWinCoreVersion, deviceList[currentDevice]);
             System.Diagnostics.Process.Start(url);
         }
 
