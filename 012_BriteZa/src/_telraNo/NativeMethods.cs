@@ -23,8 +23,7 @@ namespace _telraNo {
         {
             // Grows exponentially with position; for example position 10 gives about 1.298 times
             // 4.08 minus 0.298, about 5.0.
-            var rate = b * Math.Exp(a * position) + c;
-            return rate;
+            return b * Math.Exp(a * position) + c;
         }
         /// <summary>
         /// Inverse of PositionToValue; values at or below c make the logarithm undefined, and the
@@ -32,8 +31,7 @@ namespace _telraNo {
         /// </summary>
         public static int ValueToPosition(double value)
         {
-            var position = Convert.ToInt32(Math.Log((value - c) / b) / a);
-            return position;
+            return Convert.ToInt32(Math.Log((value - c) / b) / a);
         }
     }
     
