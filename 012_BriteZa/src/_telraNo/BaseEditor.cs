@@ -21,7 +21,7 @@ namespace _telraNo
         protected struct UIButtonData  // data associated with a function button for UI purposes
         {
             /// <summary>
-            /// Its absolutely essential that this control is dockd fill. This is quite a pain due to bug SOFTWARE-7272
+            /// It's absolutely essential that this control is docked Fill. This is quite a pain due to a bug.
             /// Despite saying dock fill, v-resizing causes problems.  This is also required for any hover actions to be 
             /// highlighted properly.
             /// </summary>
