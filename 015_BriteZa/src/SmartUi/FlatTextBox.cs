@@ -115,14 +115,14 @@ namespace BriteZa.SmartUi {
         }
 
         protected override void WndProc(ref Message m) {
-            if (m.Msg == 522) {
+            if (m.Msg == (int)WM.MouseWheel) {
                 this.WmMouseWheel(ref m);
             } else {
                 base.WndProc(ref m);
 
                 // After WM_PAINT the border is painted over the control: system active-border
                 // colour when focused, BorderColor otherwise.
-                if (m.Msg == 15 && BorderStyle != BorderStyle.None) {
+                if (m.Msg == (int)WM.Paint && BorderStyle != BorderStyle.None) {
                     System.Drawing.Color color;
 
                     if (this.Focused) {
