@@ -3,6 +3,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using BriteZa.Win32;
+using Point = System.Drawing.Point;
 
 namespace BriteZa.SmartUi {
     /// <summary>
@@ -316,23 +318,23 @@ namespace BriteZa.SmartUi {
         protected override void WndProc(ref Message m) {
             // Tracks button-down so a button-up arriving without one, such as after a click that
             // activated the window, can still raise Click.
-            if (m.Msg == 514 /*WM_LBUTTONUP*/) {
+            if (m.Msg == (int)WM.LeftButtonUp) {
                 if (!this.lbuttonDown) {
                     // A button-up without a preceding button-down gets a simulated
                     // button-down first so that the click is still raised.
-                    m.Msg = 513;
+                    m.Msg = (int)WM.LeftButtonDown;
                     base.WndProc(ref m);
-                    m.Msg = 514;
+                    m.Msg = (int)WM.LeftButtonUp;
                 }
                 this.lbuttonDown = false;
-            } else if (m.Msg == 513 /*WM_LBUTTONDOWN*/) {
+            } else if (m.Msg == (int)WM.LeftButtonDown) {
                 this.lbuttonDown = true;
             }
 
             base.WndProc(ref m);
 
             // Runs after the base handler so its activation result can be rewritten.
-            if (m.Msg == 33 /*WM_MOUSEACTIVATE*/) {
+            if (m.Msg == (int)WM.MouseActivate) {
                 /*
 				 * Activation codes that eat the mouse message are replaced by the
 				 * matching codes that pass it on, so the click still reaches the button.
