@@ -4,6 +4,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using BriteZa.Win32;
+using Point = System.Drawing.Point;
 
 namespace BriteZa.SmartUi
 {
@@ -286,31 +288,31 @@ namespace BriteZa.SmartUi
         }
 
         /// <summary>
-        /// 0x0201 and 0x0202 are WM_LBUTTONDOWN and WM_LBUTTONUP. An up with no down seen since the
+        /// A left-button up with no down seen since the
         /// last up is preceded by a synthesized down, so the base Button processes a complete press
         /// and can raise Click.
         /// </summary>
         protected override void WndProc(ref Message m)
         {
-            if (m.Msg == 0x0202)
+            if (m.Msg == (int)WM.LeftButtonUp)
             {
                 if (!lbuttonDown)
                 {
-                    m.Msg = 0x0201;
+                    m.Msg = (int)WM.LeftButtonDown;
                     base.WndProc(ref m);
-                    m.Msg = 0x0202;
+                    m.Msg = (int)WM.LeftButtonUp;
                 }
                 lbuttonDown = false;
             }
-            else if (m.Msg == 0x0201)
+            else if (m.Msg == (int)WM.LeftButtonDown)
             {
                 lbuttonDown = true;
             }
             base.WndProc(ref m);
 
-            // 0x21 is WM_MOUSEACTIVATE. The "eat" results 2 and 4 become their non-eat forms 1 and
+            // The WM_MOUSEACTIVATE "eat" results 2 and 4 become their non-eat forms 1 and
             // 3, so a click that activates the window still reaches the button.
-            if (m.Msg == 0x21)
+            if (m.Msg == (int)WM.MouseActivate)
             {
                 if (m.Result == (IntPtr)2)
                 {
