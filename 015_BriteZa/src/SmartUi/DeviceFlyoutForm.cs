@@ -102,7 +102,7 @@ namespace BriteZa.SmartUi
         {
             // The selection is saved and restored by PID, because the tiles are rebuilt and may no
             // longer contain it.
-            var temp = SelectedItem;
+            var previousSelection = SelectedItem;
             devices.Clear();
             selectedItem = null;
 
@@ -115,8 +115,8 @@ namespace BriteZa.SmartUi
 
             int deviceAdditionalSpaceHeight = 10;
             int deviceAdditionalSpaceWidth = 10;
-            int rows = devices.Count;
-            if (rows == 0)
+            int deviceCount = devices.Count;
+            if (deviceCount == 0)
             {
                 DevicesPanel.Controls.Clear();
                 return;
@@ -127,9 +127,9 @@ namespace BriteZa.SmartUi
             int deviceWidth = devices[0].Width;
             // Three columns are used for 3 or more than 4 devices. For 1, 2 or 4 devices, two
             // columns are used.
-            int columns = rows > 4 || rows == 3 ? 3 : 2;
+            int columns = deviceCount > 4 || deviceCount == 3 ? 3 : 2;
 
-            Point[] x = new Point[]
+            Point[] columnOrigins = new Point[]
             {
                 new Point(0, 0),
                 new Point(deviceWidth + deviceAdditionalSpaceWidth, 0),
@@ -137,35 +137,35 @@ namespace BriteZa.SmartUi
             };
 
             // The row count always assumes three columns, so 4 devices in two columns give 2 rows.
-            int ostRows = (rows - 1) / 3 + 1;
+            int rowCount = (deviceCount - 1) / 3 + 1;
 
-            int indX = 0;
-            Size panelSize = new Size(x[columns - 1].X + deviceWidth, (ostRows * (deviceHeight + deviceAdditionalSpaceHeight)) - deviceAdditionalSpaceHeight);
+            int deviceIndex = 0;
+            Size panelSize = new Size(columnOrigins[columns - 1].X + deviceWidth, (rowCount * (deviceHeight + deviceAdditionalSpaceHeight)) - deviceAdditionalSpaceHeight);
             Size = panelSize + FormMargins;
 
             DevicesPanel.Size = panelSize;
             DevicesPanel.Controls.Clear();
 
-            for (int j = 0; j < ostRows; j++)
+            for (int j = 0; j < rowCount; j++)
             {
                 // The last row holds only the remainder. For example, 5 devices in 3 columns put 2
                 // in the last row.
-                if (j == ostRows - 1 && rows % columns != 0)
+                if (j == rowCount - 1 && deviceCount % columns != 0)
                 {
-                    columns = rows % columns;
+                    columns = deviceCount % columns;
                 }
 
                 for (int i = 0; i < columns; i++)
                 {
-                    devices[indX].Click += Device_Click;
-                    devices[indX].Location = x[i];
-                    x[i].Y += deviceHeight + deviceAdditionalSpaceHeight;
-                    DevicesPanel.Controls.Add(devices[indX]);
-                    indX++;
+                    devices[deviceIndex].Click += Device_Click;
+                    devices[deviceIndex].Location = columnOrigins[i];
+                    columnOrigins[i].Y += deviceHeight + deviceAdditionalSpaceHeight;
+                    DevicesPanel.Controls.Add(devices[deviceIndex]);
+                    deviceIndex++;
                 }
             }
 
-            SelectedItem = temp;
+            SelectedItem = previousSelection;
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -262,11 +262,11 @@ namespace BriteZa.SmartUi
         {
             if (this.CustomScrollBar.Visible)
             {
-                int[] numberOfWheenLinesToScroll = new int[1];
+                int[] wheelScrollLines = new int[1];
                 // Pinned so the native call can write the line count into the managed array.
-                var verticalScrollSize = GCHandle.Alloc(numberOfWheenLinesToScroll, GCHandleType.Pinned);
-                var result = NativeMethods.SystemParametersInfo(SPI.GetWheelScrollLines, 0, verticalScrollSize.AddrOfPinnedObject(), SPIF.NoUpdate);
-                verticalScrollSize.Free();
+                var wheelScrollLinesHandle = GCHandle.Alloc(wheelScrollLines, GCHandleType.Pinned);
+                var result = NativeMethods.SystemParametersInfo(SPI.GetWheelScrollLines, 0, wheelScrollLinesHandle.AddrOfPinnedObject(), SPIF.NoUpdate);
+                wheelScrollLinesHandle.Free();
 
                 if (result == false)
                 {
@@ -275,8 +275,8 @@ namespace BriteZa.SmartUi
 
                 // Each wheel line scrolls 20 px. Wheel down gives a positive delta, which moves
                 // the content up.
-                numberOfWheenLinesToScroll[0] *= WheelStep;
-                this.CustomScrollBar.MouseWheelRotated(e.Delta < 0 ? numberOfWheenLinesToScroll[0] : -numberOfWheenLinesToScroll[0]);
+                wheelScrollLines[0] *= WheelStep;
+                this.CustomScrollBar.MouseWheelRotated(e.Delta < 0 ? wheelScrollLines[0] : -wheelScrollLines[0]);
             }
         }
 
