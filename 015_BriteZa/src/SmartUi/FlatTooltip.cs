@@ -202,15 +202,15 @@ namespace BriteZa.SmartUi
 
         private void SetSize()
         {
-            Size size;
+            Size titleSize;
             using (Font font = new Font(Font.FontFamily, 11F, FontStyle.Bold, GraphicsUnit.Pixel))
             {
-                size = TextRenderer.MeasureText(title, font);
+                titleSize = TextRenderer.MeasureText(title, font);
             }
 
             // The 30 px base covers the notch, the top offset and the title line. Example: a title
             // 80 px wide and a description measured at 200×28 give 210×60 after padding.
-            Size result = new Size(size.Width, 30);
+            Size result = new Size(titleSize.Width, 30);
             if (!string.IsNullOrEmpty(description))
             {
                 TextFormatFlags flags = TextFormatFlags.EndEllipsis | TextFormatFlags.WordBreak;
@@ -218,11 +218,11 @@ namespace BriteZa.SmartUi
                 {
                     // The description wraps at MaximumSize.Width minus the 10 px padding, which is
                     // 214 px.
-                    Size size2 = TextRenderer.MeasureText(description, font, new Size(MaximumSize.Width - 10, int.MaxValue), flags);
-                    result.Height += size2.Height + 2;
-                    if (size2.Width > result.Width)
+                    Size descriptionSize = TextRenderer.MeasureText(description, font, new Size(MaximumSize.Width - 10, int.MaxValue), flags);
+                    result.Height += descriptionSize.Height + 2;
+                    if (descriptionSize.Width > result.Width)
                     {
-                        result.Width = size2.Width;
+                        result.Width = descriptionSize.Width;
                     }
                 }
             }
