@@ -126,11 +126,11 @@ namespace BriteZa.SmartUi {
         return img;
 
       // Number of square tiles across a strip, rounded up; e.g. 48x16 gives (48+15)/16 = 3 tiles.
-      var n = (src.Width + src.Height - 1) / src.Height;
-      if (n > index) {
+      var tileCount = (src.Width + src.Height - 1) / src.Height;
+      if (tileCount > index) {
         PixelFormat pixelFormat = (src as Bitmap).PixelFormat;
 
-        if (n > 1) {
+        if (tileCount > 1) {
           // Each tile is Height x Height, cut from x = index * Height.
           img = new Bitmap(src.Height, src.Height, (pixelFormat & PixelFormat.Indexed) != 0 ? PixelFormat.Format32bppArgb : pixelFormat);
           using (var g = Graphics.FromImage(img)) {
