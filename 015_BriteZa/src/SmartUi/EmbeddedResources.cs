@@ -219,9 +219,7 @@ namespace BriteZa.SmartUi
             }
 
             // One character is dropped at each end of the value, so "a = \"Hi\"" gives Hi.
-            var resStr = dictionary.Substring(startIndex + 1, endIndex - startIndex - 2);
-
-            return resStr;
+            return dictionary.Substring(startIndex + 1, endIndex - startIndex - 2);
         }
 
         private static void LoadLanguageResources()
