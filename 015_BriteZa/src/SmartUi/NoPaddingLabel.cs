@@ -122,10 +122,9 @@ namespace BriteZa.SmartUi {
       // Adds 3 pixels of width and 1 of height to the measured text; a MaximumSize of 0x0 leaves
       // the measure unbounded.
       const int Margin = 3;
-      var maxSize = MaximumSize;
-      SizeF s = maxSize;
+      SizeF maxSize = MaximumSize;
       using (var tg = CreateGraphics()) {
-        SizeF stringMetrics = tg.MeasureString(Text, Font, s, StringFormat.GenericTypographic);
+        SizeF stringMetrics = tg.MeasureString(Text, Font, maxSize, StringFormat.GenericTypographic);
         Size = new Size((int)(stringMetrics.Width + Margin), (int)(stringMetrics.Height + 1));
       }
     }
