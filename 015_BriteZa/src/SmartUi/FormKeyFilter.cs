@@ -139,8 +139,7 @@ namespace BriteZa.SmartUi {
         }
 
         if (keyInfo.Code == VirtualKey.Snapshot) {
-          Keys keyData = Keys.Snapshot;
-          OnKey(message, keyData);
+          OnKey(message, Keys.Snapshot);
           return new IntPtr(1);
         }
       }
