@@ -81,18 +81,18 @@ namespace _dorbeTo
         {
             // A separate pinned copy is used for input, so the report ID the driver reads is not
             // the buffer it writes into.
-            GCHandle handle1 = GCHandle.Alloc((Byte[])outBuffer.Clone(), GCHandleType.Pinned);
-            IntPtr pInBuffer = handle1.AddrOfPinnedObject();
-            GCHandle handle2 = GCHandle.Alloc(outBuffer, GCHandleType.Pinned);
-            IntPtr pOutBuffer = handle2.AddrOfPinnedObject();
+            GCHandle inHandle = GCHandle.Alloc((Byte[])outBuffer.Clone(), GCHandleType.Pinned);
+            IntPtr pInBuffer = inHandle.AddrOfPinnedObject();
+            GCHandle outHandle = GCHandle.Alloc(outBuffer, GCHandleType.Pinned);
+            IntPtr pOutBuffer = outHandle.AddrOfPinnedObject();
             NativeOverlapped lpOverlapped = default(NativeOverlapped);
             lpOverlapped.OffsetHigh = 0;
             lpOverlapped.OffsetLow = 0;
             lpOverlapped.EventHandle = NativeMethods.CreateEvent(IntPtr.Zero, true, false, "");
             // Pinning boxes a copy of the struct; the kernel uses that copy, and the local only
             // serves to close the event afterwards.
-            GCHandle handle3 = GCHandle.Alloc(lpOverlapped, GCHandleType.Pinned);
-            IntPtr pOverlapped = handle3.AddrOfPinnedObject();
+            GCHandle overlappedHandle = GCHandle.Alloc(lpOverlapped, GCHandleType.Pinned);
+            IntPtr pOverlapped = overlappedHandle.AddrOfPinnedObject();
             UInt32 lpBytesReturned = 0;
             Boolean res = NativeMethods.DeviceIoControl(device, IOCTL_HID_GET_FEATURE, pInBuffer, (UInt32)size, pOutBuffer, (UInt32)size, out lpBytesReturned, pOverlapped);
             Int32 le = Marshal.GetLastWin32Error();
@@ -113,10 +113,10 @@ namespace _dorbeTo
             }
             // Unpinning happens only after that wait, once the driver can no longer write into the
             // buffers.
-            handle3.Free();
+            overlappedHandle.Free();
             NativeMethods.CloseHandle(lpOverlapped.EventHandle);
-            handle2.Free();
-            handle1.Free();
+            outHandle.Free();
+            inHandle.Free();
             if (size != lpBytesReturned)
             {
                 Log.WriteLine($"Returned buffer size mismatch (written is {lpBytesReturned}).");
@@ -497,17 +497,17 @@ namespace _dorbeTo
         internal static Boolean GetKeypadInfo(IntPtr device, out GetInfoKeypad info)
         {
             info = default(GetInfoKeypad);
-            Byte[] data_in1 = new Byte[11];
+            Byte[] buffer = new Byte[11];
             Boolean res = false;
-            data_in1[0] = RPTID_GETINFO_DATA5;
-            res = HidClientGetFeature(device, ref data_in1, data_in1.Length);
+            buffer[0] = RPTID_GETINFO_DATA5;
+            res = HidClientGetFeature(device, ref buffer, buffer.Length);
             if (res)
             {
                 {
-                    IntPtr ptr = Marshal.AllocHGlobal(data_in1.Length);
+                    IntPtr ptr = Marshal.AllocHGlobal(buffer.Length);
                     try
                     {
-                        Marshal.Copy(data_in1, 0, ptr, data_in1.Length);
+                        Marshal.Copy(buffer, 0, ptr, buffer.Length);
                         info = ptr.ToStructure<GetInfoKeypad>();
                     }
                     finally
