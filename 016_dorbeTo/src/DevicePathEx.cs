@@ -380,10 +380,10 @@ namespace _dorbeTo
             // The end is the last '#', before the interface GUID.
             // "\\?\HID#VID_1A2B&PID_3C4D#7&ABC123&0&0000#{guid}" becomes
             // "HID\VID_1A2B&PID_3C4D\7&ABC123&0&0000".
-            var i1 = devPath.LastIndexOf('\\', 5, 5) + 1;
-            var i2 = devPath.LastIndexOf('#', devPath.Length - 1, devPath.Length - i1);
+            var start = devPath.LastIndexOf('\\', 5, 5) + 1;
+            var end = devPath.LastIndexOf('#', devPath.Length - 1, devPath.Length - start);
 
-            return devPath.Substring(i1, i2 - i1).Replace('#', '\\');
+            return devPath.Substring(start, end - start).Replace('#', '\\');
         }
 
         internal static string GetDeviceInstanceId(uint devInst)
