@@ -198,21 +198,21 @@ namespace _dorbeTo
 			_riHandleList.Clear();
 
 			// get number of raw input devices & alloc mem
-			uint dLength = 0;
+			uint deviceCount = 0;
 			int size = Marshal.SizeOf(typeof(NativeMethods.RawInputDeviceList));
 			// First call only reports the device count; the second fills the array.
-			NativeMethods.GetRawInputDeviceList(null, ref dLength, size);
-			NativeMethods.RawInputDeviceList[] deviceList = new NativeMethods.RawInputDeviceList[(int)dLength];
+			NativeMethods.GetRawInputDeviceList(null, ref deviceCount, size);
+			NativeMethods.RawInputDeviceList[] deviceList = new NativeMethods.RawInputDeviceList[(int)deviceCount];
 
 			// get attached devices
-			NativeMethods.GetRawInputDeviceList(deviceList, ref dLength, size);
+			NativeMethods.GetRawInputDeviceList(deviceList, ref deviceCount, size);
 
-			foreach (string splitted in new string[] { _device.DevicePathHID?.Path, _device.DevicePathConsumer?.Path }.Where(p => p != null))
+			foreach (string path in new string[] { _device.DevicePathHID?.Path, _device.DevicePathConsumer?.Path }.Where(p => p != null))
 			{
 				// Only the prefix before the first '{' is compared, so a raw input device matches
 				// the HID or consumer path regardless of the interface GUID suffix. A path with no
 				// '{' makes IndexOf return -1 and Substring throw.
-				string devPath = splitted.Substring(0, splitted.IndexOf('{'));
+				string devPath = path.Substring(0, path.IndexOf('{'));
 				foreach (NativeMethods.RawInputDeviceList rawDevice in deviceList)
 				{
 					String name = GetRawInputDeviceName(rawDevice.hDevice);
