@@ -353,12 +353,12 @@ namespace BriteZa
             {
                 // Claims the background erase as done, so the window does not flash before WPF
                 // paints.
-                if (msg == 0x14)     // WM_ERASEBKGND
+                if (msg == (int)WM.EraseBackground)
                 {
                     handled = true;
                     return new IntPtr(1);
                 }
-                else if (msg == 0x46)        // WM_WINDOWPOSCHANGING
+                else if (msg == (int)WM.WindowPosChanging)
                 {
                     // During a drag, the position is passed through unchanged.
                     if (this.IsDragging)
@@ -597,8 +597,7 @@ namespace BriteZa
             {
                 using (var graphics = System.Drawing.Graphics.FromHwnd(IntPtr.Zero))
                 {
-                    Point units = new Point(96 * pixels.X / graphics.DpiX, 96 * pixels.Y / graphics.DpiY);
-                    return units;
+                    return new Point(96 * pixels.X / graphics.DpiX, 96 * pixels.Y / graphics.DpiY);
                 }
             }
 
