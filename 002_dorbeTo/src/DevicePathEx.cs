@@ -50,11 +50,11 @@ namespace _dorbeTo
             IsCableConnected = Enum.IsDefined(typeof(DeviceType), Pid);
             // The 0xC652 PID counts only as UR, never as DR, even if it is listed in ReceiverType.
             // When UROnly is set, nothing is treated as DR.
-            IsConnectedToDR = IsDR = !CmdLineArgs.UROnly && Pid != 0xC652 && Enum.IsDefined(typeof(ReceiverType), Pid);
-            IsConnectedToUR = Pid == 0xC652 && Col == 2;
+            IsConnectedToDR = IsDR = !CmdLineArgs.UROnly && Pid != (int)ReceiverType.UR && Enum.IsDefined(typeof(ReceiverType), Pid);
+            IsConnectedToUR = Pid == (int)ReceiverType.UR && Col == 2;
             // A UR shows up as interface 4, either collection 3 or a path with no collection.
             // Collection 2 of the same PID is a device attached through it.
-            IsUR = Pid == 0xC652 && Mi == 4 && (Col == 3 || Col == -1);
+            IsUR = Pid == (int)ReceiverType.UR && Mi == 4 && (Col == 3 || Col == -1);
             IsReceiver = IsDR || IsUR;
             Id = GetId(_devPath);
             _devInstanceId = GetDeviceInstanceId(_devPath);
@@ -182,8 +182,7 @@ namespace _dorbeTo
         {
             var p0 = devPath.LastIndexOf('\\') + 1;
             var p1 = devPath.LastIndexOf('#', devPath.Length - 1, devPath.Length - p0);
-            var devId = devPath.Substring(p0, p1 - p0).Replace('#', '\\');
-            return devId;
+            return devPath.Substring(p0, p1 - p0).Replace('#', '\\');
         }
 
         internal static string GetDeviceInstanceId(uint devInst)
