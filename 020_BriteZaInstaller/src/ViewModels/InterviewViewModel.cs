@@ -806,8 +806,8 @@ namespace BriteZa.Installer.ViewModels
                         // The split limit of 2 keeps any further '=' inside the value. A relative
                         // path is resolved against the current directory, and an absolute value
                         // replaces it entirely through Path.Combine.
-                        var lst = arg.Split(new char[] { '=' }, 2);
-                        PathSaveModelProperties = Path.Combine(Environment.CurrentDirectory, lst[1]);
+                        var keyVal = arg.Split(new char[] { '=' }, 2);
+                        PathSaveModelProperties = Path.Combine(Environment.CurrentDirectory, keyVal[1]);
                     }
                     else
                     {
@@ -1447,8 +1447,8 @@ namespace BriteZa.Installer.ViewModels
                         // ToString(3) keeps major.minor.build, with dots turned into dashes:
                         // version 10.8.4 gives "10-8-4". It throws if the version has fewer than
                         // three parts.
-                        var productNameWithDots = Model.ProductVersion.ToString(3).Replace('.', '-');
-                        var url = "https://www.product-vendor.example/service/product-registration.html?3dxcp=DRIVER_SW_COM_V" + productNameWithDots;
+                        var versionWithDashes = Model.ProductVersion.ToString(3).Replace('.', '-');
+                        var url = "https://www.product-vendor.example/service/product-registration.html?3dxcp=DRIVER_SW_COM_V" + versionWithDashes;
                         IxveDex.Log(LogLevel.Standard, "First installation. Open registration page at URL: " + url);
                         OpenWebBrowserAfter3DxNLServer(url, isDriverStarting);
                     }
