@@ -224,9 +224,9 @@ namespace ZenviZo.Models
                         throw new InvalidOperationException("CreateSnapshot return invalid handle");
                 }
                 uint count = 0;
-                ReturnCode result2 = LibDFU.LibDFU.GetDeviceCount(snapshot, out count);
-                if (result2 != ReturnCode.Success)
-                    throw new InvalidOperationException($"GetDeviceCount failed with error code {result2}");
+                ReturnCode countResult = LibDFU.LibDFU.GetDeviceCount(snapshot, out count);
+                if (countResult != ReturnCode.Success)
+                    throw new InvalidOperationException($"GetDeviceCount failed with error code {countResult}");
                 for (uint i = 0; i < count; i++)
                 {
                     ushort pidDiscovered = GetDevicePid(i);
