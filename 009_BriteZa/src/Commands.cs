@@ -189,7 +189,7 @@ namespace BriteZa
             Category parent,
             Dictionary<string, Tuple<string, string>> cmdsData)
         {
-            var result = parent;
+            var targetCategory = parent;
             if (!string.IsNullOrEmpty(ri.Text))
             {
                 var Label = Regex.Replace(ri.Text, @"\s+", " ");
@@ -198,11 +198,11 @@ namespace BriteZa
                 var categoryPanel = parent.Children.Find(x => x.Label.String == Label) as Category;
                 if (categoryPanel != null)
                 {
-                    result = categoryPanel;
+                    targetCategory = categoryPanel;
                 }
                 else if (!Label.Equals(parent.Label.String))
                 {
-                    result = parent.Add(new Category(Label, Label)) as Category;
+                    targetCategory = parent.Add(new Category(Label, Label)) as Category;
                 }
             }
             foreach (var item in items)
@@ -216,26 +216,26 @@ namespace BriteZa
                     case RibbonRowPanel rowPanel:
                         Trace.WriteLine("RibbonItem type=" + item.GetType().AssemblyQualifiedName + " GroupName=" + item.GroupName);
                         Trace.WriteLine("Text=" + rowPanel.Text);
-                        ExtractCommandsFromItemCollection(rowPanel, rowPanel.Items, result, cmdsData);
+                        ExtractCommandsFromItemCollection(rowPanel, rowPanel.Items, targetCategory, cmdsData);
 
                         continue;
                     case RibbonListButton listButton:
                         Trace.WriteLine("Text=" + listButton.Text);
-                        ExtractCommandsFromItemCollection(listButton, listButton.Items, result, cmdsData);
+                        ExtractCommandsFromItemCollection(listButton, listButton.Items, targetCategory, cmdsData);
 
                         continue;
                 }
                 var cmd = ExtractCommandFromItem(item, cmdsData);
                 if (cmd != null)
                 {
-                    result.Add(cmd);
+                    targetCategory.Add(cmd);
                 }
             }
             // Only the sub-category used by this call is removed when empty, including a reused
             // one; parent itself is never removed here.
-            if (!result.Id.Equals(parent.Id) && result.Children.Count == 0)
+            if (!targetCategory.Id.Equals(parent.Id) && targetCategory.Children.Count == 0)
             {
-                parent.Children.Remove(result);
+                parent.Children.Remove(targetCategory);
             }
         }
 
