@@ -1124,16 +1124,6 @@ namespace _3DDemo
 			if( isErrorDlgVisible || Magellan.GetDeviceType() == Magellan.DeviceType.UnknownDevice )
 				return;
 
-			String[] softwareName =
-			{
-				"BadPanUD.wav", //panUD
-				"BadPanLR.wav", //panLR
-				"BadPanFB.wav", //panFB
-				"BadRotY.wav", //rotY
-				"BadRotX.wav", //rotX
-				"BadRotZ.wav", //rotZ
-			};
-
 			String[] deviceSpecificString =
 			{
 				"SpaceBall",
@@ -1246,13 +1236,11 @@ namespace _3DDemo
 			// Draw.
 			Graphics g = this.panelFeedbackMeter.CreateGraphics();
 			offScreenDC.Clear(panelFeedbackMeter.BackColor);
-			string str=null;
 			for (int i = 0; i < 6; i++)
 			{
 				// The all-axes tab, at TabCount-2, treats every column as active.
 				bool nowActiveAxis = ( this.tabControl1.SelectedIndex == i+1 || 
 										this.tabControl1.SelectedIndex == this.tabControl1.TabCount - 2);
-				str = str +  motion[i].ToString() + ", "; ;
 				// Active columns show any nonzero value. Other columns show only past ±80, so that
 				// resting noise on off-axis columns is not drawn.
 				if ( (nowActiveAxis && ( motion[i] > 0 || motion[i] < 0  ) ) ||
