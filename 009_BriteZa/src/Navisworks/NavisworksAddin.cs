@@ -184,10 +184,9 @@ namespace BriteZa.Navisworks
                 string line;
                 while ((line = sr.ReadLine()) != null)
                 {
-                    var temp = line;
                     // The key line must match exactly, with nothing after the "="; the value is
                     // taken from the following line.
-                    if (temp.Equals("RoamerGUI.AIRLook.AppMenu.AppButtonTooltip="))
+                    if (line.Equals("RoamerGUI.AIRLook.AppMenu.AppButtonTooltip="))
                     {
                         var app_button_name = sr.ReadLine();
                         sr.Close();
