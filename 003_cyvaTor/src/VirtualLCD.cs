@@ -414,8 +414,7 @@ namespace _cyvaTor
 
         private void VirtualLCD_Closing(object sender, CancelEventArgs e)
         {
-            Point val = new Point(Left, Top);
-            Settings.Default.Position = val;
+            Settings.Default.Position = new Point(Left, Top);
             Settings.Default.Save();
         }
 
