@@ -94,8 +94,7 @@ namespace BriteZa.RadialMenus {
             WindowExStyles exStyle = (WindowExStyles)Win32.User32.NativeMethods.GetWindowLong(wndHelper.Handle, GWL.ExStyle);
             Win32.User32.NativeMethods.SetWindowLong(wndHelper.Handle, GWL.ExStyle, (int)exStyle | (int)WindowExStyles.NoActivate);
 
-            HwndSource HwndSource = HwndSource.FromHwnd(wndHelper.Handle);
-            HwndSource.AddHook(WndProc);
+            HwndSource.FromHwnd(wndHelper.Handle).AddHook(WndProc);
         }
 
 
