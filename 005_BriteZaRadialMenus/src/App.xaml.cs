@@ -238,8 +238,7 @@ namespace BriteZa.RadialMenus {
                     MainWindow.Title = WindowName;
                     MainWindow.Show();
 
-                    var hWndSource = new WindowInteropHelper(MainWindow);
-                    hWnd = hWndSource.Handle;
+                    hWnd = new WindowInteropHelper(MainWindow).Handle;
 
                     // The action is never changed from Show after initialisation, so this check
                     // and the Exit check below have no effect as written.
