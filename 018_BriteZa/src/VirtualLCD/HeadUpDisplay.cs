@@ -60,7 +60,6 @@ namespace BriteZa.VirtualLCD
 
             // We need to floor override values from Settings to avoid :
             // WARN 3dxsrv Store:600 releaseVirtualLCD: 0x58C0001 "SimplePanel - The vLCD lacks a setable origin"
-            // see STRATA-459
             Left = Math.Floor(VirtualLCD.Properties.Settings.Default.Position.X);
             Top = Math.Floor(VirtualLCD.Properties.Settings.Default.Position.Y);
         }
