@@ -165,10 +165,10 @@ namespace BriteZa.SmartUi
             foreach (var filePath in xmlFiles)
             {
                 // An IOException (for example a file that is still being written) retries the same
-                // file after 5ms until it can be read; a file that is gone is skipped. An
-                // XmlException skips to the next file. The same document instance is reused across
+                // file after 5ms, up to 10 times; a file that is gone or stays unreadable is skipped.
+                // An XmlException skips to the next file. The same document instance is reused across
                 // files, so a returned doc holds the first file whose content matches the query.
-                while (true)
+                for (int attempt = 0; attempt < 10; attempt++)
                 {
                     try
                     {
