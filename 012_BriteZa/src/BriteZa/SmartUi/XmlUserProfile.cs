@@ -549,8 +549,7 @@ namespace BriteZa.SmartUi
 
 		/// <summary>
 		/// Cleanup and author stamping run once, then the write is tried up to 10 times, 50 ms
-		/// apart, while IOException occurs. After the tenth failure the error is only logged and no
-		/// exception reaches the caller.
+		/// apart, while IOException occurs. The tenth failure reaches the caller.
 		/// </summary>
 		public override void Save(string filename) 
 		{
@@ -561,7 +560,7 @@ namespace BriteZa.SmartUi
 				{
 					base.Save(filename);
 				}
-				catch (System.IO.IOException e)
+				catch (System.IO.IOException e) when (i < 9)
 				{
 					Log.Message($"IOException: {e.Message} Sleeping for 50ms and trying again.", true);
 					// try again in a while
@@ -581,7 +580,7 @@ namespace BriteZa.SmartUi
 				{
 					base.Save(w);
 				}
-				catch (System.IO.IOException e)
+				catch (System.IO.IOException e) when (i < 9)
 				{
 					Log.Message($"IOException: {e.Message} Sleeping for 50ms and trying again.", true);
 					// try again in a while
