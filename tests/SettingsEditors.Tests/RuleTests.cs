@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xml;
 using BriteZa.SmartUi;
 using Xunit;
@@ -99,5 +101,22 @@ public class RuleTests
 		Assert.Equal(new[] { "false", "FourButton" }, new[] { menu["GesturesEnabled"].InnerText, menu["Style"].InnerText });
 		Assert.Equal(new[] { "Sketch" }, Texts(profile, "//ButtonAction[@Type='Menu'][ID='RadialMenu_RM_1'][MenuID='RM_1']/Name"));
 		Assert.Equal(2, profile.SelectNodes("//Menus/Menu").Count);
+	}
+
+	[Fact]
+	public void ProfileThatCannotBeWrittenOrReadIsNotPassedAsDone()
+	{
+		// a save into a folder that is gone fails after its tries, and says so
+		Assert.Throws<DirectoryNotFoundException>(() => Profile("").Save(Path.Combine(Env.Root, "gone", "App.xml")));
+
+		// a profile that another program holds open is passed over, not waited on for ever
+		string held = Path.Combine(Directory.CreateDirectory(Path.Combine(Env.Root, "held")).FullName, "App.xml");
+		File.WriteAllText(held, "<AppCfg><CfgProperties><ID>App_Test</ID></CfgProperties></AppCfg>");
+		using (new FileStream(held, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+		{
+			Task<XmlUserProfile> find = Task.Run(() => XMLDocs.Find<XmlUserProfile>(Path.GetDirectoryName(held), "CfgProperties"));
+			Assert.True(find.Wait(5000));
+			Assert.Null(find.Result);
+		}
 	}
 }
