@@ -160,10 +160,6 @@ namespace BriteZa.SmartUi
             macroName.Tag = true;
             macroName.Text = macroID;
 
-            // Escaped only after Text is set, so the box shows the raw name while the XPath
-            // lookups use the escaped form.
-            macroID = SecurityElement.Escape(macroID);
-
             XmlNode sequence = currentCfgDoc.DocumentElement.SelectSingleNode(String.Format(XMLDocs.XPathCustomFormatter, "//MacroTable/MacroEntry[ID={0:V}]/Sequence", macroID));
             XmlNode keyStroke = currentCfgDoc.DocumentElement.SelectSingleNode(String.Format(XMLDocs.XPathCustomFormatter, "//MacroTable/MacroEntry[ID={0:V}]/KeyStroke", macroID));
 
