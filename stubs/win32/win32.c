@@ -111,11 +111,12 @@ HANDLE CallNextHookEx(HANDLE hook, int32_t code, HANDLE w, HANDLE l) { return 0;
 static const struct { uint8_t row; const char *keys; } kb_rows[] = { { 0x02, "1234567890" }, { 0x10, "QWERTYUIOP" }, { 0x1E, "ASDFGHJKL" }, { 0x2C, "ZXCVBNM" } };
 static const struct { uint32_t vk, scan; const char *name; } kb_keys[] = {
     { 0x08, 0x0E, "Backspace" }, { 0x09, 0x0F, "Tab" }, { 0x0D, 0x1C, "Enter" }, { 0x10, 0x2A, "Shift" }, { 0x11, 0x1D, "Ctrl" },
-    { 0x12, 0x38, "Alt" }, { 0x1B, 0x01, "Esc" }, { 0x20, 0x39, "Space" }, { 0x5B, 0xE05B, "Left Windows" }, { 0x70, 0x3B, "F1" },
+    { 0x12, 0x38, "Alt" }, { 0x13, 0xE11D, "Pause" }, { 0x1B, 0x01, "Esc" }, { 0x20, 0x39, "Space" }, { 0x5B, 0xE05B, "Left Windows" }, { 0x70, 0x3B, "F1" },
     { 0x71, 0x3C, "F2" }, { 0x72, 0x3D, "F3" }, { 0x73, 0x3E, "F4" }, { 0x74, 0x3F, "F5" }, { 0x75, 0x40, "F6" }, { 0x76, 0x41, "F7" },
-    { 0x77, 0x42, "F8" }, { 0x78, 0x43, "F9" }, { 0x79, 0x44, "F10" }, { 0x7A, 0x57, "F11" }, { 0x7B, 0x58, "F12" } };
+    { 0x77, 0x42, "F8" }, { 0x78, 0x43, "F9" }, { 0x79, 0x44, "F10" }, { 0x7A, 0x57, "F11" }, { 0x7B, 0x58, "F12" },
+    { 0xA3, 0xE01D, "Right Ctrl" } };
 HANDLE GetKeyboardLayout(uint32_t thread) { return 0x04090409; }
-/* types 0 and 4: virtual key to scan code; 1 and 3: scan code to virtual key */
+/* types 0 and 4: virtual key to scan code; 1 and 3: scan code to virtual key (4 gives and 3 takes the prefix) */
 uint32_t MapVirtualKeyEx(uint32_t code, uint32_t type, HANDLE layout)
 {
     int to_scan = type == 0 || type == 4;
@@ -124,7 +125,7 @@ uint32_t MapVirtualKeyEx(uint32_t code, uint32_t type, HANDLE layout)
             if (to_scan ? code == (uint8_t)kb_rows[r].keys[i] : code == kb_rows[r].row + i)
                 return to_scan ? kb_rows[r].row + i : (uint8_t)kb_rows[r].keys[i];
     for (size_t k = 0; k < sizeof kb_keys / sizeof *kb_keys; k++)
-        if (to_scan ? code == kb_keys[k].vk : code == (kb_keys[k].scan & 0xFF))
+        if (to_scan ? code == kb_keys[k].vk : code == (type == 3 ? kb_keys[k].scan : kb_keys[k].scan & 0xFF))
             return to_scan ? (type == 4 ? kb_keys[k].scan : kb_keys[k].scan & 0xFF) : kb_keys[k].vk;
     return 0;
 }

@@ -158,8 +158,9 @@ namespace BriteZa.SmartUi
             // the API could write past the StringBuilder.
             StringBuilder keyName = new StringBuilder(260);
             // A return of 0 means Windows had no name for the code, for example for scan code 0.
-            // Execution then falls through to the enum name.
-            int numberOfTChars = NativeMethods.GetKeyNameText(lpScanCode, keyName, 260);
+            // Execution then falls through to the enum name. GetKeyNameText has no flag for the
+            // 0xE1 prefix of Pause (0xE11D), so that key is named from the enum as well.
+            int numberOfTChars = (jscsanCode & 0xff00) == 0xe100 ? 0 : NativeMethods.GetKeyNameText(lpScanCode, keyName, 260);
             if (numberOfTChars != 0)
                 return keyName.ToString();
             // KeyEventArgs.KeyCode removes any modifier bits from the value before its name is
@@ -251,7 +252,7 @@ namespace BriteZa.SmartUi
             new HIDUsageIDTable_Entry(0x45, 0x58, (uint)System.Windows.Forms.Keys.F12, (uint)System.Windows.Forms.Keys.F12, "F12"),
             new HIDUsageIDTable_Entry(0x46, 0x54, (uint)System.Windows.Forms.Keys.PrintScreen, (uint)System.Windows.Forms.Keys.PrintScreen, "PrintScreen"),
             new HIDUsageIDTable_Entry(0x47, 0x46, (uint)System.Windows.Forms.Keys.Scroll, (uint)System.Windows.Forms.Keys.Scroll, "Scroll"),
-            new HIDUsageIDTable_Entry(0x48, 0xE046E0C6, (uint)System.Windows.Forms.Keys.Pause, (uint)System.Windows.Forms.Keys.Pause, "Pause"),
+            new HIDUsageIDTable_Entry(0x48, 0xE11D, (uint)System.Windows.Forms.Keys.Pause, (uint)System.Windows.Forms.Keys.Pause, "Pause"),
             new HIDUsageIDTable_Entry(0x49, 0xE052, (uint)System.Windows.Forms.Keys.Insert, (uint)System.Windows.Forms.Keys.Insert, "Insert"),
             new HIDUsageIDTable_Entry(0x4A, 0xE047, (uint)System.Windows.Forms.Keys.Home, (uint)System.Windows.Forms.Keys.Home, "Home"),
             new HIDUsageIDTable_Entry(0x4B, 0xE049, (uint)System.Windows.Forms.Keys.PageUp, (uint)System.Windows.Forms.Keys.PageUp, "PageUp"),
