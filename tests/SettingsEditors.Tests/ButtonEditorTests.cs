@@ -111,6 +111,27 @@ public class ButtonEditorTests
 	}
 
 	[Fact]
+	public void SavedMacroOpensAgainWithItsKeys()
+	{
+		using (ButtonConfig owner = OpenButtonConfig())
+		using (var editor = new MacroEditor { CommandsFlyout = owner.CommandsFlyout })
+		{
+			editor.Show();
+			Env.Pump(300);
+			Env.Call(editor, "macroName_Enter", editor.macroName, System.EventArgs.Empty);
+			editor.macroName.Text = "Pause & go";
+			Env.Call(editor, "textBox1_KeyDown", editor, new KeyEventArgs(Keys.Pause));
+			Env.Call(editor, "textBox1_KeyUp", editor, new KeyEventArgs(Keys.Pause));
+			Env.Call(Env.Get(editor, "SaveMacro"), "OnClick", System.EventArgs.Empty);
+		}
+		// Pause is HID usage 48; the flyout's edit entry opens the macro by its name (CommandEditorBase.cs:324)
+		Assert.Equal("48", Env.Text("DefaultApplication.xml", "//MacroTable/MacroEntry[ID='Pause & go']/KeyStroke/Key"));
+		using (var editor = new MacroEditor("Pause & go"))
+			Assert.Equal(string.Format(EmbeddedResources.GetString("Press"), "Pause") + string.Format(EmbeddedResources.GetString("Release"), "Pause"),
+				((Label)Env.Get(editor, "macroBody")).Text);
+	}
+
+	[Fact]
 	public void NewRadialMenuIsSavedWithItsSlots()
 	{
 		using (ButtonConfig owner = OpenButtonConfig())
