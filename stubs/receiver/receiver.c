@@ -76,23 +76,24 @@ static void instance_id(char *out, const char *path)
     out[n] = 0;
 }
 
-/* ---- Mono: post WM_DEVICECHANGE to the registered windows ---- */
+/* ---- Mono: post WM_DEVICECHANGE to the registered windows; the watch thread is attached for each
+   post by the coop calls, which keep the runtime able to stop it for a collection ---- */
 static void post_devicechange(int wparam, const char *path)
 {
-    static void *(*root)(void), *(*attach)(void *), (*detach)(void *), *(*image)(const char *),
+    static void *(*root)(void), *(*attach)(void *, void **), (*detach)(void *, void **), *(*image)(const char *),
         *(*klass)(void *, const char *, const char *), *(*method)(void *, const char *, int),
         *(*invoke)(void *, void *, void **, void **);
     static void *post;
     static uint8_t msgs[8][12 + 16 + 256];
     static int next;
     if (!root) {
-        root = dlsym(RTLD_DEFAULT, "mono_get_root_domain"); attach = dlsym(RTLD_DEFAULT, "mono_thread_attach");
-        detach = (void (*)(void *))dlsym(RTLD_DEFAULT, "mono_thread_detach"); image = dlsym(RTLD_DEFAULT, "mono_image_loaded");
+        root = dlsym(RTLD_DEFAULT, "mono_get_root_domain"); attach = dlsym(RTLD_DEFAULT, "mono_threads_attach_coop");
+        detach = (void (*)(void *, void **))dlsym(RTLD_DEFAULT, "mono_threads_detach_coop"); image = dlsym(RTLD_DEFAULT, "mono_image_loaded");
         klass = dlsym(RTLD_DEFAULT, "mono_class_from_name"); method = dlsym(RTLD_DEFAULT, "mono_class_get_method_from_name");
         invoke = dlsym(RTLD_DEFAULT, "mono_runtime_invoke");
         if (!root || !attach || !detach || !image || !klass || !method || !invoke) { root = NULL; return; }
     }
-    void *thread = attach(root());
+    void *dummy, *thread = attach(root(), &dummy);
     if (!post) {
         void *img = image("System.Windows.Forms");
         void *c = img ? klass(img, "System.Windows.Forms", "XplatUI") : NULL;
@@ -112,7 +113,7 @@ static void post_devicechange(int wparam, const char *path)
             void *exc = NULL;   /* a window that is gone answers with an exception */
             invoke(post, NULL, args, &exc);
         }
-    detach(thread);
+    detach(thread, &dummy);
 }
 
 /* Completes the pending read of every open handle that slot matches with one input report. */
