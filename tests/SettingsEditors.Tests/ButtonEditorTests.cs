@@ -87,8 +87,8 @@ public class ButtonEditorTests
 			.SelectNodes($"//MacroTable/MacroEntry[ID='{id}']/KeyStroke/*//text()").Cast<System.Xml.XmlNode>().Select(n => n.Value));
 	}
 
-	[Fact]
-	public void NewMacroIsRecordedAndSaved()
+	// names a new macro, types the keys into it and saves it, as the person at the editor does
+	static DialogResult RecordMacro(string name, params Keys[] keys)
 	{
 		using (ButtonConfig owner = OpenButtonConfig())
 		using (var editor = new MacroEditor { CommandsFlyout = owner.CommandsFlyout })
@@ -96,15 +96,21 @@ public class ButtonEditorTests
 			editor.Show();
 			Env.Pump(300);
 			Env.Call(editor, "macroName_Enter", editor.macroName, System.EventArgs.Empty);
-			editor.macroName.Text = "Undo twice";
-			foreach (Keys key in new[] { Keys.Z, Keys.Z })
+			editor.macroName.Text = name;
+			foreach (Keys key in keys)
 			{
 				Env.Call(editor, "textBox1_KeyDown", editor, new KeyEventArgs(key));
 				Env.Call(editor, "textBox1_KeyUp", editor, new KeyEventArgs(key));
 			}
 			Env.Call(Env.Get(editor, "SaveMacro"), "OnClick", System.EventArgs.Empty);
-			Assert.Equal(DialogResult.OK, editor.DialogResult);
+			return editor.DialogResult;
 		}
+	}
+
+	[Fact]
+	public void NewMacroIsRecordedAndSaved()
+	{
+		Assert.Equal(DialogResult.OK, RecordMacro("Undo twice", Keys.Z, Keys.Z));
 		// a press after a release makes a sequence; Z is HID usage 1D
 		Assert.Equal(new[] { "KeyPress", "KeyRelease", "KeyPress", "KeyRelease" }, Env.User("DefaultApplication.xml")
 			.SelectNodes("//MacroTable/MacroEntry[ID='Undo twice']/Sequence/*[text()='1D']").Cast<System.Xml.XmlNode>().Select(n => n.Name));
@@ -113,17 +119,7 @@ public class ButtonEditorTests
 	[Fact]
 	public void SavedMacroOpensAgainWithItsKeys()
 	{
-		using (ButtonConfig owner = OpenButtonConfig())
-		using (var editor = new MacroEditor { CommandsFlyout = owner.CommandsFlyout })
-		{
-			editor.Show();
-			Env.Pump(300);
-			Env.Call(editor, "macroName_Enter", editor.macroName, System.EventArgs.Empty);
-			editor.macroName.Text = "Pause & go";
-			Env.Call(editor, "textBox1_KeyDown", editor, new KeyEventArgs(Keys.Pause));
-			Env.Call(editor, "textBox1_KeyUp", editor, new KeyEventArgs(Keys.Pause));
-			Env.Call(Env.Get(editor, "SaveMacro"), "OnClick", System.EventArgs.Empty);
-		}
+		RecordMacro("Pause & go", Keys.Pause);
 		// Pause is HID usage 48; the flyout's edit entry opens the macro by its name (CommandEditorBase.cs:324)
 		Assert.Equal("48", Env.Text("DefaultApplication.xml", "//MacroTable/MacroEntry[ID='Pause & go']/KeyStroke/Key"));
 		using (var editor = new MacroEditor("Pause & go"))
