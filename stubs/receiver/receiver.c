@@ -40,7 +40,8 @@ static char last_path[512];              /* the device (state file) last_present
 static pthread_mutex_t watch_mx = PTHREAD_MUTEX_INITIALIZER;   /* one watch step, or a registration */
 
 static int now_ms(void) { struct timespec t; clock_gettime(CLOCK_MONOTONIC, &t); return (int)(t.tv_sec * 1000 + t.tv_nsec / 1000000); }
-static void sleep_ms(int ms) { struct timespec t = { ms / 1000, (ms % 1000) * 1000000L }; nanosleep(&t, NULL); }
+/* The attached watch thread takes the runtime's suspend signals: a sleep goes on after one. */
+static void sleep_ms(int ms) { struct timespec t = { ms / 1000, (ms % 1000) * 1000000L }; while (nanosleep(&t, &t) && errno == EINTR); }
 static int off_the_bus(void) { return now_ms() < gone_until_ms && !strcmp(gone_path, state_path()); }
 
 static intptr_t new_handle(int kind)
