@@ -77,8 +77,8 @@ static void instance_id(char *out, const char *path)
     out[n] = 0;
 }
 
-/* ---- Mono: post WM_DEVICECHANGE to the registered windows; the watch thread is attached for each
-   post by the coop calls, which keep the runtime able to stop it for a collection ---- */
+/* ---- Mono: post WM_DEVICECHANGE to the registered windows; the coop calls attach the watch thread
+   once and leave it where the runtime can stop it for a collection (by signal, see sleep_ms) ---- */
 static void post_devicechange(int wparam, const char *path)
 {
     static void *(*root)(void), *(*attach)(void *, void **), (*detach)(void *, void **), *(*image)(const char *),
@@ -94,7 +94,7 @@ static void post_devicechange(int wparam, const char *path)
         invoke = dlsym(RTLD_DEFAULT, "mono_runtime_invoke");
         if (!root || !attach || !detach || !image || !klass || !method || !invoke) { root = NULL; return; }
     }
-    void *dummy, *thread = attach(root(), &dummy);
+    void *dummy, *orig = attach(root(), &dummy);
     if (!post) {
         void *img = image("System.Windows.Forms");
         void *c = img ? klass(img, "System.Windows.Forms", "XplatUI") : NULL;
@@ -114,7 +114,7 @@ static void post_devicechange(int wparam, const char *path)
             void *exc = NULL;   /* a window that is gone answers with an exception */
             invoke(post, NULL, args, &exc);
         }
-    detach(thread, &dummy);
+    detach(orig, &dummy);
 }
 
 /* Completes the pending read of every open handle that slot matches with one input report. */
